@@ -1,0 +1,7 @@
+using UnityEngine;
+namespace GenericUI
+{
+    public class ElementProperties : DefaultUIProperties
+    {
+    }
+}

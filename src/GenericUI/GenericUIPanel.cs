@@ -1,0 +1,7 @@
+namespace GenericUI
+{
+	using UnityEngine;
+	public class GenericUIPanel : GenericUIBase
+	{
+	}
+}

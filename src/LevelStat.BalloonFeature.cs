@@ -1,0 +1,11 @@
+using UnityEngine;
+public partial class LevelStatManager
+{
+    /// <summary>
+    /// Levels that can contain balloons.
+    /// </summary>
+    public interface BalloonFeature
+    {
+        bool hasBalloons { get; }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with no members; it only marks objects.
+/// </summary>
+public class PCDependantActivation : MonoBehaviour
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace PlayerInfo
+{
+    public class ArmorGamesControl : MonoBehaviour
+    {
+        private static ArmorGamesControl instance;
+    }
+}

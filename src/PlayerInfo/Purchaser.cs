@@ -1,0 +1,7 @@
+using UnityEngine;
+namespace PlayerInfo
+{
+    public class Purchaser : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using GenericUI;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Component with no members of its own.
+/// </summary>
+public class PushNotes : MonoBehaviour
+{
+
+}

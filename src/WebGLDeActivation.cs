@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with no members; it only marks objects.
+/// </summary>
+public class WebGLDeActivation : MonoBehaviour
+{
+
+}
