@@ -1,7 +1,6 @@
 //manages stats for a level
 using UnityEngine;
 
-using ES2 = ES3Types.ES2;
 using SavingSystem;
 using System;
 public partial class LevelStatManager

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ES2 = ES3Types.ES2;
 using SavingSystem;
 
 public partial class LevelStatManager : MonoBehaviour, SavingScript, SavingAssets

@@ -1,4 +1,3 @@
-using ES2 = ES3Types.ES2;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
