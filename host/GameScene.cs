@@ -1,8 +1,20 @@
-// Builds the objects of "GameScene" (the world map and play).
+// Builds the objects of "GameScene": the world map (GameMap), the board and round (GameBoard) and the
+// options GUI (GameMenu), then joins the references between them that the scene holds.
+using System.Linq;
+using UnityEngine;
+using static Build;
+
 static class GameScene
 {
     public static void Build()
     {
-        global::Build.Camera();
+        GameObject cam = Camera();
+        cam.AddComponent<Animator>();
+        GameMap.Build();
+        GameBoard.Build();
+        GameGUI gui = GameMenu.Build(cam);
+        gui.Set("WorldManager", Find<WorldManager>()).Set("_RM", Find<RoundManager>()).Set("GameMScript", Find<GameManager>())
+            .Set("_Game", Find<Game>()).Set("_Xmanager", Find<XManager>()).Set("_backButton", Find<WorldBackButton>());
+        Finish();
     }
 }

@@ -28,7 +28,7 @@ public class Player
             string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (w[0] == "quit") break;
             try { Do(w, line.Substring(w[0].Length).Trim()); }
-            catch (Exception e) { output.WriteLine("error: " + e.Message); }
+            catch (Exception e) { output.WriteLine("error: " + e.Message); if (Environment.GetEnvironmentVariable("PLAYER_TRACE") != null) output.WriteLine(e); }
             if (Application.quitRequested) break;
         }
         output.Flush();
@@ -129,6 +129,7 @@ public class Player
 
     void Dump(GameObject from)
     {
+        if (from == null) output.WriteLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         IEnumerable<GameObject> roots = from != null ? new[] { from } : Engine.RootObjects.Where(g => g.activeInHierarchy);
         foreach (GameObject g in roots) Dump(g.transform, 0);
     }

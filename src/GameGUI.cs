@@ -111,8 +111,6 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
             bool hasGamepad = StaticGameTools.HasGamepad;
             if (hasGamepad && CurrentMenuType == MenuType.Normal)
             {
-                // This passes menuType, which is NotSet, so SetMenuObjType picks Controller in
-                // both of these branches.
                 SwitchNewMenu(menuType);
             }
             else if (!hasGamepad && CurrentMenuType == MenuType.Controller)
@@ -303,11 +301,10 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
         // Default
         currentMenuType = MenuType.Normal;
 
-        // NotSet resolves to Controller here and not to gamepad detection. Awake passes NotSet, so
-        // the first menu is always the controller layout.
+        // NotSet follows whether a gamepad is present.
         if (controller == MenuType.NotSet)
         {
-            currentMenuType = MenuType.Controller;
+            currentMenuType = StaticGameTools.HasGamepad ? MenuType.Controller : MenuType.Normal;
         }
         else
         {

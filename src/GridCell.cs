@@ -43,6 +43,11 @@ public class GridCell
     /// </summary>
     internal int gridState = 0;// 0 - normal, 1 - locked, 2 - special
 
+    /// <summary>
+    /// The slide states (GridRestructure slides the seed above 8 one column left, above 9 right).
+    /// </summary>
+    internal static class GridCellState { internal const int MustFall = 8, Falling = 9; }
+
     public bool isSegmented;
 
     public GridCell(Vector3 pos, int ro, int colum,int cn, XManager xman)

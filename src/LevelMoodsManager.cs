@@ -4,7 +4,7 @@ using UnityEngine;
 public class LevelMoodsManager : MonoBehaviour
 {
     [SerializeField]
-    LevelMood[] moods;
+    MoodBase[] moods;
 
     public PlaySoundChild AmbientSound;
     public PlaySoundChild GameSoundChild;

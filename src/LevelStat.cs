@@ -27,14 +27,15 @@ public class LevelStat : MonoBehaviour, LevelStatManager.LevelInfo, SavingSystem
     /// There are always three slots after loading or defaulting. IGetAttributes reads indexes 0 to
     /// 2 directly.
     /// </summary>
-    List<int> starValue = new List<int>(3) { -1, -1, -1 };
-    bool levelAcheived = false;
-    bool levelUnlocked = false;
+    internal List<int> starValue = new List<int>(3) { -1, -1, -1 };
+    internal bool levelAcheived = false;
+    internal bool levelUnlocked = false;
 
     [SerializeField] int worldID = 0;
     [SerializeField] int levelID = 0;
-    [SerializeField] int actualLvlID = 0;
+    [SerializeField] internal int actualLvlID = 0;
     [SerializeField] difficulty _difficulty = difficulty.easy;
+    internal difficulty Difficulty { get { return _difficulty; } }
 
     [Header("1: red, 2: blue, 3: purple, 4: Green ")]
     [HideInInspector]

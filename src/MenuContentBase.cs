@@ -7,6 +7,8 @@ using UnityEngine;
 /// </summary>
 public abstract class MenuContentBase : MonoBehaviour, SavingScript, SavingAssets
 {
+    public static class MenuConfirmConfigs { public const int DeleteSave = 0, QuitAll = 1; }
+
     public enum MenuPanels
     {
         Normal,

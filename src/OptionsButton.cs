@@ -4,6 +4,8 @@ using GenericUI;
 
 public class OptionsButton : MonoBehaviour
 {
+    public static class IconState { public const int Open = 0, Close = 1; }
+
     private GenericUIPanel uIPanel;
 
     /// <summary>

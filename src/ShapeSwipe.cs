@@ -491,7 +491,7 @@ public class ShapeSwipe : MonoBehaviour
                 // highlights for the current swipe.
                 if(_Game.IsPlayTutorial && currentCombination.Count >= 1)
                 {
-                    if(_Game._TutHL.GetCurrentTutInput == TutorialHighlight.Inputs.Swipe)
+                    if(_Game._TutHL.GetCurrentTutInput == TutorialHighlight.PlayerInput.Swipe)
                     {
                         tutorialCondition = _Game._TutHL.SwipeContainsCell(currentHitX.Cell_.cellNum);
                     }

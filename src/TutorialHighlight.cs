@@ -63,7 +63,7 @@ public class TutorialHighlight : MonoBehaviour {
     }
 
     internal enum PlayerInput {
-        Swipe, Tap, None, User
+        Swipe, Tap, None, User, AI, HybridMove
     }
 
     public Transform[] highlights;
@@ -162,12 +162,13 @@ public class TutorialHighlight : MonoBehaviour {
     /// Hides the mask while the grid rebuilds and shows it again once the grid is ready.
     /// </summary>
     private IEnumerator SetHighlights() {
-        _TutLines.SetNextShape(false);
         if (_Game._XManScript_._TortevoPreparingGrid) {
             _Anim.SetBool("Show", false);
         }
 
         yield return new WaitUntil(() => _Game._XManScript_._TortevoPreparingGrid == false);
+        // The shape is looked for on the grid once it is ready.
+        _TutLines.SetNextShape(false);
         _Anim.SetBool("Show", true);
         goalHighlight.gameObject.SetActive(true);
         GridCell[] gc = _TutLines.nextCells;

@@ -38,12 +38,19 @@ public class VibrateManager : MonoBehaviour, SavingSystem.SavingScript, SavingSy
     }
 
     void Start() {
+        ILoadMethod();
+        _ToggleControl.SetToggleValNoSound(shouldVibrate);
+        _ToggleControl.Toggle.onValueChanged.AddListener(ShouldDoVibrate);
     }
 
     private void ShouldDoVibrate(bool vibrate) {
+        shouldVibrate = vibrate;
+        ISaveMethod();
     }
 
     public void Vibrate(string type, int numberOfXs) {
+        if (shouldVibrate)
+            Handheld.Vibrate();
     }
 
     #region Save

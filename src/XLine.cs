@@ -5,7 +5,7 @@ using UnityEngine;
 /// Finger line drawn while swiping: one end follows the pointer, the other end sits at the last
 /// segment added.
 /// </summary>
-public class XLine : MonoBehaviour
+public class XLine : XLineBase
 {
     public Transform fingerParent;
     public LineColours _LineCols;
@@ -16,11 +16,9 @@ public class XLine : MonoBehaviour
 
     private int colour;
     public ParticleSystem[] fingerPs;
-    internal List<Vector3> oldSegments = new List<Vector3>();
     private bool clicked;
     private Vector3 startingPos;
     private bool active;
-    private int numberOfI;
 
     /// <summary>
     /// Colours outside 0 to 3 fall back to the red set.
@@ -62,6 +60,7 @@ public class XLine : MonoBehaviour
     private void Start()
     {
         _LineCols.MStart();
+        line.lineRenderer = _LineCols._Line;
     }
 
     /// <summary>
@@ -78,7 +77,7 @@ public class XLine : MonoBehaviour
             fingerPs[colour].Play();
             active = true;
             startingPos = Xposition;
-            _LineCols._Line.gameObject.SetActive(true);
+            line.ShowLine = true;
             _LineCols._Line.SetPosition(0, Xposition);
         }
     }
@@ -94,6 +93,7 @@ public class XLine : MonoBehaviour
     {
 
 
+        LineUpdate();
         UnityEngine.InputSystem.Pointer point = UnityEngine.InputSystem.Pointer.current;
         if (point.press.isPressed && active)
         {
@@ -136,7 +136,7 @@ public class XLine : MonoBehaviour
     {
         pos.y += 0.075f;
         _LineCols._Line.SetPosition(0,pos);
-        oldSegments.Add(pos);
+        targets.Add(pos);
         numberOfI++;
     }
 
@@ -146,11 +146,11 @@ public class XLine : MonoBehaviour
     /// </summary>
     internal void RemoveSegment()
     {
-        oldSegments.RemoveAt(oldSegments.Count - 1);
+        targets.RemoveAt(targets.Count - 1);
         GetParticle(numberOfI).Stop();
-        if (oldSegments.Count > 0)
+        if (targets.Count > 0)
         {
-            _LineCols._Line.SetPosition(0, oldSegments[oldSegments.Count - 1]);
+            _LineCols._Line.SetPosition(0, targets[targets.Count - 1]);
         }
         else
         {
@@ -167,10 +167,9 @@ public class XLine : MonoBehaviour
         _LineCols._Line.SetPosition(1, pos);
     }
 
-    internal void ResetLine()
+    internal override void ResetLine()
     {
-        oldSegments.Clear();
-        _LineCols._Line.gameObject.SetActive(false);
+        base.ResetLine();
         for (int i = 0; i < fingerPs.Length; i++)
         {
 
@@ -182,7 +181,6 @@ public class XLine : MonoBehaviour
 
             GetParticleArray[i].Stop();
         }
-        numberOfI = 0;
         active = false;
     }
 }

@@ -58,6 +58,7 @@ public class XLineTut : XLineBase
     internal override void ResetLine()
     {
         base.ResetLine();
+        line.lineRenderer.positionCount = 0;
         LeanTween.cancel(this.gameObject);
     }
 }

@@ -91,7 +91,7 @@ public class XSnapPosition : MonoBehaviour
 
     }
 
-    public void MoveToNewTarget(Transform cellPosition, LeanTweenType ease, float _speed, float _delay)
+    public void MoveToNewTarget(Transform cellPosition, LeanTweenType ease, float _speed, float _delay = 0)
     {
         if (isSetToLauncher)
         {

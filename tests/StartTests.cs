@@ -6,7 +6,7 @@ public class StartTests
     public void StartsOnTheIntroSceneAndDumpsItsObjects()
     {
         string output = HostRun.Run("frames 10\ndump\nquit\n");
-        Assert.Contains("Main Camera [Camera]", output);
+        Assert.StartsWith("scene: Intro-Narrative\nMain Camera [Camera", output);
         Assert.Contains("Canvas [Animator", output);
     }
 

@@ -387,7 +387,10 @@ namespace UnityEngine
             {
                 if (!owner || !owner.gameObject.activeInHierarchy) { done = true; return; }
                 IEnumerator top = stack.Peek();
-                if (!top.MoveNext())
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogError(e); done = true; return; }
+                if (!more)
                 {
                     stack.Pop();
                     if (stack.Count == 0) done = true;
@@ -626,7 +629,7 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum) return v;
             if (t.Assembly == engine && !t.IsValueType && fresh != null) return fresh;
             if (!t.IsValueType && !t.IsSerializable) return v;
-            object n = t.IsValueType ? v : Activator.CreateInstance(t, true);
+            object n = t.IsValueType ? v : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             CopyFields(v, n, map);
             return n;
         }
@@ -675,6 +678,12 @@ namespace UnityEngine
         public static bool quitRequested { get; private set; }
         public static void Quit() { quitRequested = true; }
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
+    }
+
+    /// <summary>The device's vibration is not rebuilt: each request is printed.</summary>
+    public static class Handheld
+    {
+        public static void Vibrate() { Console.WriteLine("Handheld.Vibrate"); }
     }
 
     public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }

@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Base of the line drawers, the swipe line (XLine) and the tutorial guide line (XLineTut): the points
+/// of the line, the number of segments added, and the drawn line, shown or hidden each frame.
+/// </summary>
+public abstract class XLineBase : MonoBehaviour
+{
+    public Line line = new Line();
+    protected List<Vector3> targets = new List<Vector3>();
+    protected int numberOfI;
+
+    /// <summary>
+    /// Shows or hides the line's object as line.ShowLine says.
+    /// </summary>
+    protected void LineUpdate()
+    {
+        GameObject drawn = line.lineRenderer.gameObject;
+        if (drawn.activeSelf != line.ShowLine)
+        {
+            drawn.SetActive(line.ShowLine);
+        }
+    }
+
+    /// <summary>
+    /// Forgets the points; the line hides at the next LineUpdate.
+    /// </summary>
+    internal virtual void ResetLine()
+    {
+        targets.Clear();
+        numberOfI = 0;
+        line.ShowLine = false;
+    }
+}
