@@ -3,7 +3,8 @@
 // (XManager, GridRestructure, ShuffleManager) with its cell and seed prefabs, the Shapes (ShapeManager,
 // ShapeSwipe), the swipe line (XLine), the cannon with its launchers, the cursor with its tutorial
 // prompts, the four statues (Goal and its GoalCounters), Score, the star flowers, the two heroines and
-// the round's UI (swipe counter, target shape). Runs after GameMap.Build, whose objects it looks up.
+// the round's UI (swipe counter, target shape). Runs after GameMap.Build: it looks up the scene's camera
+// and the WorldManager.
 using System;
 using Camera_Control;
 using Game_Control.Controller;
@@ -16,7 +17,7 @@ static class GameBoard
 {
     /// <summary>Seed colours in colour order (LevelStat: 1 red, 2 blue, 3 purple, 4 green).</summary>
     static readonly string[] Colours = { "Red", "Blue", "Purple", "Green" };
-    const int Rows = 5, Columns = 7;
+    const int Rows = 5, Columns = 7, HornFlowers = 30;
     const float CellSize = 0.7f;
 
     public static void Build(Transform root = null)
@@ -193,7 +194,6 @@ static class GameBoard
         mode.Set("_Game", game).Set("_GameManager", manager).Set("_RM", rm).Set("_RMC", rmc).Set("_XManager", xman)
             .Set("_ShapeManager", shapeManager).Set("_GridRestructure", restructure).Set("_ShuffleManager", shuffle).Set("_Score", score)
             .Set("_FlowerStarManager", stars).Set("_CursorControl", cursor).Set("_Cannon", cannon);
-        Find<WorldTouch>()?.Set("statues", counters).Set("ruyas", new TORTEVO[] { tortevo, ruya });
     }
 
     static PlaySoundChild Sound(string name, Transform parent, PlaySoundChild._Type type)
@@ -267,8 +267,8 @@ static class GameBoard
         return x;
     }
 
-    /// <summary>Tortevo, who carries the collected flowers on his horn (six, each with its partner on
-    /// the horn of the round's flower points).</summary>
+    /// <summary>Tortevo, who carries the collected flowers on his horn, each with its partner on the horn
+    /// of the round's flower points (one for each seed a round's last pops can send at once).</summary>
     static TortevoInWorld MakeTortevo(Transform root)
     {
         GameObject t = Make("Tortevo", root, typeof(Animator), typeof(PerlinShake), typeof(TortevoInWorld));
@@ -278,7 +278,7 @@ static class GameBoard
         tortevo.Set("_SnowAnim", Make("Snow", t.transform, typeof(Animator)).GetComponent<Animator>());
         tortevo.flowerParent = UI("Horn", t.transform).transform;
         tortevo.flowerNewParent = UI("FlownFlowers", t.transform).transform;
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < HornFlowers; i++)
         {
             GameObject f = UI("Flower" + i, tortevo.flowerParent, typeof(Animator), typeof(Rigidbody), typeof(TortevoFlowerInMenu));
             TortevoFlowerInMenu flower = f.GetComponent<TortevoFlowerInMenu>();
@@ -302,7 +302,7 @@ static class GameBoard
         Tortevo_Points points = Make("FlowerPoints", parent, typeof(Tortevo_Points)).GetComponent<Tortevo_Points>();
         points._FlowerHolder = UI("HornFlowers", points.transform).transform;
         points._FlowerFallHolder = UI("Falls", points.transform).transform;
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < HornFlowers; i++)
         {
             GameObject f = UI("Flower" + i, points._FlowerHolder, typeof(Animator), typeof(TortevoFlower));
             f.tag = "HornFlower";

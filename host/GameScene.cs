@@ -1,6 +1,5 @@
 // Builds the objects of "GameScene": the world map (GameMap), the board and round (GameBoard) and the
 // options GUI (GameMenu), then joins the references between them that the scene holds.
-using System.Linq;
 using UnityEngine;
 using static Build;
 
@@ -15,6 +14,9 @@ static class GameScene
         GameGUI gui = GameMenu.Build(cam);
         gui.Set("WorldManager", Find<WorldManager>()).Set("_RM", Find<RoundManager>()).Set("GameMScript", Find<GameManager>())
             .Set("_Game", Find<Game>()).Set("_Xmanager", Find<XManager>()).Set("_backButton", Find<WorldBackButton>());
+        Find<WorldManager>().Set("_GameGUI", gui);
+        Find<WorldControllerSelection>().Set("GameGUI", gui);
+        Find<WorldTouch>().Set("statues", Find<Goal>().GetComponentsInChildren<GoalCounter>(true)).Set("ruyas", new TORTEVO[] { Find<TortevoInGame>(), Find<TortevoInWorld>() });
         Finish();
     }
 }

@@ -9,7 +9,8 @@ static class GameTutorial
     public static void Build()
     {
         GameObject root = Hidden(Make("Tutorial", null, typeof(Animator), typeof(TutorialHighlight)));
-        var highlights = new Transform[10];
+        // Enough for a shape (at most 5 cells) and for a whole column.
+        var highlights = new Transform[System.Math.Max(5, Find<XManager>().numberOfRows)];
         for (int i = 0; i < highlights.Length; i++) highlights[i] = Hidden(Make("Highlight" + i, root.transform)).transform;
 
         UITutorial ui = Make("TutorialUI", root.transform, typeof(UITutorial)).GetComponent<UITutorial>();

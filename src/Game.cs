@@ -190,11 +190,13 @@ public class Game : MonoBehaviour
     }
 
     /// <summary>
-    /// The round is over, won, lost or left for the menu (which waits less): swipes, cursor and board
-    /// stop, and the seeds leave the board.
+    /// The round is over, won, lost or left for the menu (which waits less): the level counts as
+    /// played in the stats, swipes, cursor and board stop, and the seeds leave the board.
     /// </summary>
     internal IEnumerator EndProcess(bool win, bool menu)
     {
+        StatsBase.IncreaseLevelCount();
+        StatsBase.EndOfLevelSave();
         return EndRound(menu ? endTime * 0.3f : endTime, false);
     }
 
