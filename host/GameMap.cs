@@ -197,10 +197,10 @@ static class GameMap
 
     /// <summary>
     /// The rule for level n (0 to 7) of world w. The actual level id runs 1 to 64. The first four levels
-    /// use three colours (red, blue, purple), the rest add green. Swipes grow from 16 to 23 with the
-    /// world, colour targets from 3 to 12 with world and level. Bubbles come on odd levels from world 2,
-    /// glass on levels 2 and 5 from world 4 (red and purple statues iced). Worlds 0 and 1 leave out the
-    /// hardest shapes. Levels 0-2 are easy, 3-5 medium, 6-7 hard.
+    /// use three colours (red, blue, purple), the rest add green. Levels 0-2 are easy, 3-5 medium, 6-7
+    /// hard: swipes grow with the world from 16 (easy), 11 (medium) or 6 (hard), colour targets from 3
+    /// to 12 with world and level. Bubbles come on odd levels from world 2, glass on levels 2 and 5 from
+    /// world 4 (red and purple statues iced). World 0 uses only the short shapes, world 1 leaves out Z.
     /// </summary>
     static void Level(LevelStat level, int w, int n)
     {
@@ -208,13 +208,13 @@ static class GameMap
         bool green = id >= 4;
         var excluded = new List<string>();
         if (w <= 1) excluded.Add("Z");
-        if (w == 0) excluded.Add("Corner");
+        if (w == 0) excluded.AddRange(new[] { "Square", "Line", "L" });
         level.Set("worldID", w).Set("levelID", n).Set("actualLvlID", id + 1).Set("_difficulty", (LevelStat.difficulty)(n * 3 / Levels))
             .Set("hasColOne", true).Set("hasColTwo", true).Set("hasColThree", true).Set("hasColFour", green)
             .Set("shapesNOTToInclude", excluded);
 
         int target = 3 + w + n / 3;
-        var round = new LevelStatManager.RoundStats { NumberOfSwipes = 16 + w };
+        var round = new LevelStatManager.RoundStats { NumberOfSwipes = 16 - 5 * (n * 3 / Levels) + w };
         round.Set("colour1", target).Set("colour2", target).Set("colour3", target).Set("colour4", green ? target : 0);
         round.SetBubbles(w >= 2 && n % 2 == 1 ? 1 + w / 3 : 0);
         bool glass = w >= 4 && n % 3 == 2;

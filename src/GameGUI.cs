@@ -53,10 +53,9 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
     }
 
     /// <summary>
-    /// This cast only succeeds while the Normal (touch) menu is current, so reading it in the
-    /// controller layout throws.
+    /// Only the Normal (touch) menu has a vibration toggle; null in the controller layout.
     /// </summary>
-    public ToggleControl VibrateToggleControl => ((MenuContentDefault)currentMenuChild).VibrateToggleControl;
+    public ToggleControl VibrateToggleControl => (currentMenuChild as MenuContentDefault)?.VibrateToggleControl;
 
     public static MenuType CurrentMenuType => instance.currentMenuType;
 
@@ -265,6 +264,9 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
 
         currentMenuChild.restartBtn.Btn.onClick.AddListener(ActivateInGameMenu);
         currentMenuChild.worldBtn.Btn.onClick.AddListener(ActivateInGameMenu);
+        // After the menu closes, the round restarts the level or ends it as quit and shows the map.
+        currentMenuChild.restartBtn.Btn.onClick.AddListener(delegate { _RM.StartCoroutine(_RM.MenuRestartLevel()); });
+        currentMenuChild.worldBtn.Btn.onClick.AddListener(_RM.BackToMainMenu);
 
         if (currentMenuType == MenuType.Normal)
         {
@@ -279,9 +281,9 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
         {
             //!! This will assign the correct index!
             int _index = System.Array.IndexOf(currentMenuChild.LangToggles, item);
-            // Fires on both on and off changes. LangBtnAnimationState sets isOn on every toggle,
-            // so it can trigger these listeners.
-            item.Toggle.onValueChanged.AddListener((bool val) => { ChangeLanguage(_index); });
+            // Switching a toggle on changes the language; then the toggles show the current
+            // language only, as a group does (switching the current one off turns it back on).
+            item.Toggle.onValueChanged.AddListener((bool val) => { if (val) ChangeLanguage(_index); LangBtnAnimationState((int)LocalisationManager.CurrentLang); });
             
         }
 
@@ -294,6 +296,7 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
 
         _Xmanager.SetHintToggle(arg0);
         PlaySoundChild.PlayStaticSFXClip(51, true, false);
+        ISaveMethod();
     }
 
     void SetMenuObjType(MenuType controller = MenuType.NotSet)
@@ -644,6 +647,7 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
         // ES2
         ES2.Save(settings_sfxToggle, GameControl.currentDir + "Sound.es?tag=sfxToggleOn");
         ES2.Save(settings_musicToggle, GameControl.currentDir + "Sound.es?tag=musicToggleOn");
+        ES2.Save(currentMenuChild.hintToggle.IsOn, GameControl.currentDir + "Sound.es?tag=hintToggleOn");
 
         // ES3
         SaveES3Data();
@@ -663,6 +667,7 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
 
 
             ES3.Save("musicToggleOn", settings_musicToggle,  GameControl.currentDir + "Sound.es3");
+            ES3.Save("hintToggleOn", currentMenuChild.hintToggle.IsOn, GameControl.currentDir + "Sound.es3");
         }
 
     }
@@ -694,6 +699,10 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
         currentMenuChild.toggleSFX.ToggleControl.SetToggleValNoSound(settings_sfxToggle);
         currentMenuChild.toggleMusic.Toggle.isOn = settings_musicToggle;
         currentMenuChild.toggleMusic.ToggleControl.SetToggleValNoSound(settings_musicToggle);
+        // The hint setting is kept beside the sound ones; on when never saved.
+        bool hint = !ES2.Exists(GameControl.currentDir + "Sound.es?tag=hintToggleOn") || ES2.Load<bool>(GameControl.currentDir + "Sound.es?tag=hintToggleOn");
+        SetHint(hint);
+        _Xmanager.SetHintToggle(hint);
 
         currentMenuChild.ILoadMethod();
 

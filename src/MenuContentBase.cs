@@ -88,7 +88,7 @@ public abstract class MenuContentBase : MonoBehaviour, SavingScript, SavingAsset
         _Stats.MStart();
 
         SetMenuType = setMenuType;
-
+        OrientationToggle.Toggle.onValueChanged.AddListener(delegate { SwitchOrientation(); });
     }
 
     public abstract string ISaveID { get; }
@@ -101,7 +101,7 @@ public abstract class MenuContentBase : MonoBehaviour, SavingScript, SavingAsset
     public virtual void ILoadMethod()
     {
         OrientationControl.ILoadMethod();
-
+        OrientationTglControl.SetToggleValNoSound(OrientationControl.IsPortrait);
     }
 
     public virtual void IResetSave()
@@ -114,6 +114,7 @@ public abstract class MenuContentBase : MonoBehaviour, SavingScript, SavingAsset
     /// </summary>
     protected void SwitchOrientation()
     {
+        OrientationControl.IsPortrait = getOrientation;
         OrientationControl.ChangeOrientation(getOrientation);
         ISaveMethod();
     }

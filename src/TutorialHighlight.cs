@@ -280,6 +280,7 @@ public class TutorialHighlight : MonoBehaviour {
         
         yield return new WaitUntil(() => _Game._XManScript_._TortevoPreparingGrid == false);
         if (GetCurrentTutInput == PlayerInput.User) {
+            RemoveAllHighlights();
             _TutLines.StopLineCoroutine();
             _TutLines.StopLines();
             _UITut.Hidehand();

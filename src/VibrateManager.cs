@@ -39,6 +39,20 @@ public class VibrateManager : MonoBehaviour, SavingSystem.SavingScript, SavingSy
 
     void Start() {
         ILoadMethod();
+        JoinToggle();
+        GameGUI.onMenuChanged += JoinToggle;
+    }
+
+    void OnDestroy() {
+        GameGUI.onMenuChanged -= JoinToggle;
+    }
+
+    /// <summary>
+    /// Each menu swap builds a new touch menu with its own toggle (the controller menu has none).
+    /// </summary>
+    void JoinToggle() {
+        if (_ToggleControl == null)
+            return;
         _ToggleControl.SetToggleValNoSound(shouldVibrate);
         _ToggleControl.Toggle.onValueChanged.AddListener(ShouldDoVibrate);
     }

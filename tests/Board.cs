@@ -1,21 +1,96 @@
-// Reads the board out of a `dump Board/Grid`: which cells hold a seed, by column.
+// Reads the board out of a `dump Board/Grid` (each cell's seed colour) and finds a path of
+// same-coloured seeds in the form of a named target shape, in any turn or mirror image.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 
-public static class Board
+public class Board
 {
-    /// <summary>The number of seeds in each column of the first grid dump in the output.</summary>
-    public static Dictionary<int, int> SeedsPerColumn(string output)
+    /// <summary>The colour of the seed in each cell (row, column); cells without a seed are missing.</summary>
+    public readonly Dictionary<(int row, int col), int> Seeds = new Dictionary<(int, int), int>();
+    public readonly int Columns;
+
+    /// <summary>The first grid dump in the output.</summary>
+    public Board(string output)
     {
-        var seeds = new Dictionary<int, int>();
-        int col = -1, start = output.IndexOf("Grid\n");
+        int row = -1, col = -1, start = output.IndexOf("Grid\n");
+        Assert(start >= 0, "no grid dump");
+        var cols = new HashSet<int>();
         foreach (string line in output.Substring(start + 5).Split('\n'))
         {
             if (!line.StartsWith("  ")) break;
-            Match m = Regex.Match(line, @"^    Col(\d+) \[");
-            if (m.Success) { col = int.Parse(m.Groups[1].Value); if (!seeds.ContainsKey(col)) seeds[col] = 0; }
-            else if (line.StartsWith("      Seed [")) seeds[col]++;
+            Match m;
+            if ((m = Regex.Match(line, @"^  Row(\d+)$")).Success) row = int.Parse(m.Groups[1].Value);
+            else if ((m = Regex.Match(line, @"^    Col(\d+) \[")).Success) cols.Add(col = int.Parse(m.Groups[1].Value));
+            else if ((m = Regex.Match(line, @"^      Seed \[.*color=(\d+)")).Success) Seeds[(row, col)] = int.Parse(m.Groups[1].Value);
         }
-        return seeds;
+        Columns = cols.Count;
     }
+
+    Board(Board from) { Seeds = new Dictionary<(int, int), int>(from.Seeds); Columns = from.Columns; }
+
+    /// <summary>This board with one more seed of that colour on top of the column.</summary>
+    public Board With(int col, int colour) { var b = new Board(this); b.Seeds[(InColumn(col), col)] = colour; return b; }
+
+    public int InColumn(int col) { return Seeds.Keys.Count(k => k.col == col); }
+
+    /// <summary>Whether every column's seeds stand on one another from the bottom row up.</summary>
+    public bool Settled() { return Seeds.Keys.All(k => k.row == 0 || Seeds.ContainsKey((k.row - 1, k.col))); }
+
+    static readonly (int, int)[] Steps = { (0, 1), (1, 0), (0, -1), (-1, 0) };
+
+    /// <summary>The turns a shape's path takes, as step-direction changes: 0 straight on, 1 a right
+    /// angle (either way), and for the square the way back.</summary>
+    static bool Fits(string shape, List<int> dirs)
+    {
+        bool Turn(int a, int b) { return (a + b) % 2 == 1; }
+        switch (shape)
+        {
+            case "Dash": return dirs.Count == 1;
+            case "3Line": return dirs.Count == 2 && dirs[0] == dirs[1];
+            case "Line": return dirs.Count == 3 && dirs.All(d => d == dirs[0]);
+            case "Corner": return dirs.Count == 2 && Turn(dirs[0], dirs[1]);
+            case "L": return dirs.Count == 3 && Turn(dirs[0], dirs[2]) && (dirs[0] == dirs[1] || dirs[1] == dirs[2]);
+            case "Z": return dirs.Count == 3 && dirs[0] == dirs[2] && Turn(dirs[0], dirs[1]);
+            case "Square": return dirs.Count == 3 && Turn(dirs[0], dirs[1]) && dirs[2] == (dirs[0] + 2) % 4;
+        }
+        throw new ArgumentException("unknown shape " + shape);
+    }
+
+    /// <summary>A path of same-coloured seeds in the form of the shape, or null.</summary>
+    public List<(int row, int col)> Find(string shape, Func<int, bool> colourAllowed = null)
+    {
+        foreach (var start in Seeds.Keys.OrderBy(k => k))
+        {
+            if (colourAllowed != null && !colourAllowed(Seeds[start])) continue;
+            var path = Walk(shape, new List<(int, int)> { start }, new List<int>());
+            if (path != null) return path;
+        }
+        return null;
+    }
+
+    List<(int, int)> Walk(string shape, List<(int, int)> path, List<int> dirs)
+    {
+        if (dirs.Count > 0 && Fits(shape, dirs)) return path;
+        if (dirs.Count == 3) return null;
+        var (r, c) = path[path.Count - 1];
+        for (int d = 0; d < 4; d++)
+        {
+            var next = (r + Steps[d].Item1, c + Steps[d].Item2);
+            if (!Seeds.TryGetValue(next, out int colour) || colour != Seeds[path[0]] || path.Contains(next)) continue;
+            var found = Walk(shape, new List<(int, int)>(path) { next }, new List<int>(dirs) { d });
+            if (found != null) return found;
+        }
+        return null;
+    }
+
+    /// <summary>The player's commands that trace a path: press, a drag through each cell, release.</summary>
+    public static string Trace(List<(int row, int col)> path)
+    {
+        string Cell((int row, int col) p) { return "Board/Grid/Row" + p.row + "/Col" + p.col; }
+        return "press " + Cell(path[0]) + "\nframes 3\n" + string.Concat(path.Skip(1).Select(p => "drag " + Cell(p) + "\nframes 3\n")) + "release\n";
+    }
+
+    static void Assert(bool ok, string message) { if (!ok) throw new InvalidOperationException(message); }
 }

@@ -16,7 +16,7 @@ public class RoundTests
         string dir = HostRun.NewDataDir();
         string output = HostRun.Run(Level2(dir) + "dump Board/Grid\ndump Statues\ndump RoundUI\n", dir);
         Assert.Contains("Analytics: StartLevel level=2 world=0 level_iD=3", output);
-        Assert.Equal(7, Board.SeedsPerColumn(output).Count);
+        Assert.Equal(7, new Board(output).Columns);
         Assert.Contains("\n  Row4\n", output);
         Assert.Contains("Red [Animator inIce=False isObj=True", output);
         Assert.Contains("Blue [Animator inIce=False isObj=True", output);
@@ -32,8 +32,7 @@ public class RoundTests
     {
         string dir = HostRun.NewDataDir();
         string output = HostRun.Run(Level2(dir) + "dump Board/Grid\npress Board/Grid/Row4/Col3\nrelease\nwait 2\ndump Board/Grid\n", dir);
-        int second = output.LastIndexOf("Grid\n");
-        Assert.Equal(Board.SeedsPerColumn(output)[3] + 1, Board.SeedsPerColumn(output.Substring(second))[3]);
+        Assert.Equal(new Board(output).InColumn(3) + 1, new Board(output.Substring(output.LastIndexOf("Grid\n"))).InColumn(3));
     }
 
     [Fact]
@@ -42,8 +41,87 @@ public class RoundTests
         string dir = HostRun.NewDataDir();
         string fill = "press Board/Grid/Row4/Col3\nrelease\nwait 2\n";
         string output = HostRun.Run(Level2(dir) + fill + fill + "dump Board/Grid\n" + fill + "dump Board/Grid\ndump RoundUI/SwipeCounter\n", dir);
-        int second = output.LastIndexOf("Grid\n");
-        Assert.Equal(5, Board.SeedsPerColumn(output)[3]);
-        Assert.Equal(Board.SeedsPerColumn(output), Board.SeedsPerColumn(output.Substring(second)));
+        Board full = new Board(output), after = new Board(output.Substring(output.LastIndexOf("Grid\n")));
+        Assert.Equal(5, full.InColumn(3));
+        Assert.Equal(full.Seeds, after.Seeds);
+    }
+}
+
+public class TraceTests
+{
+    static HostSession OpenLevel(string dir, int level)
+    {
+        HostRun.Run(MapTests.ToTheMap, dir);
+        SavedProgress.Unlocked(dir, 0, level);
+        var session = new HostSession(dir);
+        session.Send(MapTests.ToTheMapAgain + "click LevelSelectState/Worlds/World0/Button\nwait 1\nclick LevelSelectState/Worlds/World" + level + "/Button\nwait 3\n");
+        return session;
+    }
+
+    static string Shape(string dump) { return System.Text.RegularExpressions.Regex.Match(dump, "Name \\[Text \"(\\w+)\"\\]").Groups[1].Value; }
+
+    [Fact]
+    public void TracingTheTargetShapeClearsItsSeedsAndSpendsASwipe()
+    {
+        using (HostSession session = OpenLevel(HostRun.NewDataDir(), 2))
+        {
+            string look = session.Send("dump Board/Grid\ndump RoundUI/TargetShape\n");
+            Board before = new Board(look);
+            var path = before.Find(Shape(look));
+            Assert.NotNull(path);
+            string after = session.Send(Board.Trace(path) + "wait 4\ndump Board/Grid\ndump Statues\ndump RoundUI\n");
+            Board board = new Board(after);
+            Assert.Equal(before.Seeds.Count - path.Count, board.Seeds.Count);
+            Assert.True(board.Settled());
+            string statue = new[] { "Red", "Blue", "Purple", "Green" }[before.Seeds[path[0]]];
+            Assert.Matches("  " + statue + " \\[.*\n    Count \\[Text \"" + System.Math.Max(0, 3 - path.Count) + "\"\\]", after);
+            Assert.Matches("SwipeCounter \\[.*\n    Count \\[Text \"15\"\\]", after);
+            Assert.Contains("TargetShape [", after);
+        }
+    }
+
+    [Fact]
+    public void APathThatIsNotTheTargetShapeLeavesTheBoard()
+    {
+        using (HostSession session = OpenLevel(HostRun.NewDataDir(), 2))
+        {
+            string look = session.Send("dump Board/Grid\ndump RoundUI/TargetShape\n");
+            Board before = new Board(look);
+            string wrong = Shape(look) == "Dash" ? "3Line" : "Dash";
+            var path = before.Find(wrong);
+            string after = session.Send(Board.Trace(path) + "wait 3\ndump Board/Grid\ndump RoundUI\n");
+            Assert.Equal(before.Seeds, new Board(after).Seeds);
+            Assert.Contains("Count [Text \"16\"]", after);
+            Assert.Contains("wrong=True", after);
+        }
+    }
+
+    [Fact]
+    public void MeetingEveryGoalWinsAndTheMapKeepsItAfterARestart()
+    {
+        string dir = HostRun.NewDataDir();
+        using (HostSession session = OpenLevel(dir, 2))
+        {
+            Bot.Play(session, colour => true);
+            Assert.Contains("Analytics: LevelWin", session.Output.ToString());
+            session.Send("wait 8\n");
+        }
+        string output = HostRun.Run(MapTests.ToTheMapAgain + "click LevelSelectState/Worlds/World0/Button\nwait 1\ndump LevelSelectState/Worlds/World2/Button\ndump LevelSelectState/Worlds/World3/Button\n", dir);
+        Assert.Contains("Completed", output.Substring(0, output.IndexOf("worldNum=3")));
+        Assert.Contains("unlocked=True", output.Substring(output.IndexOf("worldNum=3")));
+    }
+
+    [Fact]
+    public void RunningOutOfSwipesFailsTheLevel()
+    {
+        string dir = HostRun.NewDataDir();
+        using (HostSession session = OpenLevel(dir, 7))
+        {
+            Bot.Play(session, colour => colour != 3);
+            Assert.True(session.Output.ToString().Contains("Analytics: LevelFailed"), session.Output.ToString());
+            string map = session.Send("wait 8\ndump LevelSelectState/Worlds/World7/Button\n");
+            Assert.Contains("buttonMode=1", map);
+            Assert.DoesNotContain("Completed", map);
+        }
     }
 }
