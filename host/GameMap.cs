@@ -24,14 +24,22 @@ static class GameMap
 
         LevelMoodsManager moods = Moods(root.transform, out EnvironmentObj[][] scenery);
         Transform dreams = Make("Dreams", null).transform;
+        DreamParent dreamParent = Make("DreamParent", null, typeof(AudioSource), typeof(Animator), typeof(DreamParent)).GetComponent<DreamParent>();
+        dreamParent.GetComponent<AudioSource>().clip = new AudioClip("DreamLoop", 30f);
+        dreamParent.defaultDreamTime = 3f;
+        dreamParent.Set("dreamShowParent", Make("Showing", dreamParent.transform).transform).Set("dreamHiddentParent", dreams)
+            .Set("dreamBubbleAnim", dreamParent.GetComponent<Animator>()).Set("aSource", dreamParent.GetComponent<AudioSource>());
         var worlds = new World[Worlds];
+        var theDreams = new TheDream[Worlds];
         Transform worldsParent = UI("Worlds", root.transform).transform;
         for (int w = 0; w < Worlds; w++)
         {
-            TheDream dream = Make("Dream" + w, dreams, typeof(Animator), typeof(TheDream)).GetComponent<TheDream>();
-            dream.Set("_Anim", dream.GetComponent<Animator>());
+            TheDream dream = theDreams[w] = Make("Dream" + w, dreams, typeof(Animator), typeof(TheDream)).GetComponent<TheDream>();
+            dream.Set("_Anim", dream.GetComponent<Animator>()).Set("_LevelDreams", Dreams(w));
             worlds[w] = World(w, worldsParent, dream);
         }
+        dreamParent.Set("dreams", theDreams);
+        wm.Set("_DreamParent", dreamParent);
 
         GameObject back = Make("Back", root.transform, typeof(WorldBackButton));
         GenericUIPanel backPanel = Panel("Button", back.transform);
@@ -69,7 +77,7 @@ static class GameMap
     static void Sounds()
     {
         SoundController sound = Make("SoundController", null, typeof(SoundController)).GetComponent<SoundController>();
-        sound.SFXCount = 64;
+        sound.SFXCount = 69;
         sound.SFXSounds = new SoundController.SFXSound[sound.SFXCount];
         for (int i = 0; i < sound.SFXCount; i++)
             sound.SFXSounds[i] = new SoundController.SFXSound { clipID = i, Name = "sfx" + i, SoundClip = Resources.Load("SFX/sfx" + i) as AudioClip };
@@ -135,6 +143,15 @@ static class GameMap
 
     /// <summary>One world: child 0 the button, child 1 the levels, child 2 its decoration, child 3 the
     /// star flowers shown in Level mode.</summary>
+    /// <summary>The dreams of a world: its levels 2 and 5 each show one when completed.</summary>
+    static List<LevelDream> Dreams(int w)
+    {
+        var dreams = new List<LevelDream>();
+        foreach (int n in new[] { 2, 5 })
+            dreams.Add(new LevelDream { levelNumber = (DreamLevelNumber)n, dreamNumber = (DreamNumber)((w + n) % 8), dreamButtonIcon = new Sprite("dream" + n), dreamTime = 3f, angle = 45f * n });
+        return dreams;
+    }
+
     static World World(int w, Transform parent, TheDream dream)
     {
         GameObject g = UI("World" + w, parent, typeof(World));
@@ -199,7 +216,7 @@ static class GameMap
     /// The rule for level n (0 to 7) of world w. The actual level id runs 1 to 64. The first four levels
     /// use three colours (red, blue, purple), the rest add green. Levels 0-2 are easy, 3-5 medium, 6-7
     /// hard: swipes grow with the world from 16 (easy), 11 (medium) or 6 (hard), colour targets from 3
-    /// to 12 with world and level. Bubbles come on odd levels from world 2, glass on levels 2 and 5 from
+    /// to 7 with world and level. Bubbles come on odd levels from world 2, glass on levels 2 and 5 from
     /// world 4 (red and purple statues iced). World 0 uses only the short shapes, world 1 leaves out Z.
     /// </summary>
     static void Level(LevelStat level, int w, int n)
@@ -213,7 +230,7 @@ static class GameMap
             .Set("hasColOne", true).Set("hasColTwo", true).Set("hasColThree", true).Set("hasColFour", green)
             .Set("shapesNOTToInclude", excluded);
 
-        int target = 3 + w + n / 3;
+        int target = 3 + w / 2 + n / 4;
         var round = new LevelStatManager.RoundStats { NumberOfSwipes = 16 - 5 * (n * 3 / Levels) + w };
         round.Set("colour1", target).Set("colour2", target).Set("colour3", target).Set("colour4", green ? target : 0);
         round.SetBubbles(w >= 2 && n % 2 == 1 ? 1 + w / 3 : 0);

@@ -11,6 +11,7 @@ static class GameScene
         cam.AddComponent<Animator>();
         GameMap.Build();
         GameBoard.Build();
+        GameTutorial.Build();
         GameGUI gui = GameMenu.Build(cam);
         gui.Set("WorldManager", Find<WorldManager>()).Set("_RM", Find<RoundManager>()).Set("GameMScript", Find<GameManager>())
             .Set("_Game", Find<Game>()).Set("_Xmanager", Find<XManager>()).Set("_backButton", Find<WorldBackButton>());

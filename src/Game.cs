@@ -25,7 +25,8 @@ public class Game : MonoBehaviour
     private GameManager _GameManager;
 
     /// <summary>
-    /// Set by the tutorial: the current world-0 tutorial level is being played.
+    /// A tutorial level (world 0, level 0 or 1) is being played: set as its round starts, cleared when
+    /// the tutorial ends.
     /// </summary>
     internal static bool IsPlayingTutorial;
     internal bool IsPlayTutorial;
@@ -61,6 +62,7 @@ public class Game : MonoBehaviour
         EndProcessing = false;
         ShapeSwiping = false;
         GameInputMode = 3;
+        IsPlayingTutorial = level.worldId == 0 && level.levelId <= 1;
         IsPlayTutorial = IsPlayingTutorial;
         tutorialLevel = level.levelId;
         gameplayMode = IsPlayTutorial ? 4 : 0;
@@ -148,14 +150,15 @@ public class Game : MonoBehaviour
 
     /// <summary>
     /// NormalGamePlay within the tutorial's step: a tap step takes only a throw into its column, a
-    /// swipe step only a swipe from one of its cells, and the AI's step nothing.
+    /// swipe step only a swipe from one of its cells, a free (User) step any move, and past the last
+    /// step nothing.
     /// </summary>
     internal int TutGamePlay(GameObject cell, out bool success, ref bool functionStillValid, bool quickThrow)
     {
         success = false;
         TutorialHighlight.PlayerInput input = _TutHL.GetCurrentTutInput;
         XBackground bg = cell != null ? cell.GetComponent<XBackground>() : null;
-        if (bg == null || input == TutorialHighlight.PlayerInput.AI || input == TutorialHighlight.PlayerInput.None)
+        if (bg == null || input == TutorialHighlight.PlayerInput.None)
             return 2;
         if (input == TutorialHighlight.PlayerInput.Tap)
         {

@@ -74,6 +74,7 @@ public class GameManager : MonoBehaviour
     }
     public void ExitToMenu()
     {
+        _Game._RM_.BackToMainMenu();
     }
 
 

@@ -86,6 +86,8 @@ public class GameMode : MonoBehaviour
     {
         _Game.RoundReady = false;
         yield return StartCoroutine(_XManager.PrepareGrid());
+        if (_Game.IsPlayTutorial)
+            StartCoroutine(_Game._TutHL.MStart());
         _CursorControl.NewLevel();
         _Game.RoundReady = true;
         _Game.GameInputMode = (int)InputManager.Context.Gameplay;

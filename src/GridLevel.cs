@@ -1,25 +1,37 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 /// <summary>
 /// The layout of the level being played, drawn from its data when the level starts: the bottom rows
 /// start filled with seeds of the level's colours (the top emptyRows rows are left for throws), the
 /// level's bubbles sit on seeds in cells of state 1, each piece of glass holds a seed of its colour
-/// in a cell of state 4, and the shape queue opens with ten of the level's shapes.
+/// in a cell of state 4, and the shape queue opens with ten of the level's shapes. A level with a
+/// fixed Layout (the tutorial levels) starts with its seeds and shapes instead.
 /// </summary>
 public class GridLevel
 {
+    /// <summary>
+    /// The seeds of a level's start row by row from the bottom, one colour digit per column ('.' and
+    /// rows left out are empty), and the ids of its first shapes (digits in ShapeManager._ShapeNames
+    /// order), repeated to ten.
+    /// </summary>
+    [Serializable]
+    public class Layout { public int world, level; public string[] rows; public string shapes; }
+
     const int emptyRows = 2;
     const int bubbleState = 1, iceState = 4;
 
     readonly int[] cellStates;
     readonly int[] cellColours;
     readonly List<int> shapes = new List<int>();
+    readonly string fixedShapes;
 
     /// <summary>
     /// colours are the colour numbers the level throws (RoundManager.AvailableColours).
     /// </summary>
-    internal GridLevel(LevelStat level, int rows, int columns, int[] colours)
+    internal GridLevel(LevelStat level, int rows, int columns, int[] colours, Layout layout)
     {
         LevelStatManager.RoundStats round = level.rounds[0];
         int filled = Mathf.Clamp(rows - emptyRows, 0, rows) * columns;
@@ -28,8 +40,12 @@ public class GridLevel
         var freeCells = new List<int>();
         for (int i = 0; i < cellColours.Length; i++)
         {
-            cellColours[i] = i < filled ? colours[Random.Range(0, colours.Length)] : -1;
-            if (i < filled) freeCells.Add(i);
+            if (layout == null)
+                cellColours[i] = i < filled ? colours[Random.Range(0, colours.Length)] : -1;
+            else
+                cellColours[i] = i / columns < layout.rows.Length && char.IsDigit(layout.rows[i / columns][i % columns])
+                    ? layout.rows[i / columns][i % columns] - '0' : -1;
+            if (cellColours[i] >= 0) freeCells.Add(i);
         }
 
         int[] glass = ((LevelStatManager.GlassFeature)round).numberOfGlassPerColours;
@@ -41,6 +57,7 @@ public class GridLevel
 
         for (int i = 0; i < ShapeManager._ShapeNames.Length; i++)
             if (level.hasShape(ShapeManager._ShapeNames[i])) shapes.Add(i);
+        fixedShapes = layout?.shapes;
     }
 
     /// <summary>
@@ -62,12 +79,13 @@ public class GridLevel
     internal int GetColour(int cellNum) { return cellColours[cellNum]; }
 
     /// <summary>
-    /// Ten shapes drawn from the level's shapes (every shape when the level leaves them all out).
+    /// Ten shapes: the layout's, else drawn from the level's shapes (every shape when the level leaves
+    /// them all out).
     /// </summary>
     internal void LoadStartingShapes(out int[] start)
     {
         start = new int[10];
         for (int i = 0; i < start.Length; i++)
-            start[i] = shapes.Count > 0 ? shapes[Random.Range(0, shapes.Count)] : Random.Range(0, ShapeManager._ShapeNames.Length);
+            start[i] = !string.IsNullOrEmpty(fixedShapes) ? fixedShapes[i % fixedShapes.Length] - '0' : shapes.Count > 0 ? shapes[Random.Range(0, shapes.Count)] : Random.Range(0, ShapeManager._ShapeNames.Length);
     }
 }

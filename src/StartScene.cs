@@ -2,7 +2,7 @@ using GenericUI;
 using UnityEngine;
 
 /// <summary>
-/// Calls the menu loader once on start; the loader has no body here.
+/// Loads the game scene, behind the loading panel, once on start.
 /// </summary>
 public class StartScene : MonoBehaviour
 {
@@ -14,5 +14,6 @@ public class StartScene : MonoBehaviour
 
     public void LoadMainMenu()
     {
+        GameLoad.LoadAScene("GameScene", GameLoad.LoadSceneType.main);
     }
 }

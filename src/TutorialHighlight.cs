@@ -62,8 +62,11 @@ public class TutorialHighlight : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// AI is the old name of the guided swipe.
+    /// </summary>
     internal enum PlayerInput {
-        Swipe, Tap, None, User, AI, HybridMove
+        Swipe, Tap, None, User, HybridMove, AI = Swipe
     }
 
     public Transform[] highlights;

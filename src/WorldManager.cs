@@ -269,6 +269,9 @@ public class WorldManager : MonoBehaviour
     {
         LevelStatManager statMan = world._LevelStatM_;
         int level = statMan.LastPlayedLevel;
+        // Winning the last level of the game plays the ending.
+        if (statMan.levels_[level].ActualLvlID == 64)
+            GameLoad.LoadAScene("End-Narrative", GameLoad.LoadSceneType.end);
         BackToLevels();
         Worlds[level].AfterLevelAcheived(levelWasAchieved, true, statMan.levels_[level].numberOfStarsAchieved, false, true);
         if (!levelWasAchieved)

@@ -25,6 +25,10 @@ public class XManager : MonoBehaviour
     [SerializeField] private Transform xParent;
     [SerializeField] private Transform seedHand;
     [SerializeField] private float prepareTime = 0.5f;
+    /// <summary>
+    /// Levels dealt from a fixed layout rather than at random (the tutorial levels).
+    /// </summary>
+    [SerializeField] private List<GridLevel.Layout> layouts;
 
     [SerializeField] internal Game _Game_;
     [SerializeField] internal ShapeManager _ShapeManager_;
@@ -76,7 +80,8 @@ public class XManager : MonoBehaviour
         NumberOfShuffles = NumberOfSwipes = numberBelowSlides = 0;
         roundRewarding = Shuffling = false;
         _ColsActiveInSliding.Clear();
-        _GridLevel = new GridLevel(level, numberOfRows, numberOfColums, _RM.AvailableColours);
+        _GridLevel = new GridLevel(level, numberOfRows, numberOfColums, _RM.AvailableColours,
+            layouts.Find(l => l.world == level.worldId && l.level == level.levelId));
         if (GridCells.Count == 0)
             BuildGrid();
     }

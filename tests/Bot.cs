@@ -8,18 +8,21 @@ public static class Bot
 {
     public const int Rows = 5;
 
-    /// <summary>Plays until the level is won or failed, or no move is left.</summary>
+    /// <summary>Plays until the level is won or failed, or no move is left. A path in a colour whose goal
+    /// is not met yet comes first.</summary>
     public static void Play(HostSession session, Func<int, bool> colourAllowed, int maxMoves = 150)
     {
         for (int move = 0; move < maxMoves; move++)
         {
             string all = session.Output.ToString();
             if (all.Contains("Analytics: LevelWin") || all.Contains("Analytics: LevelFailed")) return;
-            string look = session.Send("dump Board/Grid\ndump Board/Seeds\ndump RoundUI/TargetShape\n");
+            string look = session.Send("dump Board/Grid\ndump Board/Seeds\ndump RoundUI/TargetShape\ndump Statues\n");
             if (!look.Contains("Grid\n")) return;
             var board = new Board(look);
             string shape = Regex.Match(look, "Name \\[Text \"(\\w+)\"\\]").Groups[1].Value;
-            var path = board.Find(shape, colourAllowed);
+            string[] statues = { "Red", "Blue", "Purple", "Green" };
+            bool Needed(int c) { return colourAllowed(c) && !Regex.IsMatch(look, "\n  " + statues[c] + " \\[Animator [^\\]]*complete=True"); }
+            var path = board.Find(shape, Needed) ?? board.Find(shape, colourAllowed);
             if (path != null) { session.Send(Board.Trace(path) + "wait 3\n"); continue; }
             Match next = Regex.Match(look.Substring(look.IndexOf("Seeds\n")), "\n  Seed \\[Animator active=True color=(\\d+)");
             if (!next.Success) { session.Send("wait 1\n"); continue; }

@@ -49,7 +49,7 @@ public class RoundTests
 
 public class TraceTests
 {
-    static HostSession OpenLevel(string dir, int level)
+    public static HostSession OpenLevel(string dir, int level)
     {
         HostRun.Run(MapTests.ToTheMap, dir);
         SavedProgress.Unlocked(dir, 0, level);

@@ -459,7 +459,7 @@ namespace UnityEngine
         {
             foreach (Behaviour b in t.gameObject.components.OfType<Behaviour>().ToList())
             {
-                if (nowActive) Activate(b);
+                if (nowActive) { if (!t.gameObject.activeInHierarchy) return; Activate(b); }
                 else { Deactivate(b); foreach (Coroutine c in coroutines) if (c.owner == b) c.done = true; }
             }
             foreach (Transform d in t.children.ToList()) if (d.gameObject.activeFlag) HierarchyActiveChanged(d, nowActive);

@@ -29,5 +29,13 @@ namespace GamePlay.Shape_Interaction
             //ReturnObject
             Invoke("ReturnObject", 2);
         }
+
+        /// <summary>
+        /// Once the hide animation is over, the line goes back out of use.
+        /// </summary>
+        void ReturnObject()
+        {
+            gameObject.SetActive(false);
+        }
     }
 }

@@ -1,0 +1,47 @@
+using Xunit;
+
+public class EndingTests
+{
+    [Fact]
+    public void WinningTheLastLevelPlaysTheEndingThenTheMapShowsItDone()
+    {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(MapTests.ToTheMap, dir);
+        for (int world = 0; world < 8; world++)
+            for (int level = 0; level < 8; level++)
+                if (world < 7 || level < 7) SavedProgress.Achieved(dir, world, level, 0, 1);
+        SavedProgress.Unlocked(dir, 7, 7);
+        using (var session = new HostSession(dir))
+        {
+            session.Send(MapTests.ToTheMapAgain + "wait 2\nclick LevelSelectState/Worlds/World7/Button\nwait 1\nclick LevelSelectState/Worlds/World7/Button\nwait 3\n");
+            Bot.Play(session, colour => true);
+            Assert.Contains("Analytics: LevelWin level=7 world=7 level_iD=64", session.Output.ToString());
+            Assert.Contains("scene: End-Narrative", session.Send("wait 6\ndump\n"));
+            string back = session.Send("wait 20\ndump\nclick LevelSelectState/Worlds/World7/Button\nwait 1\ndump LevelSelectState/Worlds/World7/Button\n");
+            Assert.Contains("scene: GameScene", back);
+            Assert.Contains("Completed", back.Substring(back.LastIndexOf("Button [")));
+        }
+    }
+}
+
+public class DreamTests
+{
+    [Fact]
+    public void AWonLevelWithADreamShowsItsDreamButtonWhichPlaysTheDreamAgainAndAgain()
+    {
+        using (HostSession session = TraceTests.OpenLevel(HostRun.NewDataDir(), 2))
+        {
+            Bot.Play(session, colour => true);
+            Assert.Contains("Analytics: LevelWin level=2 world=0", session.Output.ToString());
+            const string button = "LevelSelectState/Worlds/World2/Button/Dream/DreamButton";
+            string shown = session.Send("wait 8\ndump " + button + "\nclick " + button + "\nwait 0.5\ndump DreamParent\ndump " + button + "\n");
+            Assert.StartsWith("DreamButton [Button]", shown);
+            Assert.Contains("DreamParent [AudioSource playing=DreamLoop, Animator show=True", shown);
+            Assert.Contains("DreamButton [Button not-interactable]", shown);
+            string after = session.Send("wait 5\ndump DreamParent\ndump " + button + "\nclick " + button + "\nwait 0.5\ndump DreamParent\n");
+            Assert.Contains("DreamParent [AudioSource, Animator show=True hide=True", after);
+            Assert.Contains("DreamButton [Button]", after);
+            Assert.Contains("DreamParent [AudioSource playing=DreamLoop", after.Substring(after.IndexOf("DreamButton")));
+        }
+    }
+}
