@@ -61,4 +61,18 @@ public class MapTests
         Assert.Contains("unlocked=True", output);
         Assert.DoesNotContain("  Lock", output);
     }
+
+    [Fact]
+    public void AGamepadTurnsTheWheelOpensAWorldAndGoesBackAndATapAnimatesTheScenery()
+    {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(ToTheMap, dir);
+        SavedProgress.Achieved(dir, 0, 0, 0, 1);
+        string output = HostRun.Run(ToTheMapAgain + "pad connect\nstick 0 1\nstick 0 0\nwait 1\npad south\nwait 1\ndump LevelSelectState/Worlds/World0/Button\n"
+            + "pad east\nwait 1\ndump LevelSelectState/Worlds/World0/Button\npad disconnect\npress LevelSelectState/Background\nrelease\nwait 1\ndump LevelSelectState/Moods/Mood0/Scenery\n", dir);
+        int back = output.LastIndexOf("Button [Button");
+        Assert.Contains("buttonMode=1", output.Substring(0, back));
+        Assert.Contains("buttonMode=0", output.Substring(back));
+        Assert.Matches("Mushroom0 \\[Animator [^\\]]*tap=True", output);
+    }
 }

@@ -47,6 +47,27 @@ public class RoundTests
     }
 }
 
+public class GamepadRoundTests
+{
+    static int Grown(string before, string after)
+    {
+        Board a = new Board(before), b = new Board(after);
+        return System.Linq.Enumerable.Single(System.Linq.Enumerable.Range(0, a.Columns), c => b.InColumn(c) == a.InColumn(c) + 1);
+    }
+
+    [Fact]
+    public void TheStickMovesTheCursorACellAndQuickThrowThrowsIntoItsColumn()
+    {
+        using (HostSession session = TraceTests.OpenLevel(HostRun.NewDataDir(), 2))
+        {
+            string start = session.Send("pad connect\nwait 1\ndump Board/Grid\n");
+            string first = session.Send("pad west\nwait 2\ndump Board/Grid\n");
+            string second = session.Send("stick 1 0\nstick 0 0\nwait 0.5\npad west\nwait 2\ndump Board/Grid\n");
+            Assert.Equal(Grown(start, first) + 1, Grown(first, second));
+        }
+    }
+}
+
 public class TraceTests
 {
     public static HostSession OpenLevel(string dir, int level)
