@@ -21,7 +21,7 @@ static class GameTutorial
 
         GameObject lines = Make("TutorialLines", root.transform, typeof(TutorialLines), typeof(XLineTut));
         XLineTut xLine = lines.GetComponent<XLineTut>();
-        xLine.line.lineRenderer = Hidden(Make("Line", lines.transform, typeof(LineRenderer))).GetComponent<LineRenderer>();
+        xLine.line = GameBoard.StarLine(Hidden(Make("Line", lines.transform, typeof(LineRenderer))).GetComponent<LineRenderer>());
         xLine._tutorialLines = lines.GetComponent<TutorialLines>();
         xLine._UITut = ui;
         xLine.cam = Find<Camera>();

@@ -3,11 +3,12 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the line drawers, the swipe line (XLine) and the tutorial guide line (XLineTut): the points
-/// of the line, the number of segments added, and the drawn line, shown or hidden each frame.
+/// of the line, the number of segments added, and the drawn line (a StarLine), shown or hidden each
+/// frame.
 /// </summary>
 public abstract class XLineBase : MonoBehaviour
 {
-    public Line line = new Line();
+    public GamePlay.Shape_Interaction.StarLine line;
     protected List<Vector3> targets = new List<Vector3>();
     protected int numberOfI;
 
