@@ -565,9 +565,9 @@ public class ShapeManager : MonoBehaviour
                                         {
 											if (check >= low && usercombination.Length == high)
                                             {
-												// This reads one step beyond k. For a square with a
-												// 3–4 range, that step is the fourth swipe.
-												if (_Shapes[pn].swipeCombination[i, k + 1] == usercombination[k + 1])
+												// This compares the last step: for a square with a
+												// 3–4 range, the fourth swipe.
+												if (_Shapes[pn].swipeCombination[i, usercombination.Length - 1] == usercombination[usercombination.Length - 1])
                                                 {
 													checkedShapeAndCorrect = true;
 

@@ -8,7 +8,8 @@ using UnityEngine;
 
 public static class SavedProgress
 {
-    static readonly object gate = new object();
+    /// <summary>Held while a test uses the engine stand-in in its own process (its state is static).</summary>
+    public static readonly object Gate = new object();
     const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
 
     /// <summary>Saves a level achieved with the given stars (its unlocked flag set too).</summary>
@@ -46,7 +47,7 @@ public static class SavedProgress
 
     static void Save(string dataDir, Action save)
     {
-        lock (gate)
+        lock (Gate)
         {
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
             save();
