@@ -28,7 +28,7 @@ public class Player
             string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (w[0] == "quit") break;
             try { Do(w, line.Substring(w[0].Length).Trim()); }
-            catch (Exception e) { output.WriteLine("error: " + e.Message); if (Environment.GetEnvironmentVariable("PLAYER_TRACE") != null) output.WriteLine(e); }
+            catch (Exception e) { output.WriteLine("error: " + e.Message); }
             if (Application.quitRequested) break;
         }
         output.Flush();

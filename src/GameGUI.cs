@@ -281,9 +281,9 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
         {
             //!! This will assign the correct index!
             int _index = System.Array.IndexOf(currentMenuChild.LangToggles, item);
-            // Switching a toggle on changes the language; then the toggles show the current
-            // language only, as a group does (switching the current one off turns it back on).
-            item.Toggle.onValueChanged.AddListener((bool val) => { if (val) ChangeLanguage(_index); LangBtnAnimationState((int)LocalisationManager.CurrentLang); });
+            // Fires on both on and off changes. LangBtnAnimationState sets isOn on every toggle,
+            // so it can trigger these listeners.
+            item.Toggle.onValueChanged.AddListener((bool val) => { ChangeLanguage(_index); });
             
         }
 

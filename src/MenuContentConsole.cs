@@ -208,9 +208,6 @@ public class MenuContentConsole : MenuContentBase
         // Opening any panel leaves tab mode and re-syncs the highlight index with the open panel.
         TabSelection = false;
         currentTabSelection = GetMenuPanelIndex(currentMenuPanel);
-        // The tab toggles act as a group: only the open page's tab stays on.
-        for (int i = 0; i < tabToggles.Length; i++)
-            if (i != currentTabSelection) tabToggles[i].SetToggleValNoSound(false);
         switch (menuPanel)
         {
             case MenuPanels.Normal:
