@@ -80,7 +80,7 @@ public class Player
 
     void Pad(string what)
     {
-        if (what == "connect") { if (pad == null) InputSystem.AddDevice(pad = new Gamepad()); Frames(1); return; }
+        if (what == "connect") { if (pad == null) InputSystem.AddDevice(pad = new UnityEngine.InputSystem.XInput.XInputController()); Frames(1); return; }
         if (pad == null) throw new InvalidOperationException("no gamepad connected (pad connect)");
         if (what == "disconnect") { InputSystem.RemoveDevice(pad); pad = null; Frames(1); return; }
         string[] names = { "buttonSouth", "buttonEast", "buttonNorth", "buttonWest" };

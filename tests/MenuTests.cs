@@ -92,6 +92,7 @@ public class MenuTests
         string output = HostRun.Run(MapTests.ToTheMap + "pad connect\nwait 1\npad start\nwait 1\ndump GUI/MenuParent\npad dpad/down\npad south\nwait 1\ndump " + C + "/Options/Orientation\n"
             + "pad rightShoulder\nwait 1\ndump " + C + "\npad disconnect\nwait 1\ndump GUI/MenuParent\n");
         Assert.Contains("MenuConsole(Clone) [", output);
+        Assert.Contains("Text [Text \"Xbox Select\", SetControllerText]", output);
         Assert.Contains("Orientation [Toggle off", output);
         Assert.Contains("  Audio [ElementProperties, ControllerPanel_Tab", output);
         Assert.Contains("MenuDefault(Clone) [", output.Substring(output.LastIndexOf("MenuParent")));
