@@ -127,6 +127,15 @@ static class Build
         return g.GetComponent<GenericUIToggle>();
     }
 
+    /// <summary>A sound player of that kind, kept after it has played.</summary>
+    public static PlaySoundChild SoundPlayer(string name, Transform parent, PlaySoundChild._Type type)
+    {
+        PlaySoundChild p = Make(name, parent, typeof(PlaySoundChild)).GetComponent<PlaySoundChild>();
+        p.SoundType = type;
+        p.SingleUse = false;
+        return p;
+    }
+
     public static GameObject Camera()
     {
         GameObject cam = Make("Main Camera", null, typeof(Camera));

@@ -37,13 +37,13 @@ static class GameBoard
 
         SoundBehaviours sounds = Make("Sounds", root, typeof(AudioSource), typeof(SoundBehaviours)).GetComponent<SoundBehaviours>();
         sounds.splatSource = sounds.GetComponent<AudioSource>();
-        sounds.playSoundChild = Sound("SFX", sounds.transform, PlaySoundChild._Type.SFX);
-        sounds.playVoiceSoundChild = Sound("Voice", sounds.transform, PlaySoundChild._Type.CustomSFX);
+        sounds.playSoundChild = SoundPlayer("SFX", sounds.transform, PlaySoundChild._Type.SFX);
+        sounds.playVoiceSoundChild = SoundPlayer("Voice", sounds.transform, PlaySoundChild._Type.CustomSFX);
         sounds.splat = new AudioClip("splat", 0.5f);
         sounds.pops = Clips("pop", 5);
         sounds.splats = Clips("splat", 4);
         sounds.voices = Clips("voice", 3);
-        PlaySoundChild sfx = sounds.playSoundChild, music = Sound("Music", sounds.transform, PlaySoundChild._Type.Music);
+        PlaySoundChild sfx = sounds.playSoundChild, music = SoundPlayer("Music", sounds.transform, PlaySoundChild._Type.Music);
 
         // The board: cells are laid out from Grid (row 0 at the bottom), seeds wait under Seeds.
         GameObject board = Make("Board", root, typeof(XManager), typeof(GridRestructure), typeof(ShuffleManager));
@@ -195,14 +195,6 @@ static class GameBoard
         mode.Set("_Game", game).Set("_GameManager", manager).Set("_RM", rm).Set("_RMC", rmc).Set("_XManager", xman)
             .Set("_ShapeManager", shapeManager).Set("_GridRestructure", restructure).Set("_ShuffleManager", shuffle).Set("_Score", score)
             .Set("_FlowerStarManager", stars).Set("_CursorControl", cursor).Set("_Cannon", cannon);
-    }
-
-    static PlaySoundChild Sound(string name, Transform parent, PlaySoundChild._Type type)
-    {
-        PlaySoundChild p = Make(name, parent, typeof(PlaySoundChild)).GetComponent<PlaySoundChild>();
-        p.SoundType = type;
-        p.SingleUse = false;
-        return p;
     }
 
     static AudioClip[] Clips(string name, int n)

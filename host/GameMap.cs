@@ -91,14 +91,6 @@ static class GameMap
             sound.AmbienceClips[i] = new SoundController.AmbienceSound { clipID = i, Name = "ambience" + i, audioResourceURL = "SFX/Ambience/ambience" + i };
     }
 
-    static PlaySoundChild Player(string name, Transform parent, PlaySoundChild._Type type)
-    {
-        PlaySoundChild p = Make(name, parent, typeof(PlaySoundChild)).GetComponent<PlaySoundChild>();
-        p.SoundType = type;
-        p.SingleUse = false;
-        return p;
-    }
-
     /// <summary>LevelMoodsManager with one MoodBase per world. Each mood's scenery is 8 tappable
     /// mushrooms (EnvironmentObj) under a parent that plays their sounds.</summary>
     static LevelMoodsManager Moods(Transform root, out EnvironmentObj[][] scenery)
@@ -109,9 +101,9 @@ static class GameMap
         start.clip = Resources.Load("SFX/Ambience/start") as AudioClip;
         start.loop = true;
         manager.aSource = start;
-        manager.AmbientSound = Player("Ambience", g.transform, PlaySoundChild._Type.Ambience);
-        manager.GameSoundChild = Player("SFX", g.transform, PlaySoundChild._Type.SFX);
-        manager.GameMusicChild = Player("Music", g.transform, PlaySoundChild._Type.CustomMusic);
+        manager.AmbientSound = SoundPlayer("Ambience", g.transform, PlaySoundChild._Type.Ambience);
+        manager.GameSoundChild = SoundPlayer("SFX", g.transform, PlaySoundChild._Type.SFX);
+        manager.GameMusicChild = SoundPlayer("Music", g.transform, PlaySoundChild._Type.CustomMusic);
         manager.musicURL = "SFX/Music/";
         manager.worldClipsURL = new string[Worlds];
         manager.defaultMat = new Material("default");

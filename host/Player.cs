@@ -45,21 +45,13 @@ public class Player
             case "press":
                 {
                     GameObject g = Find(rest);
-                    Pointer.current.position.SetValue(ScreenPoint(g));
+                    Vector2 point = MoveTo(g);
                     Pointer.current.press.SetPressed(true);
-                    PointerDispatch.Enter(g, ScreenPoint(g));
-                    PointerDispatch.Down(g, ScreenPoint(g));
+                    PointerDispatch.Down(g, point);
                     Frames(1);
                     break;
                 }
-            case "drag":
-                {
-                    GameObject g = Find(rest);
-                    Pointer.current.position.SetValue(ScreenPoint(g));
-                    PointerDispatch.Enter(g, ScreenPoint(g));
-                    Frames(1);
-                    break;
-                }
+            case "drag": MoveTo(Find(rest)); Frames(1); break;
             case "release":
                 Pointer.current.press.SetPressed(false);
                 PointerDispatch.Up(PointerDispatch.Hovered, Pointer.current.position.ReadValue());
@@ -108,6 +100,15 @@ public class Player
         return w[i];
     }
     static float Number(string[] w, int i) { return float.Parse(Arg(w, i), CultureInfo.InvariantCulture); }
+
+    /// <summary>The pointer moves onto the object: its screen point.</summary>
+    static Vector2 MoveTo(GameObject g)
+    {
+        Vector2 point = ScreenPoint(g);
+        Pointer.current.position.SetValue(point);
+        PointerDispatch.Enter(g, point);
+        return point;
+    }
 
     static Vector2 ScreenPoint(GameObject g)
     {
