@@ -85,6 +85,9 @@ public class Board
         return null;
     }
 
+    /// <summary>The target shape's name in a `dump RoundUI/TargetShape` (or of RoundUI).</summary>
+    public static string TargetShape(string dump) { return Regex.Match(dump, "Name \\[Text \"(\\w+)\"\\]").Groups[1].Value; }
+
     /// <summary>The player's commands that trace a path: press, a drag through each cell, release.</summary>
     public static string Trace(List<(int row, int col)> path)
     {

@@ -19,7 +19,7 @@ public static class Bot
             string look = session.Send("dump Board/Grid\ndump Board/Seeds\ndump RoundUI/TargetShape\ndump Statues\n");
             if (!look.Contains("Grid\n")) return;
             var board = new Board(look);
-            string shape = Regex.Match(look, "Name \\[Text \"(\\w+)\"\\]").Groups[1].Value;
+            string shape = Board.TargetShape(look);
             string[] statues = { "Red", "Blue", "Purple", "Green" };
             bool Needed(int c) { return colourAllowed(c) && !Regex.IsMatch(look, "\n  " + statues[c] + " \\[Animator [^\\]]*complete=True"); }
             var path = board.Find(shape, Needed) ?? board.Find(shape, colourAllowed);

@@ -14,7 +14,8 @@ public static class HostRun
         return dir;
     }
 
-    public static string Run(string script, string dataDir = null)
+    /// <summary>The start program, its standard input and output redirected.</summary>
+    public static Process Start(string dataDir)
     {
         var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
         {
@@ -23,8 +24,13 @@ public static class HostRun
             UseShellExecute = false,
             WorkingDirectory = AppContext.BaseDirectory,
         };
-        info.Environment["GAME_DATA_DIR"] = dataDir ?? NewDataDir();
-        using (Process p = Process.Start(info))
+        info.Environment["GAME_DATA_DIR"] = dataDir;
+        return Process.Start(info);
+    }
+
+    public static string Run(string script, string dataDir = null)
+    {
+        using (Process p = Start(dataDir ?? NewDataDir()))
         {
             p.StandardInput.Write(script.Replace("\r", ""));
             p.StandardInput.Close();

@@ -2,7 +2,6 @@
 // commands printed, up to a `sync` line (an unknown command, which the player answers at once).
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Text;
 using Xunit;
 
@@ -13,15 +12,7 @@ public sealed class HostSession : IDisposable
 
     public HostSession(string dataDir)
     {
-        var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
-        {
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            UseShellExecute = false,
-            WorkingDirectory = AppContext.BaseDirectory,
-        };
-        info.Environment["GAME_DATA_DIR"] = dataDir;
-        process = Process.Start(info);
+        process = HostRun.Start(dataDir);
     }
 
     public string Send(string commands)

@@ -41,7 +41,7 @@ public class MenuTests
         {
             SavedProgress.Unlocked(dir, 0, 2);
             string look = session.Send(MapTests.ToTheMapAgain + "click LevelSelectState/Worlds/World0/Button\nwait 1\nclick LevelSelectState/Worlds/World2/Button\nwait 3\ndump Board/Grid\ndump RoundUI/TargetShape\n");
-            var path = new Board(look).Find(System.Text.RegularExpressions.Regex.Match(look, "Name \\[Text \"(\\w+)\"\\]").Groups[1].Value);
+            var path = new Board(look).Find(Board.TargetShape(look));
             string traced = session.Send(Board.Trace(path) + "wait 3\ndump RoundUI/SwipeCounter\n");
             Assert.Contains("Count [Text \"15\"]", traced);
             Assert.DoesNotContain("Handheld.Vibrate", session.Output.ToString());
@@ -117,7 +117,7 @@ public class MenuTests
         using (HostSession session = TraceTests.OpenLevel(dir, 2))
         {
             string look = session.Send("dump Board/Grid\ndump RoundUI/TargetShape\n");
-            var path = new Board(look).Find(System.Text.RegularExpressions.Regex.Match(look, "Name \\[Text \"(\\w+)\"\\]").Groups[1].Value);
+            var path = new Board(look).Find(Board.TargetShape(look));
             Assert.Contains("Count [Text \"15\"]", session.Send(Board.Trace(path) + "wait 3\ndump RoundUI/SwipeCounter\n"));
             string restarted = session.Send(Open + "click " + M + "/Options/RestartButton\nwait 5\ndump RoundUI/SwipeCounter\n");
             Assert.Contains("Analytics: RestartLevel level=2", restarted);

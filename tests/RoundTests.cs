@@ -3,11 +3,14 @@ using Xunit;
 public class RoundTests
 {
     /// <summary>Opens world 0 and its level 2 (saved as unlocked): three colours, targets of 3, 16 swipes.</summary>
-    public static string Level2(string dir)
+    public static string Level2(string dir) { return Level(dir, 2); }
+
+    /// <summary>Saves world 0's level as unlocked; the commands that then open it from the start.</summary>
+    public static string Level(string dir, int level)
     {
         HostRun.Run(MapTests.ToTheMap, dir);
-        SavedProgress.Unlocked(dir, 0, 2);
-        return MapTests.ToTheMapAgain + "click LevelSelectState/Worlds/World0/Button\nwait 1\nclick LevelSelectState/Worlds/World2/Button\nwait 3\n";
+        SavedProgress.Unlocked(dir, 0, level);
+        return MapTests.ToTheMapAgain + "click LevelSelectState/Worlds/World0/Button\nwait 1\nclick LevelSelectState/Worlds/World" + level + "/Button\nwait 3\n";
     }
 
     [Fact]
@@ -72,14 +75,11 @@ public class TraceTests
 {
     public static HostSession OpenLevel(string dir, int level)
     {
-        HostRun.Run(MapTests.ToTheMap, dir);
-        SavedProgress.Unlocked(dir, 0, level);
+        string open = RoundTests.Level(dir, level);
         var session = new HostSession(dir);
-        session.Send(MapTests.ToTheMapAgain + "click LevelSelectState/Worlds/World0/Button\nwait 1\nclick LevelSelectState/Worlds/World" + level + "/Button\nwait 3\n");
+        session.Send(open);
         return session;
     }
-
-    static string Shape(string dump) { return System.Text.RegularExpressions.Regex.Match(dump, "Name \\[Text \"(\\w+)\"\\]").Groups[1].Value; }
 
     [Fact]
     public void TracingTheTargetShapeClearsItsSeedsAndSpendsASwipe()
@@ -88,7 +88,7 @@ public class TraceTests
         {
             string look = session.Send("dump Board/Grid\ndump RoundUI/TargetShape\n");
             Board before = new Board(look);
-            var path = before.Find(Shape(look));
+            var path = before.Find(Board.TargetShape(look));
             Assert.NotNull(path);
             string after = session.Send(Board.Trace(path) + "wait 4\ndump Board/Grid\ndump Statues\ndump RoundUI\n");
             Board board = new Board(after);
@@ -108,7 +108,7 @@ public class TraceTests
         {
             string look = session.Send("dump Board/Grid\ndump RoundUI/TargetShape\n");
             Board before = new Board(look);
-            string wrong = Shape(look) == "Dash" ? "3Line" : "Dash";
+            string wrong = Board.TargetShape(look) == "Dash" ? "3Line" : "Dash";
             var path = before.Find(wrong);
             string after = session.Send(Board.Trace(path) + "wait 3\ndump Board/Grid\ndump RoundUI\n");
             Assert.Equal(before.Seeds, new Board(after).Seeds);
