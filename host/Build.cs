@@ -127,6 +127,21 @@ static class Build
         return g.GetComponent<GenericUIToggle>();
     }
 
+    /// <summary>The language toggles in Langs order, in one group on the panel; none is ticked until a
+    /// script ticks the language in use.</summary>
+    public static GenericUIToggle[] LanguageToggles(Transform panel)
+    {
+        ToggleGroup group = panel.gameObject.AddComponent<ToggleGroup>();
+        return new[] { "English", "French" }.Select(language =>
+        {
+            GameObject g = UI(language, panel, typeof(UnityEngine.UI.Toggle), typeof(GenericUIToggle));
+            g.GetComponent<UnityEngine.UI.Toggle>().isOn = false;
+            g.GetComponent<UnityEngine.UI.Toggle>().group = group;
+            Label("Label", g.transform, "language_" + language.ToLowerInvariant());
+            return g.GetComponent<GenericUIToggle>();
+        }).ToArray();
+    }
+
     /// <summary>A sound player of that kind, kept after it has played.</summary>
     public static PlaySoundChild SoundPlayer(string name, Transform parent, PlaySoundChild._Type type)
     {

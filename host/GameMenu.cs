@@ -99,7 +99,13 @@ static class GameMenu
 
         Transform tabs = UI("Tabs", t).transform;
         string[] names = { "Stats", "Options", "Audio", "Language", "Credits" }, keys = { "menu_stats", "options", "menu_audio", "menu_language", "menu_credits" };
-        menu.Set("tabToggles", names.Select((n, i) => Toggle(n, tabs, keys[i], false).GetComponent<ToggleControl>()).ToArray());
+        ToggleGroup tabGroup = tabs.gameObject.AddComponent<ToggleGroup>();
+        menu.Set("tabToggles", names.Select((n, i) =>
+        {
+            GenericUIToggle tab = Toggle(n, tabs, keys[i], false);
+            tab.GetComponent<UnityEngine.UI.Toggle>().group = tabGroup;
+            return tab.GetComponent<ToggleControl>();
+        }).ToArray());
         TabSelector tabSelector = Fading<TabSelector>("TabSelector", tabs, 0.1f);
         menu.Set("TabSelector", tabSelector).Set("tabSelectorObj", tabSelector.transform);
         Prompt("SelectPrompt", t, ControllerIcons.ControllerInputType.Throw_Select);
@@ -212,8 +218,7 @@ static class GameMenu
 
     static GenericUIToggle[] Languages(MenuContentBase menu)
     {
-        Transform t = menu.LanguagePanel.transform;
-        return menu.LangToggles = new[] { Toggle("English", t, "language_english", true), Toggle("French", t, "language_french", false) };
+        return menu.LangToggles = LanguageToggles(menu.LanguagePanel.transform);
     }
 
     static GenericUIButton[] Social(Transform parent, OpenURL openURL)

@@ -37,9 +37,14 @@ static class IntroScene
 
         OrientationControl orientation = Make("Orientation", null, typeof(OrientationControl)).GetComponent<OrientationControl>();
 
-        GameObject canvas = UI("Canvas", null, typeof(Animator), typeof(NarrativeTimer));
+        GameObject canvas = UI("Canvas", null, typeof(Animator), typeof(NarrativeTimer), typeof(ClipEvents));
         NarrativeTimer narrative = canvas.GetComponent<NarrativeTimer>();
         narrative.anim = canvas.GetComponent<Animator>();
+        // The intro clip that "begin" starts: near its end it turns the music down, then it is complete.
+        ClipEvents clip = canvas.GetComponent<ClipEvents>();
+        clip.anim = narrative.anim;
+        clip.trigger = "begin";
+        clip.events = new[] { (16f, "TurnDownVolume"), (18f, "AnimationComplete") };
         narrative.orientation = orientation;
         narrative.aWindSource = Make("Wind", canvas.transform, typeof(AudioSource)).GetComponent<AudioSource>();
         narrative.aWindSource.volume = 0.6f;
@@ -47,19 +52,11 @@ static class IntroScene
         Label("Title", canvas.transform, "intro_title");
         narrative.LangUIPanel = Panel("LanguagePanel", canvas.transform);
         Label("ChooseLanguage", narrative.LangUIPanel.transform, "choose_language");
-        narrative.langToggles = new[] { LanguageToggle("English", narrative.LangUIPanel.transform), LanguageToggle("French", narrative.LangUIPanel.transform) };
+        narrative.langToggles = LanguageToggles(narrative.LangUIPanel.transform);
         narrative.LangUIContinueBtnPanel = Panel("ContinuePanel", canvas.transform);
         narrative.LangUIContinueBtn = UI("ContinueButton", narrative.LangUIContinueBtnPanel.transform, typeof(Button), typeof(GenericUIButton)).GetComponent<GenericUIButton>();
         Label("Text", narrative.LangUIContinueBtn.transform, "continue");
 
         Finish();
-    }
-
-    static GenericUIToggle LanguageToggle(string language, Transform parent)
-    {
-        GameObject g = UI(language, parent, typeof(Toggle), typeof(GenericUIToggle));
-        g.GetComponent<Toggle>().isOn = false;
-        Label("Label", g.transform, "language_" + language.ToLowerInvariant());
-        return g.GetComponent<GenericUIToggle>();
     }
 }

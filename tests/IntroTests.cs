@@ -3,7 +3,7 @@ using Xunit;
 
 public class IntroTests
 {
-    const string ChooseFrenchAndGoOn = "wait 2\nclick Canvas/LanguagePanel/French\nclick Canvas/ContinuePanel/ContinueButton\nwait 3\nkey space\nwait 6\n";
+    public const string ChooseFrenchAndGoOn = "wait 2\nclick Canvas/LanguagePanel/French\nclick Canvas/ContinuePanel/ContinueButton\nwait 3\nkey space\nwait 6\n";
 
     [Fact]
     public void FirstRunAsksForALanguageThenAKeyLoadsGameScene()
@@ -26,6 +26,22 @@ public class IntroTests
         string output = HostRun.Run("wait 2\ndump\n", dir);
         Assert.DoesNotContain("LanguagePanel [", output);
         Assert.Contains("Title [Text \"Il y a longtemps, les graines se sont endormies\"", output);
+    }
+
+    [Fact]
+    public void LeftAloneTheIntroEndsByItselfOnTheMap()
+    {
+        string output = HostRun.Run("wait 2\nclick Canvas/LanguagePanel/English\nclick Canvas/ContinuePanel/ContinueButton\nwait 25\ndump\n");
+        Assert.StartsWith("scene: GameScene", output.Substring(output.LastIndexOf("scene: ")));
+    }
+
+    [Fact]
+    public void TheLanguageTogglesAreOneGroupThatKeepsTheLastChoice()
+    {
+        string output = HostRun.Run("wait 2\nclick Canvas/LanguagePanel/French\nclick Canvas/LanguagePanel/English\nclick Canvas/LanguagePanel/English\nwait 1\ndump Canvas\n");
+        Assert.Contains("English [Toggle on", output);
+        Assert.Contains("French [Toggle off", output);
+        Assert.Contains("Title [Text \"Long ago, the seeds fell asleep\"", output);
     }
 
     [Fact]

@@ -49,13 +49,20 @@ public class MenuTests
     }
 
     [Fact]
-    public void ALanguageChosenInTheMenuChangesTheTextsAndIsKept()
+    public void TheLanguagePageTicksTheGamesLanguageAndKeepsTheLastChoice()
     {
         string dir = HostRun.NewDataDir();
-        string output = HostRun.Run(MapTests.ToTheMap + More + "click " + M + "/MoreOptions/LanguageButton\nwait 1\nclick " + M + "/Language/French\nwait 1\n"
-            + "dump LevelSelectState/Worlds/World0/Button/Text\n", dir);
-        Assert.Contains("Text [Text \"Monde 1\"", output);
-        Assert.Contains("Text [Text \"Monde 1\"", HostRun.Run(MapTests.ToTheMapAgain + "dump LevelSelectState/Worlds/World0/Button/Text\n", dir));
+        string language = More + "click " + M + "/MoreOptions/LanguageButton\nwait 1\n";
+        string output = HostRun.Run(IntroTests.ChooseFrenchAndGoOn + language + "dump " + M + "/Language\nclick " + M + "/Language/French\nclick " + M + "/Language/English\nwait 1\n"
+            + "dump " + M + "/Language\nclick GUI/OptionsButton/Button\nwait 1\nclick GUI/OptionsButton/Button\nwait 1\nclick GUI/OptionsButton/Button\nwait 1\n" + Open
+            + "dump " + M + "/Options/Music\n", dir);
+        int changed = output.LastIndexOf("Language [");
+        Assert.Contains("English [Toggle off", output.Substring(0, changed));
+        Assert.Contains("French [Toggle on", output.Substring(0, changed));
+        Assert.Contains("English [Toggle on", output.Substring(changed));
+        Assert.Contains("French [Toggle off", output.Substring(changed));
+        Assert.Contains("Label [Text \"Music\"", output);
+        Assert.Contains("Title [Text \"Long ago, the seeds fell asleep\"", HostRun.Run("wait 2\ndump Canvas\n", dir));
     }
 
     [Fact]
@@ -90,11 +97,14 @@ public class MenuTests
     {
         const string C = "GUI/MenuParent/MenuConsole(Clone)";
         string output = HostRun.Run(MapTests.ToTheMap + "pad connect\nwait 1\npad start\nwait 1\ndump GUI/MenuParent\npad dpad/down\npad south\nwait 1\ndump " + C + "/Options/Orientation\n"
-            + "pad rightShoulder\nwait 1\ndump " + C + "\npad disconnect\nwait 1\ndump GUI/MenuParent\n");
+            + "pad rightShoulder\nwait 1\ndump " + C + "\npad rightShoulder\nwait 1\ndump " + C + "/Tabs\npad disconnect\nwait 1\ndump GUI/MenuParent\n");
         Assert.Contains("MenuConsole(Clone) [", output);
         Assert.Contains("Text [Text \"Xbox Select\", SetControllerText]", output);
         Assert.Contains("Orientation [Toggle off", output);
         Assert.Contains("  Audio [ElementProperties, ControllerPanel_Tab", output);
+        string tabs = output.Substring(output.LastIndexOf("Tabs ["));
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(tabs.Substring(0, tabs.IndexOf("MenuParent")), "Toggle on"));
+        Assert.Contains("Language [Toggle on", tabs);
         Assert.Contains("MenuDefault(Clone) [", output.Substring(output.LastIndexOf("MenuParent")));
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UI package (com.unity.ugui): UnityEngine.EventSystems (pointer handlers,
 // EventTrigger, and PointerDispatch, the host's way to deliver a pointer the way the EventSystem does)
-// and UnityEngine.UI (Selectable, Button, Toggle, Slider, Graphic, Image, Text), plus CanvasGroup.
+// and UnityEngine.UI (Selectable, Button, Toggle, ToggleGroup, Slider, Graphic, Image, Text), plus CanvasGroup.
 // Plain state holders: nothing is drawn and nothing is ray-cast.
 using System;
 using System.Collections.Generic;
@@ -210,16 +210,37 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
         bool m_IsOn = true;
-        /// <summary>Setting it raises onValueChanged only when the value changes.</summary>
+        ToggleGroup m_Group;
+        /// <summary>Setting it raises onValueChanged only when the value changes. In a group it is not
+        /// switched off by itself, and switching it on first switches the group's other toggles off.</summary>
         public bool isOn
         {
             get { return m_IsOn; }
-            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
+            set
+            {
+                if (m_IsOn == value || !value && m_Group != null) return;
+                if (m_Group != null)
+                    foreach (Toggle other in m_Group.toggles.ToArray())
+                        if (other != this && other.m_IsOn) { other.m_IsOn = false; other.onValueChanged.Invoke(false); }
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set { m_Group?.toggles.Remove(this); m_Group = value; m_Group?.toggles.Add(this); }
         }
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (isActiveAndEnabled && IsInteractable()) isOn = !isOn;
         }
+    }
+
+    /// <summary>The toggles of one group: at most one is on, and none is switched off by itself.</summary>
+    public class ToggleGroup : UIBehaviour
+    {
+        internal readonly List<Toggle> toggles = new List<Toggle>();
     }
 
     public class Slider : Selectable
