@@ -328,6 +328,8 @@ static class GameBoard
                 .Set("flowerSprites", new[] { petals, petals, petals, petals, petals });
             horns[i] = Make("HornSlot" + i, tortevo.transform).transform;
         }
+        // Where the star flowers fly from to the won level's button.
+        g.AddComponent<FlowerPositions>().positions = Array.ConvertAll(flowers, f => f.transform);
         stars.Set("ruyasHand", hand).Set("flowerEndParent", Make("Done", g.transform).transform).Set("_FlowerStars", flowers)
             .Set("hornParents", horns).Set("_TortevoInGame", ruya).Set("_xman", xman)
             .Set("flowers", PetalSprites("flower")).Set("flowerSpritesCol1", PetalSprites(Colours[0])).Set("flowerSpritesCol2", PetalSprites(Colours[1]))

@@ -1,6 +1,6 @@
 // Builds GameScene's world map the way the Unity scene holds it: "LevelSelectState" with WorldManager and
 // the 8 worlds (child 0 the button, child 1 the LevelStatManager with its 8 levels, child 3 the star
-// flowers), the back button, the world moods with their scenery, the background, each world's TheDream,
+// flowers), the back button, the world moods with their scenery, the turning background, each world's TheDream,
 // the selection wheel (WorldControllerSelection), WorldTouch, and the SoundController that plays the
 // map's sounds. The 64 levels' data comes from the rule in Level(). GameScene joins GameGUI to
 // WorldManager and to WorldControllerSelection.
@@ -20,7 +20,11 @@ static class GameMap
         GameObject root = Make("LevelSelectState", null, typeof(WorldManager), typeof(GameColours));
         WorldManager wm = root.GetComponent<WorldManager>();
         root.GetComponent<GameColours>().levelRingColour = new Color(1f, 0.85f, 0.3f, 1f);
-        UI("Background", root.transform, typeof(Image));
+        // The background turns and cross-fades through one image per world's mood.
+        GameObject background = UI("Background", root.transform, typeof(Image), typeof(DynamicBackground));
+        var moodImages = new List<RectTransform>();
+        for (int w = 0; w < Worlds; w++) moodImages.Add((RectTransform)UI("MoodImage" + w, background.transform, typeof(Image)).transform);
+        background.GetComponent<DynamicBackground>().moodRects = moodImages;
 
         LevelMoodsManager moods = Moods(root.transform, out EnvironmentObj[][] scenery);
         Transform dreams = Make("Dreams", null).transform;
@@ -135,12 +139,12 @@ static class GameMap
 
     /// <summary>One world: child 0 the button, child 1 the levels, child 2 its decoration, child 3 the
     /// star flowers shown in Level mode.</summary>
-    /// <summary>The dreams of a world: its levels 2 and 5 each show one when completed.</summary>
+    /// <summary>The dreams of a world: its level 2 shows one after a win, its level 5 one at the start.</summary>
     static List<LevelDream> Dreams(int w)
     {
         var dreams = new List<LevelDream>();
         foreach (int n in new[] { 2, 5 })
-            dreams.Add(new LevelDream { levelNumber = (DreamLevelNumber)n, dreamNumber = (DreamNumber)((w + n) % 8), dreamButtonIcon = new Sprite("dream" + n), dreamTime = 3f, angle = 45f * n });
+            dreams.Add(new LevelDream { levelNumber = (DreamLevelNumber)n, dreamNumber = (DreamNumber)((w + n) % 8), dreamButtonIcon = new Sprite("dream" + n), dreamTime = 3f, angle = 45f * n, playAtStart = n == 5 });
         return dreams;
     }
 

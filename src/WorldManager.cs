@@ -238,7 +238,8 @@ public class WorldManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A level starts: the map stops taking input and the world's music starts.
+    /// A level starts: the map stops taking input and the world's music starts. A level's dream
+    /// marked to play at the start shows now.
     /// </summary>
     void PlayGame()
     {
@@ -250,6 +251,8 @@ public class WorldManager : MonoBehaviour
         _BackButton.HideButton(WorldBtnMode.InGame);
         _Selection.ShowWorldCursor(false, false);
         _LevelMoodsManager.LevelBegin();
+        if (_DreamParent.GetShouldPlayDream(CurrentWorldSelected, statMan.LastPlayedLevel, true))
+            StartCoroutine(_DreamParent.Show_Dream(CurrentWorldSelected, statMan.LastPlayedLevel));
     }
 
     /// <summary>
@@ -263,12 +266,15 @@ public class WorldManager : MonoBehaviour
     /// <summary>
     /// A level was won (its progress is already saved): back to the world's levels, where a first
     /// win shows the level just completed and the next level just unlocked. Finishing the world
-    /// unlocks the next one, whose button shows it on the way back to the worlds.
+    /// unlocks the next one, whose button shows it on the way back to the worlds. A level's dream not
+    /// played at the start shows after the win.
     /// </summary>
     void LevelCompleted(World world)
     {
         LevelStatManager statMan = world._LevelStatM_;
         int level = statMan.LastPlayedLevel;
+        if (_DreamParent.GetShouldPlayDream(world.WorldNum, level, false))
+            StartCoroutine(_DreamParent.Show_Dream(world.WorldNum, level));
         // Winning the last level of the game plays the ending.
         if (statMan.levels_[level].ActualLvlID == 64)
             GameLoad.LoadAScene("End-Narrative", GameLoad.LoadSceneType.end);

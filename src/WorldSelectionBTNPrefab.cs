@@ -114,6 +114,7 @@ public class WorldSelectionBTNPrefab : MonoBehaviour
         if (mode == WorldManager.WorldBtnMode.World)
         {
             _Anim.SetInteger("buttonMode", 0);
+            _WorldText.gameObject.SetActive(true);
 
             if (purchased)
             {

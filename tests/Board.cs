@@ -9,6 +9,8 @@ public class Board
 {
     /// <summary>The colour of the seed in each cell (row, column); cells without a seed are missing.</summary>
     public readonly Dictionary<(int row, int col), int> Seeds = new Dictionary<(int, int), int>();
+    /// <summary>The cells whose seed carries a star flower.</summary>
+    public readonly HashSet<(int row, int col)> Stars = new HashSet<(int, int)>();
     public readonly int Columns;
 
     /// <summary>The first grid dump in the output.</summary>
@@ -24,6 +26,7 @@ public class Board
             if ((m = Regex.Match(line, @"^  Row(\d+)$")).Success) row = int.Parse(m.Groups[1].Value);
             else if ((m = Regex.Match(line, @"^    Col(\d+) \[")).Success) cols.Add(col = int.Parse(m.Groups[1].Value));
             else if ((m = Regex.Match(line, @"^      Seed \[.*color=(\d+)")).Success) Seeds[(row, col)] = int.Parse(m.Groups[1].Value);
+            else if (Regex.IsMatch(line, @"^          Star\d \[")) Stars.Add((row, col));
         }
         Columns = cols.Count;
     }
@@ -58,28 +61,28 @@ public class Board
         throw new ArgumentException("unknown shape " + shape);
     }
 
-    /// <summary>A path of same-coloured seeds in the form of the shape, or null.</summary>
-    public List<(int row, int col)> Find(string shape, Func<int, bool> colourAllowed = null)
+    /// <summary>A path of same-coloured seeds in the form of the shape (and, if asked, through a star), or null.</summary>
+    public List<(int row, int col)> Find(string shape, Func<int, bool> colourAllowed = null, bool throughStar = false)
     {
         foreach (var start in Seeds.Keys.OrderBy(k => k))
         {
             if (colourAllowed != null && !colourAllowed(Seeds[start])) continue;
-            var path = Walk(shape, new List<(int, int)> { start }, new List<int>());
+            var path = Walk(shape, new List<(int, int)> { start }, new List<int>(), throughStar);
             if (path != null) return path;
         }
         return null;
     }
 
-    List<(int, int)> Walk(string shape, List<(int, int)> path, List<int> dirs)
+    List<(int, int)> Walk(string shape, List<(int, int)> path, List<int> dirs, bool throughStar)
     {
-        if (dirs.Count > 0 && Fits(shape, dirs)) return path;
+        if (dirs.Count > 0 && Fits(shape, dirs)) return !throughStar || path.Any(Stars.Contains) ? path : null;
         if (dirs.Count == 3) return null;
         var (r, c) = path[path.Count - 1];
         for (int d = 0; d < 4; d++)
         {
             var next = (r + Steps[d].Item1, c + Steps[d].Item2);
             if (!Seeds.TryGetValue(next, out int colour) || colour != Seeds[path[0]] || path.Contains(next)) continue;
-            var found = Walk(shape, new List<(int, int)>(path) { next }, new List<int>(dirs) { d });
+            var found = Walk(shape, new List<(int, int)>(path) { next }, new List<int>(dirs) { d }, throughStar);
             if (found != null) return found;
         }
         return null;

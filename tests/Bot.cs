@@ -1,5 +1,5 @@
 // Plays a round as a player would: traces the target shape where same-coloured seeds allow it (in
-// the allowed colours), and otherwise throws the next seed where it helps most.
+// the allowed colours, through a star flower first), and otherwise throws the next seed where it helps most.
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -22,7 +22,7 @@ public static class Bot
             string shape = Board.TargetShape(look);
             string[] statues = { "Red", "Blue", "Purple", "Green" };
             bool Needed(int c) { return colourAllowed(c) && !Regex.IsMatch(look, "\n  " + statues[c] + " \\[Animator [^\\]]*complete=True"); }
-            var path = board.Find(shape, Needed) ?? board.Find(shape, colourAllowed);
+            var path = board.Find(shape, colourAllowed, true) ?? board.Find(shape, Needed) ?? board.Find(shape, colourAllowed);
             if (path != null) { session.Send(Board.Trace(path) + "wait 3\n"); continue; }
             Match next = Regex.Match(look.Substring(look.IndexOf("Seeds\n")), "\n  Seed \\[Animator active=True color=(\\d+)");
             if (!next.Success) { session.Send("wait 1\n"); continue; }

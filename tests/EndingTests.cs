@@ -27,14 +27,15 @@ public class EndingTests
 public class DreamTests
 {
     [Fact]
-    public void AWonLevelWithADreamShowsItsDreamButtonWhichPlaysTheDreamAgainAndAgain()
+    public void AWonLevelPlaysItsDreamThenShowsItsDreamButtonWhichPlaysItAgainAndAgain()
     {
         using (HostSession session = TraceTests.OpenLevel(HostRun.NewDataDir(), 2))
         {
             Bot.Play(session, colour => true);
             Assert.Contains("Analytics: LevelWin level=2 world=0", session.Output.ToString());
+            Assert.Contains("Dream0 [Animator dream=2 ShowDream=True", session.Send("wait 3\ndump DreamParent\n"));
             const string button = "LevelSelectState/Worlds/World2/Button/Dream/DreamButton";
-            string shown = session.Send("wait 8\ndump " + button + "\nclick " + button + "\nwait 0.5\ndump DreamParent\ndump " + button + "\n");
+            string shown = session.Send("wait 5\ndump " + button + "\nclick " + button + "\nwait 0.5\ndump DreamParent\ndump " + button + "\n");
             Assert.StartsWith("DreamButton [Button]", shown);
             Assert.Contains("DreamParent [AudioSource playing=DreamLoop, Animator show=True", shown);
             Assert.Contains("DreamButton [Button not-interactable]", shown);
@@ -42,6 +43,31 @@ public class DreamTests
             Assert.Contains("DreamParent [AudioSource, Animator show=True hide=True", after);
             Assert.Contains("DreamButton [Button]", after);
             Assert.Contains("DreamParent [AudioSource playing=DreamLoop", after.Substring(after.IndexOf("DreamButton")));
+        }
+    }
+
+    [Fact]
+    public void ADreamMarkedToPlayAtTheStartShowsWhenItsLevelStarts()
+    {
+        using (HostSession session = TraceTests.OpenLevel(HostRun.NewDataDir(), 5))
+            Assert.Contains("DreamParent [AudioSource playing=DreamLoop, Animator show=True, DreamParent]\n  Showing\n    Dream0 [Animator dream=5 ShowDream=True", session.Send("dump DreamParent\n"));
+    }
+}
+
+public class StarFlowerTests
+{
+    [Fact]
+    public void AWinWithStarsSendsTheStarFlowersToTheLevelsButton()
+    {
+        using (HostSession session = TraceTests.OpenLevel(HostRun.NewDataDir(), 2))
+        {
+            string throws = "";
+            foreach (int c in new[] { 0, 1, 2, 3, 4, 5, 6, 0 }) throws += "press Board/Grid/Row4/Col" + c + "\nrelease\nwait 1.5\n";
+            session.Send(throws);
+            Bot.Play(session, colour => true);
+            string flowers = session.Send("wait 8\ndump LevelSelectState/Worlds/World2/StarFlowers\n");
+            Assert.Contains("Flower0 [Image, Animator show=True fromInGame=False newAchievement=True", flowers);
+            Assert.DoesNotContain("Exception", session.Output.ToString());
         }
     }
 }

@@ -28,12 +28,23 @@ public class MapTests
     public void AWorldButtonOpensItsLevelsAndBackReturnsToTheWorlds()
     {
         string output = HostRun.Run(ToTheMap + "click LevelSelectState/Worlds/World0/Button\nwait 1\ndump LevelSelectState/Worlds\ndump LevelSelectState/Back\n"
-            + "click LevelSelectState/Back/Button\nwait 1\ndump LevelSelectState/Worlds/World0/Button\n");
+            + "click LevelSelectState/Back/Button\nwait 1\ndump LevelSelectState/Worlds\n");
         string levels = Section(output, "Worlds", "Back [");
-        Assert.Contains("World0 [World]\n    Button [Button, Animator worldNum=0 buttonMode=1", levels);
+        Assert.Matches("World0 \\[World\\]\n    Button \\[Button, Animator worldNum=0 buttonMode=1.*\n      Text \\[Text \"1\"", levels);
         Assert.Contains("World1 [World]\n    Button [Button, Animator worldNum=1 buttonMode=1", levels);
         Assert.Contains("Back [WorldBackButton]\n  Button [", output);
-        Assert.Contains("Button [Button, Animator worldNum=0 buttonMode=0", Section(output, "Back [WorldBackButton]").Substring(1));
+        string worlds = Section(output, "Back [WorldBackButton]").Substring(1);
+        Assert.Contains("Button [Button, Animator worldNum=0 buttonMode=0", worlds);
+        for (int w = 1; w < 8; w++)
+            Assert.Matches("World" + w + " \\[World\\]\n    Button \\[.*\n      Text \\[Text \"" + (w + 1) + "\"", worlds);
+    }
+
+    [Fact]
+    public void TheBackgroundTurnsToTheNextMoodImage()
+    {
+        string output = HostRun.Run(ToTheMap + "dump LevelSelectState/Background\nwait 20\ndump LevelSelectState/Background\n");
+        Assert.Contains("Background [Image, DynamicBackground]\n  MoodImage0", Section(output, "Background [", "Analytics"));
+        Assert.Contains("Background [Image, DynamicBackground]\n  MoodImage1", output.Substring(output.LastIndexOf("Background [")));
     }
 
     [Fact]
