@@ -209,6 +209,19 @@ static class GameMap
     }
 
     /// <summary>
+    /// The levels that start from a layout beside the rule: world 0's level 4 has cells out of play
+    /// and turning tiles (a seed landing on the left one slides left, on the right one right), its
+    /// level 6 thick ice (two and three layers), and world 2's level 0 opens on a board whose one free
+    /// cell, once thrown into, leaves no Z to trace, so the board shuffles.
+    /// </summary>
+    public static readonly List<GridLevel.Layout> Layouts = new List<GridLevel.Layout>
+    {
+        new GridLevel.Layout { world = 0, level = 4, states = new[] { "2008090" }, rows = new[] { ".1..2..", "02..3..", "13..0.." } },
+        new GridLevel.Layout { world = 0, level = 6, states = new[] { "5656565" }, rows = new[] { "0011223", "0011223", "0123301" } },
+        new GridLevel.Layout { world = 2, level = 0, rows = new[] { "0323011", "1200302", "2030131", "1130001", ".331203" }, shapes = "1" },
+    };
+
+    /// <summary>
     /// The rule for level n (0 to 7) of world w. The actual level id runs 1 to 64. The first four levels
     /// use three colours (red, blue, purple), the rest add green. Levels 0-2 are easy, 3-5 medium, 6-7
     /// hard: swipes grow with the world from 16 (easy), 11 (medium) or 6 (hard), colour targets from 3

@@ -1,6 +1,7 @@
 // Builds GameScene's options GUI: GameGUI with its options button, error message and the two menu prefabs
 // that it instantiates under its menu parent: the touch and mouse menu (MenuContentDefault) and the
-// gamepad menu (MenuContentConsole with its tabs and ControllerPanel pages).
+// gamepad menu (MenuContentConsole with its tabs and ControllerPanel pages), and the hypnotic beats that
+// both menus' sliders turn up and down.
 using System.Linq;
 using Game_Control.Controller;
 using GenericUI;
@@ -36,8 +37,22 @@ static class GameMenu
         gameGUI.Set("ErrorMessageInstance", error);
 
         gameGUI.Set("menuDefault", menuDefault).Set("menuConsole", menuConsole);
+
+        // The hypnotic beats: two looping ear sources whose volume both menus' sliders set.
+        BinuralBeatsManager beats = Make("BinuralBeats", gui.transform, typeof(BinuralBeatsManager)).GetComponent<BinuralBeatsManager>();
+        beats.Set("gameGUI", gameGUI).Set("rightEar", Ear("RightEar", beats.transform)).Set("leftEar", Ear("LeftEar", beats.transform));
+        foreach (GameObject menu in new[] { menuDefault, menuConsole })
+            menu.GetComponent<MenuContentBase>().sliderHypnotic.Slider.onValueChanged.AddPersistentListener(beats.SetVolume);
         Make("Vibrate", gui.transform, typeof(VibrateManager)).GetComponent<VibrateManager>().Set("_GameGUI", gameGUI);
         return gameGUI;
+    }
+
+    static AudioSource Ear(string name, Transform parent)
+    {
+        AudioSource ear = Make(name, parent, typeof(AudioSource)).GetComponent<AudioSource>();
+        ear.clip = new AudioClip(name + "Beat", 10f);
+        ear.loop = true;
+        return ear;
     }
 
     static IconSwitch Icon(string name, Transform parent)
@@ -195,7 +210,9 @@ static class GameMenu
 
     static GenericUISlider Slider(Transform parent)
     {
-        return UI("Hypnotic", parent, typeof(Slider), typeof(GenericUISlider)).GetComponent<GenericUISlider>();
+        GenericUISlider slider = UI("Hypnotic", parent, typeof(Slider), typeof(GenericUISlider)).GetComponent<GenericUISlider>();
+        slider.GetComponent<Slider>().value = 0.5f;
+        return slider;
     }
 
     static GenericUIToggle Orientation(MenuContentBase menu, Transform parent)

@@ -15,7 +15,7 @@ static class GameScene
         GameGUI gui = GameMenu.Build(cam);
         gui.Set("WorldManager", Find<WorldManager>()).Set("_RM", Find<RoundManager>()).Set("GameMScript", Find<GameManager>())
             .Set("_Game", Find<Game>()).Set("_Xmanager", Find<XManager>()).Set("_backButton", Find<WorldBackButton>());
-        Find<WorldManager>().Set("_GameGUI", gui);
+        Find<WorldManager>().Set("_GameGUI", gui).Set("_BinuralBeats", Find<BinuralBeatsManager>());
         Find<WorldControllerSelection>().Set("GameGUI", gui);
         Find<WorldTouch>().Set("statues", Find<Goal>().GetComponentsInChildren<GoalCounter>(true)).Set("ruyas", new TORTEVO[] { Find<TortevoInGame>(), Find<TortevoInWorld>() });
         Finish();

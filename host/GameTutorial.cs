@@ -1,7 +1,7 @@
 // Builds the tutorial objects of "GameScene": TutorialHighlight with its highlights and its mask animator
 // ("Show"), the hand overlay (UITutorial), and the guide line (TutorialLines drawing through XLineTut), and
 // hands the TutorialHighlight to the Game and the cursor control that hold it, and gives the board the
-// fixed starting layouts of the two tutorial levels. Runs after GameBoard.Build.
+// fixed starting layouts of the two tutorial levels beside the map's level layouts. Runs after GameBoard.Build.
 using System.Collections.Generic;
 using UnityEngine;
 using static Build;
@@ -41,7 +41,7 @@ static class GameTutorial
         // World 0's tutorial levels, Dash only (shape 5). Level 0: its four guided swipes take the Dashes at
         // row 0, columns 0-1 three times, then columns 2-3. Level 1: column 1 has room for its three taps and
         // column 2 for its two; Dashes are left for the three guided swipes whatever colours are thrown.
-        Find<XManager>().Set("layouts", new List<GridLevel.Layout> {
+        Find<XManager>().Set("layouts", new List<GridLevel.Layout>(GameMap.Layouts) {
             new GridLevel.Layout { world = 0, level = 0, rows = new[] { "0011220", "0011220", "1122001" }, shapes = "5" },
             new GridLevel.Layout { world = 0, level = 1, rows = new[] { "0012211", "1110022", "2.01100" }, shapes = "5" } });
     }

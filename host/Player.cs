@@ -59,7 +59,7 @@ public class Player
                 Frames(1);
                 break;
             case "key": Tap((ButtonControl)Keyboard.current[Arg(w, 1)]); break;
-            case "pad": Pad(Arg(w, 1)); break;
+            case "pad": Pad(w); break;
             case "stick":
                 if (pad == null) throw new InvalidOperationException("no gamepad connected (pad connect)");
                 ((Vector2Control)pad["leftStick"]).SetValue(new Vector2(Number(w, 1), Number(w, 2)));
@@ -70,15 +70,24 @@ public class Player
         }
     }
 
-    void Pad(string what)
+    /// <summary>pad connect / disconnect, pad BUTTON (a press and release), pad hold BUTTON and pad release
+    /// BUTTON (the button stays down in between).</summary>
+    void Pad(string[] w)
     {
+        string what = Arg(w, 1);
         if (what == "connect") { if (pad == null) InputSystem.AddDevice(pad = new UnityEngine.InputSystem.XInput.XInputController()); Frames(1); return; }
         if (pad == null) throw new InvalidOperationException("no gamepad connected (pad connect)");
         if (what == "disconnect") { InputSystem.RemoveDevice(pad); pad = null; Frames(1); return; }
+        if (what == "hold" || what == "release") { PadButton(Arg(w, 2)).SetPressed(what == "hold"); Frames(1); return; }
+        Tap(PadButton(what));
+    }
+
+    ButtonControl PadButton(string name)
+    {
         string[] names = { "buttonSouth", "buttonEast", "buttonNorth", "buttonWest" };
         string[] aliases = { "south", "east", "north", "west" };
-        int i = Array.IndexOf(aliases, what);
-        Tap((ButtonControl)pad[i >= 0 ? names[i] : what]);
+        int i = Array.IndexOf(aliases, name);
+        return (ButtonControl)pad[i >= 0 ? names[i] : name];
     }
 
     void Tap(ButtonControl b)
@@ -157,7 +166,9 @@ public class Player
                 s += string.Concat(x.parameters.Select(p => " " + p.Key + "=" + p.Value));
                 if (x.currentState != null) s += " state=" + x.currentState;
                 break;
-            case AudioSource x: if (x.isPlaying) s += " playing=" + (x.clip != null ? x.clip.name : "none"); break;
+            case AudioSource x:
+                if (x.isPlaying) s += " playing=" + (x.clip != null ? x.clip.name : "none") + (x.volume < 1f ? " volume=" + F(x.volume) : "");
+                break;
             case ParticleSystem x: if (x.isPlaying) s += " playing"; break;
         }
         if (c is Selectable sel && !sel.IsInteractable()) s += " not-interactable";

@@ -8,17 +8,19 @@ using Random = UnityEngine.Random;
 /// start filled with seeds of the level's colours (the top emptyRows rows are left for throws), the
 /// level's bubbles sit on seeds in cells of state 1, each piece of glass holds a seed of its colour
 /// in a cell of state 4, and the shape queue opens with ten of the level's shapes. A level with a
-/// fixed Layout (the tutorial levels) starts with its seeds and shapes instead.
+/// Layout starts with its cell states (out of play, thick ice, turning tiles) and, where it gives
+/// them, its seeds and shapes instead (the tutorial levels give all three).
 /// </summary>
 public class GridLevel
 {
     /// <summary>
     /// The seeds of a level's start row by row from the bottom, one colour digit per column ('.' and
-    /// rows left out are empty), and the ids of its first shapes (digits in ShapeManager._ShapeNames
-    /// order), repeated to ten.
+    /// rows left out are empty), its cell states the same way (one state digit per column, rows left
+    /// out are 0), and the ids of its first shapes (digits in ShapeManager._ShapeNames order),
+    /// repeated to ten.
     /// </summary>
     [Serializable]
-    public class Layout { public int world, level; public string[] rows; public string shapes; }
+    public class Layout { public int world, level; public string[] rows, states; public string shapes; }
 
     const int emptyRows = 2;
     const int bubbleState = 1, iceState = 4;
@@ -40,12 +42,14 @@ public class GridLevel
         var freeCells = new List<int>();
         for (int i = 0; i < cellColours.Length; i++)
         {
-            if (layout == null)
-                cellColours[i] = i < filled ? colours[Random.Range(0, colours.Length)] : -1;
+            if (layout?.states != null && i / columns < layout.states.Length)
+                cellStates[i] = layout.states[i / columns][i % columns] - '0';
+            if (layout?.rows == null)
+                cellColours[i] = i < filled && XManager.IsSeedDropAvailable(cellStates[i]) ? colours[Random.Range(0, colours.Length)] : -1;
             else
                 cellColours[i] = i / columns < layout.rows.Length && char.IsDigit(layout.rows[i / columns][i % columns])
                     ? layout.rows[i / columns][i % columns] - '0' : -1;
-            if (cellColours[i] >= 0) freeCells.Add(i);
+            if (cellColours[i] >= 0 && cellStates[i] == 0) freeCells.Add(i);
         }
 
         int[] glass = ((LevelStatManager.GlassFeature)round).numberOfGlassPerColours;

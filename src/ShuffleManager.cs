@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps the board playable. After the board settles it splits the seeds into segments of touching
-/// seeds of one colour; when no segment is long enough for the target shape and no column can take
-/// another seed, the free seeds are shuffled into new colours.
+/// seeds of one colour; when the target shape can be traced in no segment (by ShapeManager's rules)
+/// and no column can take another seed, the free seeds are shuffled into new colours.
 /// </summary>
 public class ShuffleManager : MonoBehaviour
 {
@@ -29,7 +29,8 @@ public class ShuffleManager : MonoBehaviour
                 continue;
             List<GridCell> cells = Segment(cell, ++segment);
             cells.ForEach(c => c.isSegmented = cells.Count >= needed);
-            playable |= cells.Count >= needed;
+            if (cells.Count >= needed && !playable)
+                playable = cells.Exists(c => Traceable(new List<GridCell> { c }, new List<ShapeManager.direction>()));
         }
         for (int col = 0; col < _XManager.numberOfColums; col++)
             playable |= _XManager.GetTopCell(col) != null;
@@ -63,6 +64,29 @@ public class ShuffleManager : MonoBehaviour
             }
         }
         return cells;
+    }
+
+    /// <summary>
+    /// Whether a trace that goes on from these cells through their segment makes the target shape.
+    /// ShapeManager's check marks a match as already made, so its mark is put back.
+    /// </summary>
+    private bool Traceable(List<GridCell> cells, List<ShapeManager.direction> dirs)
+    {
+        ShapeManager shapes = _XManager._ShapeManager_;
+        bool marked = shapes.checkedShapeAndCorrect;
+        bool found = dirs.Count > 0 && shapes.CheckingTheShape(dirs, cells);
+        shapes.checkedShapeAndCorrect = marked;
+        if (found || dirs.Count >= shapes.CurrentShape.highestShapeNumSwipes)
+            return found;
+        foreach (ShapeManager.direction dir in new[] { ShapeManager.direction.up, ShapeManager.direction.down, ShapeManager.direction.left, ShapeManager.direction.right })
+        {
+            GridCell next = null, from = cells[cells.Count - 1];
+            _XManager.GetCellViaDirection(ref next, ref from, dir);
+            if (next != null && next.segmentNumber == cells[0].segmentNumber && !cells.Contains(next)
+                && Traceable(new List<GridCell>(cells) { next }, new List<ShapeManager.direction>(dirs) { dir }))
+                return true;
+        }
+        return false;
     }
 
     /// <summary>

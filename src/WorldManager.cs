@@ -29,6 +29,7 @@ public class WorldManager : MonoBehaviour
     [SerializeField] WorldControllerSelection _Selection;
     [SerializeField] GameGUI _GameGUI;
     [SerializeField] DreamParent _DreamParent;
+    [SerializeField] BinuralBeatsManager _BinuralBeats;
 
     internal int CurrentWorldSelected;
     internal bool AllowInput;
@@ -238,11 +239,12 @@ public class WorldManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A level starts: the map stops taking input and the world's music starts. A level's dream
-    /// marked to play at the start shows now.
+    /// A level starts: the map stops taking input and the world's music and the hypnotic beats start.
+    /// A level's dream marked to play at the start shows now.
     /// </summary>
     void PlayGame()
     {
+        _BinuralBeats.BeginGame();
         LevelStatManager statMan = GetCurrentWorld._LevelStatM_;
         levelWasAchieved = statMan.levels_[statMan.LastPlayedLevel].levelAcheived;
         worldWasComplete = statMan.AllLevelsComplete;
@@ -256,10 +258,11 @@ public class WorldManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A level was lost or quit: back to the world's levels.
+    /// A level was lost or quit: the hypnotic beats fade out, back to the world's levels.
     /// </summary>
     void FinishedGame(bool menu, bool failed)
     {
+        _BinuralBeats.EndGame();
         BackToLevels();
     }
 
@@ -267,10 +270,11 @@ public class WorldManager : MonoBehaviour
     /// A level was won (its progress is already saved): back to the world's levels, where a first
     /// win shows the level just completed and the next level just unlocked. Finishing the world
     /// unlocks the next one, whose button shows it on the way back to the worlds. A level's dream not
-    /// played at the start shows after the win.
+    /// played at the start shows after the win. The hypnotic beats fade out.
     /// </summary>
     void LevelCompleted(World world)
     {
+        _BinuralBeats.EndGame();
         LevelStatManager statMan = world._LevelStatM_;
         int level = statMan.LastPlayedLevel;
         if (_DreamParent.GetShouldPlayDream(world.WorldNum, level, false))

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 public class RoundTests
@@ -67,6 +68,32 @@ public class GamepadRoundTests
             string first = session.Send("pad west\nwait 2\ndump Board/Grid\n");
             string second = session.Send("stick 1 0\nstick 0 0\nwait 0.5\npad west\nwait 2\ndump Board/Grid\n");
             Assert.Equal(Grown(start, first) + 1, Grown(first, second));
+        }
+    }
+
+    /// <summary>The dpad taps that move the cursor from one cell to another, rows first.</summary>
+    static string Move((int row, int col) from, (int row, int col) to)
+    {
+        string taps = "";
+        for (int r = from.row; r != to.row; r += System.Math.Sign(to.row - r)) taps += to.row > r ? "pad dpad/up\n" : "pad dpad/down\n";
+        for (int c = from.col; c != to.col; c += System.Math.Sign(to.col - c)) taps += to.col > c ? "pad dpad/right\n" : "pad dpad/left\n";
+        return taps;
+    }
+
+    [Fact]
+    public void HoldingSouthWhileTheCursorMovesTracesTheTargetShape()
+    {
+        using (HostSession session = TraceTests.OpenLevel(HostRun.NewDataDir(), 2))
+        {
+            string look = session.Send("pad connect\nwait 1\ndump Board/Grid\ndump RoundUI/TargetShape\n");
+            Board before = new Board(look);
+            var path = before.Find(Board.TargetShape(look));
+            // The cursor starts on the middle cell of the grid, row 2 column 4.
+            string trace = Move((2, 4), path[0]) + "pad hold south\n";
+            for (int i = 1; i < path.Count; i++) trace += Move(path[i - 1], path[i]);
+            string after = session.Send(trace + "pad release south\nwait 4\ndump Board/Grid\ndump RoundUI/SwipeCounter\n");
+            Assert.Equal(before.Seeds.Count - path.Count, new Board(after).Seeds.Count);
+            Assert.Contains("Count [Text \"15\"]", after);
         }
     }
 }
@@ -143,6 +170,80 @@ public class TraceTests
             string map = session.Send("wait 8\ndump LevelSelectState/Worlds/World7/Button\n");
             Assert.Contains("buttonMode=1", map);
             Assert.DoesNotContain("Completed", map);
+        }
+    }
+}
+
+public class BoardRuleTests
+{
+    [Fact]
+    public void QuickTapsIntoEveryColumnThrowEverySeed()
+    {
+        string taps = "";
+        foreach (int c in new[] { 0, 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6 }) taps += "press Board/Grid/Row4/Col" + c + "\nrelease\nframes 22\n";
+        using (HostSession session = TraceTests.OpenLevel(HostRun.NewDataDir(), 3))
+        {
+            string output = session.Send(taps + "wait 3\ndump Board/Grid\n");
+            Assert.DoesNotContain("Exception", output);
+            Assert.Equal(35, new Board(output).Seeds.Count);
+        }
+    }
+
+    [Fact]
+    public void AFullBoardWithNoTargetShapeToTraceShuffles()
+    {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(MapTests.ToTheMap, dir);
+        for (int world = 0; world < 2; world++)
+            for (int level = 0; level < 8; level++) SavedProgress.Achieved(dir, world, level, 0);
+        SavedProgress.Unlocked(dir, 2, 0);
+        string output = HostRun.Run(MapTests.ToTheMapAgain + "click LevelSelectState/Worlds/World2/Button\nwait 1\nclick LevelSelectState/Worlds/World0/Button\nwait 3\n"
+            + "dump Board/Grid\npress Board/Grid/Row4/Col0\nrelease\nwait 4\ndump Board/Grid\ndump Ruya\n", dir);
+        Board before = new Board(output), after = new Board(output.Substring(output.LastIndexOf("Grid\n")));
+        Assert.Equal(34, before.Seeds.Count);
+        Assert.Equal(35, after.Seeds.Count);
+        Assert.NotEqual(before.Seeds.Values, after.Seeds.Where(s => s.Key != (4, 0)).Select(s => s.Value));
+        Assert.Contains("shuffle=True", output.Substring(output.LastIndexOf("Ruya [")));
+    }
+
+    [Fact]
+    public void ASeedLandingOnATurningTileSlidesOffItsSide()
+    {
+        using (HostSession session = TraceTests.OpenLevel(HostRun.NewDataDir(), 4))
+        {
+            Board board = new Board(session.Send("press Board/Grid/Row4/Col3\nrelease\nwait 3\npress Board/Grid/Row4/Col5\nrelease\nwait 3\ndump Board/Grid\n"));
+            Assert.True(board.Seeds.ContainsKey((0, 2)));
+            Assert.True(board.Seeds.ContainsKey((0, 6)));
+            Assert.Equal(0, board.InColumn(3) + board.InColumn(5));
+        }
+    }
+
+    [Fact]
+    public void ThickIceLosesOneLayerATrace()
+    {
+        using (HostSession session = TraceTests.OpenLevel(HostRun.NewDataDir(), 6))
+        {
+            string look = session.Send("dump Board/Grid\ndump RoundUI/TargetShape\n");
+            var path = new Board(look).Find(Board.TargetShape(look));
+            Assert.Equal((0, 0), path[0]);
+            Assert.Matches("Row0\n    Col0 \\[Animator [^\\]]*CellType=5", look);
+            Assert.Matches("Row0\n    Col0 \\[Animator [^\\]]*CellType=4", session.Send(Board.Trace(path) + "wait 4\ndump Board/Grid\n"));
+        }
+    }
+
+    [Fact]
+    public void TheHypnoticBeatsPlayDuringALevelAtTheSlidersVolume()
+    {
+        const string C = "GUI/MenuParent/MenuConsole(Clone)";
+        using (HostSession session = TraceTests.OpenLevel(HostRun.NewDataDir(), 2))
+        {
+            Assert.Contains("RightEar [AudioSource playing=RightEarBeat volume=0.5]", session.Send("dump GUI/BinuralBeats\n"));
+            string moved = session.Send("pad connect\nwait 1\npad start\nwait 1\npad rightShoulder\nwait 1\npad dpad/down\npad dpad/down\nstick 1 0\nframes 20\nstick 0 0\nwait 1\n"
+                + "dump " + C + "/Audio/Hypnotic\ndump GUI/BinuralBeats\n");
+            string volume = System.Text.RegularExpressions.Regex.Match(moved, "Slider value=([0-9.]+)").Groups[1].Value;
+            Assert.NotEqual("0.5", volume);
+            Assert.Contains("LeftEar [AudioSource playing=LeftEarBeat volume=" + volume + "]", moved);
+            Assert.Contains("RightEar [AudioSource]", session.Send("pad start\nwait 1\npad disconnect\nwait 1\nclick GUI/OptionsButton/Button\nwait 1\nclick GUI/MenuParent/MenuDefault(Clone)/Options/WorldButton\nwait 8\ndump GUI/BinuralBeats\n"));
         }
     }
 }

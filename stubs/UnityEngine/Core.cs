@@ -627,6 +627,16 @@ namespace UnityEngine
             }
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum) return v;
+            for (Type e = t; e != null; e = e.BaseType)
+                if (e.IsGenericType && e.GetGenericTypeDefinition() == typeof(Events.UnityEvent<>) && fresh != null)
+                {
+                    // The scene's calls go with the copy, each to the copy of its target where that was copied.
+                    FieldInfo f = e.GetField("persistentCalls", All);
+                    var calls = (IList)f.GetValue(fresh);
+                    foreach (Delegate d in (IList)f.GetValue(v))
+                        calls.Add(d.Target is Object o && map.TryGetValue(o, out Object m) ? Delegate.CreateDelegate(d.GetType(), m, d.Method) : d);
+                    return fresh;
+                }
             if (t.Assembly == engine && !t.IsValueType && fresh != null) return fresh;
             if (!t.IsValueType && !t.IsSerializable) return v;
             object n = t.IsValueType ? v : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);

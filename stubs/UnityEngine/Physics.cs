@@ -11,12 +11,18 @@ namespace UnityEngine
     /// <summary>
     /// A 3D body. A non-kinematic body on an active object falls under Physics.gravity and moves its
     /// transform by its velocity at each Physics.Simulate step. AddForce (force mode) acts at the next step.
+    /// A body made kinematic stops: it keeps no velocity or force for when it moves again.
     /// </summary>
     public class Rigidbody : Component
     {
         Vector3 force;
+        bool kinematic;
         public Vector3 velocity { get; set; }
-        public bool isKinematic { get; set; }
+        public bool isKinematic
+        {
+            get { return kinematic; }
+            set { kinematic = value; if (value) { velocity = Vector3.zero; force = Vector3.zero; } }
+        }
         public void AddForce(Vector3 force) { if (!isKinematic) this.force += force; }
 
         internal void Step(float dt)

@@ -245,13 +245,22 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
+        public class SliderEvent : UnityEvent<float> { }
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         float m_Value;
         public float minValue { get; set; } = 0f;
         public float maxValue { get; set; } = 1f;
+        /// <summary>Setting it raises onValueChanged when the value changes.</summary>
         public float value
         {
             get { return m_Value; }
-            set { m_Value = Math.Clamp(value, Math.Min(minValue, maxValue), Math.Max(minValue, maxValue)); }
+            set
+            {
+                float v = Math.Clamp(value, Math.Min(minValue, maxValue), Math.Max(minValue, maxValue));
+                if (v == m_Value) return;
+                m_Value = v;
+                onValueChanged.Invoke(v);
+            }
         }
         public float normalizedValue
         {
