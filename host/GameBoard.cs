@@ -86,7 +86,6 @@ static class GameBoard
         XLine line = lineObj.GetComponent<XLine>();
         LineColours lineCols = lineObj.GetComponent<LineColours>();
         lineCols._Line = Make("Line", lineObj.transform, typeof(LineRenderer)).GetComponent<LineRenderer>();
-        line.line = StarLine(lineCols._Line);
         line._LineCols = lineCols;
         lineCols.Set("colourMaterials", Array.ConvertAll(Colours, c => new Material(c + "Line")));
         line.fingerParent = Make("Finger", lineObj.transform).transform;
@@ -381,14 +380,5 @@ static class GameBoard
     static ControllerIcons.ControlInput Control(string controller, string action)
     {
         return new ControllerIcons.ControlInput { name = controller + " " + action, icon = new Sprite(controller + action) };
-    }
-
-    /// <summary>The drawn line of a line drawer, on the object of its renderer.</summary>
-    public static GamePlay.Shape_Interaction.StarLine StarLine(LineRenderer renderer)
-    {
-        var star = renderer.gameObject.AddComponent<GamePlay.Shape_Interaction.StarLine>();
-        star.lineRenderer = renderer;
-        star.lineAnim = renderer.gameObject.AddComponent<Animator>();
-        return star;
     }
 }

@@ -76,7 +76,7 @@ static class GameMap
             .Set("_Selection", selection);
     }
 
-    /// <summary>The SoundController with the clip tables the scripts play by id: sound effects 0 to 63,
+    /// <summary>The SoundController with the clip tables the scripts play by id: sound effects 0 to 68,
     /// music 0 to 3, and ambience 0 to 9 (one per world, 9 is the silence that stops it).</summary>
     static void Sounds()
     {
@@ -137,8 +137,6 @@ static class GameMap
     }
 
 
-    /// <summary>One world: child 0 the button, child 1 the levels, child 2 its decoration, child 3 the
-    /// star flowers shown in Level mode.</summary>
     /// <summary>The dreams of a world: its level 2 shows one after a win, its level 5 one at the start.</summary>
     static List<LevelDream> Dreams(int w)
     {
@@ -148,6 +146,8 @@ static class GameMap
         return dreams;
     }
 
+    /// <summary>One world: child 0 the button, child 1 the levels, child 2 its decoration, child 3 the
+    /// star flowers shown in Level mode.</summary>
     static World World(int w, Transform parent, TheDream dream)
     {
         GameObject g = UI("World" + w, parent, typeof(World));

@@ -21,7 +21,7 @@ static class GameTutorial
 
         GameObject lines = Make("TutorialLines", root.transform, typeof(TutorialLines), typeof(XLineTut));
         XLineTut xLine = lines.GetComponent<XLineTut>();
-        xLine.line = GameBoard.StarLine(Hidden(Make("Line", lines.transform, typeof(LineRenderer))).GetComponent<LineRenderer>());
+        xLine.line = StarLine(Hidden(Make("Line", lines.transform, typeof(LineRenderer))).GetComponent<LineRenderer>());
         xLine._tutorialLines = lines.GetComponent<TutorialLines>();
         xLine._UITut = ui;
         xLine.cam = Find<Camera>();
@@ -44,5 +44,14 @@ static class GameTutorial
         Find<XManager>().Set("layouts", new List<GridLevel.Layout>(GameMap.Layouts) {
             new GridLevel.Layout { world = 0, level = 0, rows = new[] { "0011220", "0011220", "1122001" }, shapes = "5" },
             new GridLevel.Layout { world = 0, level = 1, rows = new[] { "0012211", "1110022", "2.01100" }, shapes = "5" } });
+    }
+
+    /// <summary>The guide line's drawn line, on the object of its renderer.</summary>
+    static GamePlay.Shape_Interaction.StarLine StarLine(LineRenderer renderer)
+    {
+        var star = renderer.gameObject.AddComponent<GamePlay.Shape_Interaction.StarLine>();
+        star.lineRenderer = renderer;
+        star.lineAnim = renderer.gameObject.AddComponent<Animator>();
+        return star;
     }
 }

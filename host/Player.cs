@@ -170,6 +170,11 @@ public class Player
                 if (x.isPlaying) s += " playing=" + (x.clip != null ? x.clip.name : "none") + (x.volume < 1f ? " volume=" + F(x.volume) : "");
                 break;
             case ParticleSystem x: if (x.isPlaying) s += " playing"; break;
+            // A cell shows the colour of the seed it holds (and the star flower on it), the board the next seed's.
+            case XBackground x when x._GridCell != null && x._X_ != null:
+                s += " seed=" + x._X_.colourX + (x._X_.GetComponentInChildren<FlowerStar>() != null ? " star" : "");
+                break;
+            case XManager x when x.TheNextX != null: s += " next=" + x.TheNextX.colourX; break;
         }
         if (c is Selectable sel && !sel.IsInteractable()) s += " not-interactable";
         return s;

@@ -1,11 +1,10 @@
 // The project's input actions. In Unity this class is generated from the ControllerInput.inputactions
 // asset ("Generate C# Class"); here the same maps (Menu, Gameplay, Listeners) and actions are built in code
 // with their bindings to the keyboard, gamepad and pointer. The README lists the bindings.
-using System;
 using System.Collections.Generic;
 using UnityEngine.InputSystem;
 
-public class ControllerInput : IDisposable
+public class ControllerInput
 {
     // Menu
     private readonly List<InputAction> m_Menu = new List<InputAction>();
@@ -72,7 +71,6 @@ public class ControllerInput : IDisposable
         foreach (var action in map) { if (on) action.Enable(); else action.Disable(); }
     }
 
-    public void Dispose() => Disable();
     public void Enable() { Menu.Enable(); Gameplay.Enable(); Listeners.Enable(); }
     public void Disable() { Menu.Disable(); Gameplay.Disable(); Listeners.Disable(); }
 

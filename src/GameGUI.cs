@@ -266,7 +266,7 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
         currentMenuChild.worldBtn.Btn.onClick.AddListener(ActivateInGameMenu);
         // After the menu closes, the round restarts the level or ends it as quit and shows the map.
         currentMenuChild.restartBtn.Btn.onClick.AddListener(delegate { _RM.StartCoroutine(_RM.MenuRestartLevel()); });
-        currentMenuChild.worldBtn.Btn.onClick.AddListener(_RM.BackToMainMenu);
+        currentMenuChild.worldBtn.Btn.onClick.AddListener(ExitToMenu);
 
         if (currentMenuType == MenuType.Normal)
         {

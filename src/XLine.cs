@@ -5,7 +5,7 @@ using UnityEngine;
 /// Finger line drawn while swiping: one end follows the pointer, the other end sits at the last
 /// segment added.
 /// </summary>
-public class XLine : XLineBase
+public class XLine : MonoBehaviour
 {
     public Transform fingerParent;
     public LineColours _LineCols;
@@ -16,9 +16,11 @@ public class XLine : XLineBase
 
     private int colour;
     public ParticleSystem[] fingerPs;
+    internal List<Vector3> oldSegments = new List<Vector3>();
     private bool clicked;
     private Vector3 startingPos;
     private bool active;
+    private int numberOfI;
 
     /// <summary>
     /// Colours outside 0 to 3 fall back to the red set.
@@ -60,7 +62,6 @@ public class XLine : XLineBase
     private void Start()
     {
         _LineCols.MStart();
-        line.lineRenderer = _LineCols._Line;
     }
 
     /// <summary>
@@ -77,7 +78,7 @@ public class XLine : XLineBase
             fingerPs[colour].Play();
             active = true;
             startingPos = Xposition;
-            line.ShowLine = true;
+            _LineCols._Line.gameObject.SetActive(true);
             _LineCols._Line.SetPosition(0, Xposition);
         }
     }
@@ -93,7 +94,6 @@ public class XLine : XLineBase
     {
 
 
-        LineUpdate();
         UnityEngine.InputSystem.Pointer point = UnityEngine.InputSystem.Pointer.current;
         if (point.press.isPressed && active)
         {
@@ -136,7 +136,7 @@ public class XLine : XLineBase
     {
         pos.y += 0.075f;
         _LineCols._Line.SetPosition(0,pos);
-        targets.Add(pos);
+        oldSegments.Add(pos);
         numberOfI++;
     }
 
@@ -146,11 +146,11 @@ public class XLine : XLineBase
     /// </summary>
     internal void RemoveSegment()
     {
-        targets.RemoveAt(targets.Count - 1);
+        oldSegments.RemoveAt(oldSegments.Count - 1);
         GetParticle(numberOfI).Stop();
-        if (targets.Count > 0)
+        if (oldSegments.Count > 0)
         {
-            _LineCols._Line.SetPosition(0, targets[targets.Count - 1]);
+            _LineCols._Line.SetPosition(0, oldSegments[oldSegments.Count - 1]);
         }
         else
         {
@@ -167,9 +167,10 @@ public class XLine : XLineBase
         _LineCols._Line.SetPosition(1, pos);
     }
 
-    internal override void ResetLine()
+    internal void ResetLine()
     {
-        base.ResetLine();
+        oldSegments.Clear();
+        _LineCols._Line.gameObject.SetActive(false);
         for (int i = 0; i < fingerPs.Length; i++)
         {
 
@@ -181,6 +182,7 @@ public class XLine : XLineBase
 
             GetParticleArray[i].Stop();
         }
+        numberOfI = 0;
         active = false;
     }
 }

@@ -2,9 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Base of the line drawers, the swipe line (XLine) and the tutorial guide line (XLineTut): the points
-/// of the line, the number of segments added, and the drawn line (a StarLine), shown or hidden each
-/// frame.
+/// Base of the tutorial guide line (XLineTut): the points of the line, the number of segments added,
+/// and the drawn line (a StarLine), shown or hidden each frame.
 /// </summary>
 public abstract class XLineBase : MonoBehaviour
 {

@@ -194,22 +194,6 @@ public class XManager : MonoBehaviour
         _FlowerStarManager.ActivatedNewSeed(TheNextX);
     }
 
-    /// <summary>
-    /// Keeps each seed under the cell that holds it and the others under xParent, so that the
-    /// hierarchy reads as the board; a thrown seed joins its cell when it lands.
-    /// </summary>
-    private void LateUpdate()
-    {
-        foreach (X x in pieces)
-        {
-            if (x.SnapScript_.isSetToLauncher)
-                continue;
-            Transform parent = x.Cell_ != null && x.Cell_._X_ == x ? x.Cell_.background : xParent;
-            if (x.transform.parent != parent)
-                x.transform.SetParent(parent, true);
-        }
-    }
-
     internal GridCell FindCell(int row, int column)
     {
         if (row < 0 || row >= numberOfRows || column < 0 || column >= numberOfColums)

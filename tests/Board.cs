@@ -1,4 +1,4 @@
-// Reads the board out of a `dump Board/Grid` (each cell's seed colour) and finds a path of
+// Reads the board out of a `dump Board/Grid` (each cell's seed colour and star flower) and finds a path of
 // same-coloured seeds in the form of a named target shape, in any turn or mirror image.
 using System;
 using System.Collections.Generic;
@@ -13,20 +13,26 @@ public class Board
     public readonly HashSet<(int row, int col)> Stars = new HashSet<(int, int)>();
     public readonly int Columns;
 
-    /// <summary>The first grid dump in the output.</summary>
+    /// <summary>The first grid in the output (a dump of Board/Grid or of Board): each cell shows its seed.</summary>
     public Board(string output)
     {
-        int row = -1, col = -1, start = output.IndexOf("Grid\n");
-        Assert(start >= 0, "no grid dump");
+        Match grid = Regex.Match(output, "^( *)Grid\n", RegexOptions.Multiline);
+        Assert(grid.Success, "no grid dump");
+        string indent = grid.Groups[1].Value + "  ";
+        int row = -1;
         var cols = new HashSet<int>();
-        foreach (string line in output.Substring(start + 5).Split('\n'))
+        foreach (string line in output.Substring(grid.Index + grid.Length).Split('\n'))
         {
-            if (!line.StartsWith("  ")) break;
+            if (!line.StartsWith(indent)) break;
             Match m;
-            if ((m = Regex.Match(line, @"^  Row(\d+)$")).Success) row = int.Parse(m.Groups[1].Value);
-            else if ((m = Regex.Match(line, @"^    Col(\d+) \[")).Success) cols.Add(col = int.Parse(m.Groups[1].Value));
-            else if ((m = Regex.Match(line, @"^      Seed \[.*color=(\d+)")).Success) Seeds[(row, col)] = int.Parse(m.Groups[1].Value);
-            else if (Regex.IsMatch(line, @"^          Star\d \[")) Stars.Add((row, col));
+            if ((m = Regex.Match(line, "^" + indent + @"Row(\d+)$")).Success) row = int.Parse(m.Groups[1].Value);
+            else if ((m = Regex.Match(line, "^" + indent + @"  Col(\d+) \[.*XBackground(?: seed=(\d+)( star)?)?\]")).Success)
+            {
+                int col = int.Parse(m.Groups[1].Value);
+                cols.Add(col);
+                if (m.Groups[2].Success) Seeds[(row, col)] = int.Parse(m.Groups[2].Value);
+                if (m.Groups[3].Success) Stars.Add((row, col));
+            }
         }
         Columns = cols.Count;
     }

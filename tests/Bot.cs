@@ -16,7 +16,7 @@ public static class Bot
         {
             string all = session.Output.ToString();
             if (all.Contains("Analytics: LevelWin") || all.Contains("Analytics: LevelFailed")) return;
-            string look = session.Send("dump Board/Grid\ndump Board/Seeds\ndump RoundUI/TargetShape\ndump Statues\n");
+            string look = session.Send("dump Board\ndump RoundUI/TargetShape\ndump Statues\n");
             if (!look.Contains("Grid\n")) return;
             var board = new Board(look);
             string shape = Board.TargetShape(look);
@@ -24,7 +24,7 @@ public static class Bot
             bool Needed(int c) { return colourAllowed(c) && !Regex.IsMatch(look, "\n  " + statues[c] + " \\[Animator [^\\]]*complete=True"); }
             var path = board.Find(shape, colourAllowed, true) ?? board.Find(shape, Needed) ?? board.Find(shape, colourAllowed);
             if (path != null) { session.Send(Board.Trace(path) + "wait 3\n"); continue; }
-            Match next = Regex.Match(look.Substring(look.IndexOf("Seeds\n")), "\n  Seed \\[Animator active=True color=(\\d+)");
+            Match next = Regex.Match(look, "Board \\[XManager next=(\\d+)");
             if (!next.Success) { session.Send("wait 1\n"); continue; }
             int colour = int.Parse(next.Groups[1].Value);
             var open = Enumerable.Range(0, board.Columns).Where(c => board.InColumn(c) < Rows).ToList();

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 public class MenuTests
@@ -132,9 +131,9 @@ public class MenuTests
             string restarted = session.Send(Open + "click " + M + "/Options/RestartButton\nwait 5\ndump RoundUI/SwipeCounter\n");
             Assert.Contains("Analytics: RestartLevel level=2", restarted);
             Assert.Contains("Count [Text \"16\"]", restarted);
-            session.Send(Open + "click " + M + "/Options/WorldButton\nwait 8\n");
-            Assert.Contains("\"levelAcheived\": {\n    \"type\": \"System.Boolean\",\n    \"value\": false", File.ReadAllText(Path.Combine(dir, "Levels/0_2.es")));
-            Assert.Contains("buttonMode=1", session.Send("dump LevelSelectState/Worlds/World2/Button\n"));
+            string map = session.Send(Open + "click " + M + "/Options/WorldButton\nwait 8\ndump LevelSelectState/Worlds/World2/Button\n");
+            Assert.Contains("buttonMode=1", map);
+            Assert.DoesNotContain("Completed", map);
         }
     }
 }

@@ -150,8 +150,6 @@ namespace UnityEngine
             for (; i >= 0 && path[i] != ""; i--, t = t.parent) if (t == null || t.name != path[i]) return false;
             return true;
         }
-        public static GameObject FindWithTag(string tag) { return Engine.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.AllObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
     }
 
     public class Component : Object
@@ -213,7 +211,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time, repeat = repeatRate }); }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
     }
 
     public class Transform : Component, IEnumerable
@@ -256,7 +253,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
-        public int GetSiblingIndex() { return parentT != null ? parentT.children.IndexOf(this) : Engine.roots.IndexOf(gameObject); }
         public void SetSiblingIndex(int i)
         {
             if (parentT == null) return;
@@ -264,7 +260,6 @@ namespace UnityEngine
             parentT.children.Insert(Math.Max(0, Math.Min(i, parentT.children.Count)), this);
         }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
         public Quaternion rotation

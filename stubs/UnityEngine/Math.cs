@@ -191,11 +191,10 @@ namespace UnityEngine
         internal static string F2(float f) => (Math.Abs(f) < 0.005f ? 0f : f).ToString("F2", CultureInfo.InvariantCulture); // no "-0.00"
     }
 
-    // Deterministic: one generator with a fixed seed for the whole run (InitState re-seeds it).
+    // Deterministic: one generator with a fixed seed for the whole run.
     public static class Random
     {
         static System.Random rng = new System.Random(12345);
-        public static void InitState(int seed) => rng = new System.Random(seed);
         static float Unit() => (float)(rng.Next() / (double)(int.MaxValue - 1)); // [0, 1] inclusive
         // min inclusive, max exclusive; min when the range is empty.
         public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;

@@ -28,13 +28,11 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        /// <summary>Stand-in only: the clip last given to PlayOneShot (for the host's dump).</summary>
-        public AudioClip lastOneShot { get; private set; }
         public bool isPlaying => playing && clip != null && (loop || Time.time - startTime < clip.length);
         public void Play() { if (clip == null) return; playing = true; startTime = Time.time; }
         public void Stop() => playing = false;
         public void Pause() => playing = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale) => lastOneShot = clip;
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public class AudioHighPassFilter : Behaviour
@@ -170,7 +168,6 @@ namespace UnityEngine
         }
         public void SetPosition(int index, Vector3 position) { if (index >= 0 && index < points.Count) points[index] = position; }
         public void SetPositions(Vector3[] positions) { for (int i = 0; i < positions.Length && i < points.Count; i++) points[i] = positions[i]; }
-        public Vector3 GetPosition(int index) => points[index];
     }
 
     /// <summary>
