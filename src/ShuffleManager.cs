@@ -13,6 +13,7 @@ public class ShuffleManager : MonoBehaviour
     [SerializeField] private RoundManager _RM;
     [SerializeField] private TortevoInGame _TortevoInGame;
     [SerializeField] private float shuffleTime = 0.5f;
+    private static readonly ShapeManager.direction[] Sides = { ShapeManager.direction.up, ShapeManager.direction.down, ShapeManager.direction.left, ShapeManager.direction.right };
 
     internal void CheckSegmentedCells()
     {
@@ -52,7 +53,7 @@ public class ShuffleManager : MonoBehaviour
         start.segmentNumber = number;
         for (int i = 0; i < cells.Count; i++)
         {
-            foreach (ShapeManager.direction dir in new[] { ShapeManager.direction.up, ShapeManager.direction.down, ShapeManager.direction.left, ShapeManager.direction.right })
+            foreach (ShapeManager.direction dir in Sides)
             {
                 GridCell next = null, from = cells[i];
                 _XManager.GetCellViaDirection(ref next, ref from, dir);
@@ -78,7 +79,7 @@ public class ShuffleManager : MonoBehaviour
         shapes.checkedShapeAndCorrect = marked;
         if (found || dirs.Count >= shapes.CurrentShape.highestShapeNumSwipes)
             return found;
-        foreach (ShapeManager.direction dir in new[] { ShapeManager.direction.up, ShapeManager.direction.down, ShapeManager.direction.left, ShapeManager.direction.right })
+        foreach (ShapeManager.direction dir in Sides)
         {
             GridCell next = null, from = cells[cells.Count - 1];
             _XManager.GetCellViaDirection(ref next, ref from, dir);

@@ -258,11 +258,10 @@ public class WorldManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A level was lost or quit: the hypnotic beats fade out, back to the world's levels.
+    /// A level was lost or quit: back to the world's levels.
     /// </summary>
     void FinishedGame(bool menu, bool failed)
     {
-        _BinuralBeats.EndGame();
         BackToLevels();
     }
 
@@ -270,11 +269,10 @@ public class WorldManager : MonoBehaviour
     /// A level was won (its progress is already saved): back to the world's levels, where a first
     /// win shows the level just completed and the next level just unlocked. Finishing the world
     /// unlocks the next one, whose button shows it on the way back to the worlds. A level's dream not
-    /// played at the start shows after the win. The hypnotic beats fade out.
+    /// played at the start shows after the win.
     /// </summary>
     void LevelCompleted(World world)
     {
-        _BinuralBeats.EndGame();
         LevelStatManager statMan = world._LevelStatM_;
         int level = statMan.LastPlayedLevel;
         if (_DreamParent.GetShouldPlayDream(world.WorldNum, level, false))
@@ -301,9 +299,13 @@ public class WorldManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A level has ended: the world's music and the hypnotic beats stop, and its levels show.
+    /// </summary>
     void BackToLevels()
     {
         _LevelMoodsManager.LevelEnd();
+        _BinuralBeats.EndGame();
         ShowLevels(GetCurrentWorld);
         int level = GetCurrentWorld._LevelStatM_.LastPlayedLevel;
         _Selection.AutoSetSelectionPosition(WorldControllerSelection.WorldByRotation.world1, (WorldControllerSelection.WorldByRotation)level);
