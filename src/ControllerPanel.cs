@@ -220,8 +220,9 @@ public class ControllerPanel : GenericUIPanel
                 GenericUIToggle deltaToggle = TargetSelection as GenericUIToggle;
                 if (deltaToggle.IsInteractable)
                 {
-                    // Passes the flipped state to the listeners to mimic a real toggle press.
-                    deltaToggle.Toggle.onValueChanged.Invoke(!deltaToggle.IsOn);
+                    // Flips the toggle as a real press does; the toggle passes its new state to the
+                    // listeners.
+                    deltaToggle.Toggle.isOn = !deltaToggle.IsOn;
                 }
             }
 

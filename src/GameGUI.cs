@@ -281,9 +281,9 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
         {
             //!! This will assign the correct index!
             int _index = System.Array.IndexOf(currentMenuChild.LangToggles, item);
-            // Fires on both on and off changes. LangBtnAnimationState sets isOn on every toggle,
-            // so it can trigger these listeners.
-            item.Toggle.onValueChanged.AddListener((bool val) => { ChangeLanguage(_index); });
+            // Only a toggle switched on asks for its language; the one that the group or
+            // LangBtnAnimationState switches off keeps quiet.
+            item.Toggle.onValueChanged.AddListener((bool val) => { if (val) ChangeLanguage(_index); });
             
         }
 

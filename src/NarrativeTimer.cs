@@ -42,8 +42,9 @@ public class NarrativeTimer : MonoBehaviour {
         LangUIContinueBtn.SetHidden(true);
         for (int i = 0; i < langToggles.Length; i++) {
             // A copy of i per pass so each listener sends its own index, not the final loop value.
+            // Only the toggle switched on asks for its language, not the one the group switches off.
             int capI = i;
-            langToggles[i].Toggle.onValueChanged.AddListener((val) => { ChangeLanguage(capI); });
+            langToggles[i].Toggle.onValueChanged.AddListener((val) => { if (val) ChangeLanguage(capI); });
         }
 
         StartCoroutine(StartAnimation());

@@ -96,7 +96,7 @@ public class MenuTests
     {
         const string C = "GUI/MenuParent/MenuConsole(Clone)";
         string output = HostRun.Run(MapTests.ToTheMap + "pad connect\nwait 1\npad start\nwait 1\ndump GUI/MenuParent\npad dpad/down\npad south\nwait 1\ndump " + C + "/Options/Orientation\n"
-            + "pad rightShoulder\nwait 1\ndump " + C + "\npad rightShoulder\nwait 1\ndump " + C + "/Tabs\npad disconnect\nwait 1\ndump GUI/MenuParent\n");
+            + "pad rightShoulder\nwait 1\ndump " + C + "\npad rightShoulder\nwait 1\npad dpad/down\npad south\nwait 1\ndump " + C + "/Language\ndump " + C + "/Tabs\npad disconnect\nwait 1\ndump GUI/MenuParent\n");
         Assert.Contains("MenuConsole(Clone) [", output);
         Assert.Contains("Text [Text \"Xbox Select\", SetControllerText]", output);
         Assert.Contains("Orientation [Toggle off", output);
@@ -104,6 +104,10 @@ public class MenuTests
         string tabs = output.Substring(output.LastIndexOf("Tabs ["));
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(tabs.Substring(0, tabs.IndexOf("MenuParent")), "Toggle on"));
         Assert.Contains("Language [Toggle on", tabs);
+        string language = output.Substring(output.IndexOf("Language [ElementProperties, ControllerPanel_Tab"));
+        language = language.Substring(0, language.IndexOf("Tabs ["));
+        Assert.Contains("English [Toggle off", language);
+        Assert.Contains("French [Toggle on", language);
         Assert.Contains("MenuDefault(Clone) [", output.Substring(output.LastIndexOf("MenuParent")));
     }
 
