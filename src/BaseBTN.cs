@@ -21,12 +21,22 @@ public class BaseBTN : MonoBehaviour
 
 	internal void MStart(System.Action act1, System.Action act2)
 	{
+		method1 = act1;
+		method2 = act2;
 		_btn.onClick.AddListener(ButtonClicked); 
 	}
 
+	/// <summary>
+	/// As on the world back button, the mode picks the callback: the first in World mode, the second
+	/// in Level mode.
+	/// </summary>
 	void ButtonClicked()
 	{
 		_Anim.SetTrigger("Pressed");
+		if (mode == WorldManager.WorldBtnMode.World)
+			method1();
+		else if (mode == WorldManager.WorldBtnMode.Level)
+			method2();
 	}
 
 	internal void ShowButton()

@@ -258,7 +258,9 @@ public class ControllerPanel : GenericUIPanel
         while (!select) {
             currentRow += val;
             if (currentRow < selectionColumn[currentColum].rowUI.Count && currentRow >= highestRow) {
-                if (TargetSelection.IsInteractable) {
+                // Row -1, which highestRow may allow, holds no control: the walk steps past it and runs
+                // off the top.
+                if (currentRow >= 0 && TargetSelection.IsInteractable) {
                     select = true;
                     PlaySoundChild.PlayStaticSFXClip(sfxInd, true);
                 }
@@ -287,6 +289,7 @@ public class ControllerPanel : GenericUIPanel
             currentColum--;
             // Columns do not wrap; at an edge the index stays put and no sound plays.
             currentColum = Mathf.Clamp(currentColum, 0, selectionColumn.Length - 1);
+            currentRow = Mathf.Clamp(currentRow, 0, selectionColumn[currentColum].rowUI.Count - 1);
             if (prevOption != currentColum) {
                 PlaySoundChild.PlayStaticSFXClip(menuDownSFX, true);
             }
@@ -302,6 +305,7 @@ public class ControllerPanel : GenericUIPanel
             int prevOption = currentColum;
             currentColum++;
             currentColum = Mathf.Clamp(currentColum, 0, selectionColumn.Length - 1);
+            currentRow = Mathf.Clamp(currentRow, 0, selectionColumn[currentColum].rowUI.Count - 1);
             if (prevOption != currentColum) {
                 PlaySoundChild.PlayStaticSFXClip(menuUpSFX, true);
             }

@@ -135,9 +135,9 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
             switchingMenu = true;
 
             bool _menuOpen = menuOpen;
-            // ActivateInGameMenu can return without closing, for example during a shape swipe or
-            // while it is only backing out of a sub-panel. The loop keeps calling it until
-            // menuOpen is false.
+            // ActivateInGameMenu can return without closing while it is only backing out of a
+            // sub-panel; during a shape swipe switchingMenu still lets it close (and keeps the
+            // reopening below from opening). The loop keeps calling it until menuOpen is false.
             while (menuOpen)
             {
                 ActivateInGameMenu();
@@ -441,8 +441,8 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
         }
 
 
-        //If currently dropping shape return
-        if (_Game.ShapeSwiping == true)
+        //If currently dropping shape return; an open menu being swapped for the other layout still closes
+        if (_Game.ShapeSwiping == true && !(switchingMenu && menuOpen))
         {
             return;
         }

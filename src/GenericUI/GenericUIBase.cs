@@ -74,13 +74,16 @@ namespace GenericUI
 					if (this.ControllerConditions == null) {
 						isVisuallyShowingPanel = true;
 						// Activate runs only on a false-to-true change, so setting it repeatedly
-						// doesn't restart the show tweens.
+						// doesn't restart the show tweens. showPanel is set first, so a linked panel
+						// that links back finds this one shown.
 						if (!showPanel) {
+							showPanel = true;
 							Activate ();
 						}
 					} else if (this.ControllerConditions.ShouldShowPanel) {
 						isVisuallyShowingPanel = true;
 						if (!showPanel) {
+							showPanel = true;
 							Activate ();
 						}
 					} else {
@@ -172,9 +175,14 @@ namespace GenericUI
 				// tweens can play out while it's still active.
 				PanelElements [i].DeActivate (TweenCompleteCallback);
 			}
+			// Marked hidden while the linked panels hide, so one that links back stops at the check
+			// above; then restored, for the setter or a visual-only hide to settle.
+			bool shown = showPanel;
+			showPanel = false;
 			for (int i = 0; i < activations.Length; i++) {
 				activations [i].ShowPanel = false;
 			}
+			showPanel = shown;
 		}
 
 		private void TweenCompleteCallback ()

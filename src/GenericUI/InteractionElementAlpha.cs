@@ -123,9 +123,9 @@ namespace GenericUI
 					this.tweenIndex = LeanTween.alphaCanvas (this.CG, this.alpha_Click, this.tweenSeconds).setEase (this.alpha_curve_Click).setOnComplete (new System.Action (this.ClickScaleComplete)).id;
 					return;
 				}
-				// setLoopOnce makes the tween go out and come back; the completion callback then
-				// resets to the default alpha either way.
-				this.tweenIndex = LeanTween.alphaCanvas (this.CG, this.alpha_Click, this.tweenSeconds).setEase (this.alpha_curve_Click).setOnComplete (new System.Action (this.ClickScaleComplete)).setLoopOnce ().id;
+				// setLoopPingPong (1) makes the tween go out and come back; the completion callback
+				// then resets to the default alpha either way.
+				this.tweenIndex = LeanTween.alphaCanvas (this.CG, this.alpha_Click, this.tweenSeconds).setEase (this.alpha_curve_Click).setOnComplete (new System.Action (this.ClickScaleComplete)).setLoopPingPong (1).id;
 				return;
 			case UIInteractions.None:
 				return;

@@ -123,7 +123,7 @@ namespace GenericUI
 				}
 				// The ping-pong variant runs once out and back, and the callback still forces the
 				// default colour at the end.
-				this.tweenIndex = LeanTween.color (this.ElProp.UIRect, this.color_Click, this.tweenSeconds).setEase (this.color_curve_Click).setOnComplete (new System.Action (this.ColorTweenClickComplete)).setLoopOnce ().id;
+				this.tweenIndex = LeanTween.color (this.ElProp.UIRect, this.color_Click, this.tweenSeconds).setEase (this.color_curve_Click).setOnComplete (new System.Action (this.ColorTweenClickComplete)).setLoopPingPong (1).id;
 				return;
 			case UIInteractions.None:
 				return;

@@ -104,9 +104,9 @@ namespace GenericUI
 					this.tweenIndex = LeanTween.scale (this.ElProp.GO, this.scale_Click, this.tweenSeconds).setEase (this.scale_curve_Click).setOnComplete (new System.Action (this.ClickScaleComplete)).id;
 					return;
 				}
-				// The once-looping tween returns toward its start and the completion callback then
+				// The ping-pong tween goes out and back to its start and the completion callback then
 				// snaps exactly to scale_Default.
-				this.tweenIndex = LeanTween.scale (this.ElProp.GO, this.scale_Click, this.tweenSeconds).setEase (this.scale_curve_Click).setOnComplete (new System.Action (this.ClickScaleComplete)).setLoopOnce ().id;
+				this.tweenIndex = LeanTween.scale (this.ElProp.GO, this.scale_Click, this.tweenSeconds).setEase (this.scale_curve_Click).setOnComplete (new System.Action (this.ClickScaleComplete)).setLoopPingPong (1).id;
 				return;
 			case UIInteractions.None:
 				return;
