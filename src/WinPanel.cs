@@ -25,7 +25,7 @@ public class WinPanel : MonoBehaviour
 
     public void Show_Panel(int score, int totalScoreTM, int ratingNum)
     {
-        totalScoreText.text = score.ToString();
+        totalScoreText.text = totalScoreTM.ToString();
         _Anim.SetBool("Show", true);
         _Anim.SetInteger("Stars", ratingNum);
         playLevelCompleteMSC.PlayClip(3);

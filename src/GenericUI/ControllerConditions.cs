@@ -93,8 +93,8 @@ namespace GenericUI
                 UIPanel.IsVisuallyShowingPanel = false;
                 return;
             }
-            shouldShow = gamepadExists;
-            UIPanel.IsVisuallyShowingPanel = gamepadExists;
+            shouldShow = !gamepadExists;
+            UIPanel.IsVisuallyShowingPanel = !gamepadExists;
         }
     }
 }

@@ -46,13 +46,13 @@ namespace GenericUI
 		{
 			// Cancel the running colour tween so only the newest target applies.
 			LeanTween.cancel (colorTween);
-			colorTween = LeanTween.color (ElProp.UIRect, color_On, tweenSeconds).setEase (color_curve).id;
+			colorTween = LeanTween.color (ElProp.UIRect, color_On, tweenSeconds).setEase (color_curve).setDelay (tweenDelay).id;
 		}
 
 		internal void ToggleOff ()
 		{
 			LeanTween.cancel (colorTween);
-			colorTween = LeanTween.color (ElProp.UIRect, color_Off, tweenSeconds).setEase (color_curve).id;
+			colorTween = LeanTween.color (ElProp.UIRect, color_Off, tweenSeconds).setEase (color_curve).setDelay (tweenDelay).id;
 		}
 	}
 }

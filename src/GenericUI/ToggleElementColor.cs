@@ -25,13 +25,13 @@ namespace GenericUI
 		{
 			// Cancelling first lets a mid-tween toggle reverse smoothly from the current colour.
 			LeanTween.cancel (colorTween);
-			colorTween = LeanTween.color (ElProp.UIRect, color_On, tweenSeconds).setEase (color_curve).id;
+			colorTween = LeanTween.color (ElProp.UIRect, color_On, tweenSeconds).setEase (color_curve).setDelay (tweenDelay).id;
 		}
 		
 		internal override void ToggleOff ()
 		{
 			LeanTween.cancel (colorTween);
-			colorTween = LeanTween.color (ElProp.UIRect, color_Off, tweenSeconds).setEase (color_curve).id;
+			colorTween = LeanTween.color (ElProp.UIRect, color_Off, tweenSeconds).setEase (color_curve).setDelay (tweenDelay).id;
 		}
 	}
 }

@@ -26,13 +26,13 @@ namespace GenericUI
 			// The previous move is cancelled so a quick re-toggle starts from wherever the element
 			// is right now.
 			LeanTween.cancel (positionTween);
-			positionTween = LeanTween.moveLocal (ElProp.GO, position_On, tweenSeconds).setEase (position_curve).id;
+			positionTween = LeanTween.moveLocal (ElProp.GO, position_On, tweenSeconds).setEase (position_curve).setDelay (tweenDelay).id;
 		}
 		
 		internal override void ToggleOff ()
 		{
 			LeanTween.cancel (positionTween);
-			positionTween = LeanTween.moveLocal (ElProp.GO, position_Off, tweenSeconds).setEase (position_curve).id;
+			positionTween = LeanTween.moveLocal (ElProp.GO, position_Off, tweenSeconds).setEase (position_curve).setDelay (tweenDelay).id;
 		}
 	}
 }

@@ -32,12 +32,12 @@ namespace GenericUI
 				loop = 1;
 				LeanTween.cancel (scaleTween);
 				ElProp.UITransform.localScale = scale_On;
-				scaleTween = LeanTween.scale (ElProp.GO, scale_Off, tweenSeconds).setEase (scale_curve).setLoopPingPong (loop).id;
+				scaleTween = LeanTween.scale (ElProp.GO, scale_Off, tweenSeconds).setEase (scale_curve).setDelay (tweenDelay).setLoopPingPong (loop).id;
 			}
 			else
 			{
 				LeanTween.cancel (scaleTween);
-				scaleTween = LeanTween.scale (ElProp.GO, scale_On, tweenSeconds).setEase (scale_curve).id;
+				scaleTween = LeanTween.scale (ElProp.GO, scale_On, tweenSeconds).setEase (scale_curve).setDelay (tweenDelay).id;
 			}
 		}
 		
@@ -50,12 +50,12 @@ namespace GenericUI
 				// even when switching off.
 				ElProp.UITransform.localScale = scale_On;
 				LeanTween.cancel (scaleTween);
-				scaleTween = LeanTween.scale (ElProp.GO, scale_Off, tweenSeconds).setEase (scale_curve).setLoopPingPong (loop).id;
+				scaleTween = LeanTween.scale (ElProp.GO, scale_Off, tweenSeconds).setEase (scale_curve).setDelay (tweenDelay).setLoopPingPong (loop).id;
 			}
 			else
 			{
 				LeanTween.cancel (scaleTween);
-				scaleTween = LeanTween.scale (ElProp.GO, scale_Off, tweenSeconds).setEase (scale_curve).id;
+				scaleTween = LeanTween.scale (ElProp.GO, scale_Off, tweenSeconds).setEase (scale_curve).setDelay (tweenDelay).id;
 			}
 		}
 	}

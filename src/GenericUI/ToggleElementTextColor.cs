@@ -41,13 +41,13 @@ namespace GenericUI
 			LeanTween.cancel (colorTween);
 			// The tween begins from the current text colour, so a toggle partway through continues
 			// smoothly from where it was.
-			colorTween = LeanTween.value (ElProp.GO, UIText.color, color_On, tweenSeconds).setEase (color_curve).setOnUpdate(this.UpdateColor).id;
+			colorTween = LeanTween.value (ElProp.GO, UIText.color, color_On, tweenSeconds).setEase (color_curve).setDelay (tweenDelay).setOnUpdate(this.UpdateColor).id;
 		}
 		
 		internal override void ToggleOff ()
 		{
 			LeanTween.cancel (colorTween);
-			colorTween = LeanTween.value (ElProp.GO, UIText.color, color_Off, tweenSeconds).setEase (color_curve).setOnUpdate(this.UpdateColor).id;
+			colorTween = LeanTween.value (ElProp.GO, UIText.color, color_Off, tweenSeconds).setEase (color_curve).setDelay (tweenDelay).setOnUpdate(this.UpdateColor).id;
 		}
 
 		void UpdateColor (Color color)
