@@ -40,8 +40,10 @@ public class MenuContentDefault : MenuContentBase
         NormalOptionsPanel.ShowPanel = true;
 
         MoreOptionsBtn.Btn.onClick.AddListener(()=> {
-            // ShowPanel plays the button's clip for MoreOptions.
             ShowPanel(MenuPanels.MoreOptions);
+            // This sound plays in addition to the one ShowPanel plays for MoreOptions, so the
+            // button gives two clips.
+            PlaySoundChild.PlayStaticSFXClip(51, true);
         });
     }
 
