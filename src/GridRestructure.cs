@@ -74,9 +74,10 @@ public class GridRestructure : MonoBehaviour
                     {
                         _iceBlocks.Add(CellCombination[i]);
 
-                        // Only state 4 is excluded from clearing: it is marked as swiped but kept
-                        // out of swipedCells, so its piece is not removed in this pass. Other ice
-                        // states are cleared as usual.
+                        // Only state 4 is excluded from clearing: it is marked as not swiped and
+                        // kept out of swipedCells, so its piece is not removed in this pass (the
+                        // ice pass thaws the cell to state 0 before the column is sorted). Other
+                        // ice states are cleared as usual.
                         if (CellCombination[i].gridState != 4)
                         {
                             if (swipedCells.Contains(CellCombination[i]) == false)
@@ -86,7 +87,7 @@ public class GridRestructure : MonoBehaviour
                         }
                         else
                         {
-                            CellCombination[i].beenSwiped = true;
+                            CellCombination[i].beenSwiped = false;
                         }
                     }
                 }

@@ -227,7 +227,13 @@ public class BoardRuleTests
             var path = new Board(look).Find(Board.TargetShape(look));
             Assert.Equal((0, 0), path[0]);
             Assert.Matches("Row0\n    Col0 \\[Animator [^\\]]*CellType=5", look);
-            Assert.Matches("Row0\n    Col0 \\[Animator [^\\]]*CellType=4", session.Send(Board.Trace(path) + "wait 4\ndump Board/Grid\n"));
+            string thinner = session.Send(Board.Trace(path) + "wait 4\ndump Board/Grid\ndump RoundUI/TargetShape\n");
+            Assert.Matches("Row0\n    Col0 \\[Animator [^\\]]*CellType=4", thinner);
+            string look2 = session.Send(Board.Trace(new Board(thinner).Find(Board.TargetShape(thinner))) + "wait 4\ndump RoundUI/TargetShape\n");
+            Assert.Equal("Dash", Board.TargetShape(look2));
+            // The last layer thaws and its seed stays, now free.
+            string thawed = session.Send(Board.Trace(new System.Collections.Generic.List<(int, int)> { (1, 0), (0, 0) }) + "wait 4\ndump Board/Grid\n");
+            Assert.Matches("Row0\n    Col0 \\[Animator [^\\]]*CellType=0[^\\]]*XBackground seed=0\\]", thawed);
         }
     }
 
