@@ -81,6 +81,7 @@ public class CursorCellControl : MonoBehaviour
 
     internal void EndLevel()
     {
+        CancelInvoke("InvokedCheckShowCorrectTutButton");
         CursorCell.ShowCursor = false;
         TutorialInteraction.SetControlType(Game_Control.Controller.ControllerIcons.ControllerInputType.None);
         TutorialInteraction.MoveBtnShow = false;
@@ -276,6 +277,7 @@ public class CursorCellControl : MonoBehaviour
 
     private void QuickThrow_performed()
     {
+        if (!Game.RoundReady || RoundManager.IsInEndProcess || XManager.Shuffling) { return; }
         if (Game.GameInputMode != 0) { return; }
 
         if (Game.gameplayMode == 0 || Game.gameplayMode == 4)

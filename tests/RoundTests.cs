@@ -71,6 +71,13 @@ public class GamepadRoundTests
         }
     }
 
+    [Fact]
+    public void QuickThrowOnTheMapBeforeAnyLevelDoesNothing()
+    {
+        string output = HostRun.Run(MapTests.ToTheMap + "click GUI/OptionsButton/Button\nwait 1\nkey escape\nwait 1\nkey space\nwait 1\n");
+        Assert.DoesNotContain("error:", output);
+    }
+
     /// <summary>The dpad taps that move the cursor from one cell to another, rows first.</summary>
     static string Move((int row, int col) from, (int row, int col) to)
     {
