@@ -29,7 +29,7 @@ public class CameraTools : MonoBehaviour
     }
 
     internal static Vector3 OrthToPersp(Vector3 position) {
-        Vector3 pos = _OrthCam_.ScreenToWorldPoint(position);
-        return _PerspCam_.WorldToScreenPoint(pos);
+        Vector3 pos = _OrthCam_.WorldToScreenPoint(position);
+        return _PerspCam_.ScreenToWorldPoint(pos);
     }
 }

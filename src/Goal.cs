@@ -145,7 +145,7 @@ public class Goal : MonoBehaviour
             {
                 numberComplete += 1;
             }
-            else if (_Goals[i].MaxGoal > 0 && !_Goals[i].colorComplete)
+            else if ((_Goals[i].MaxGoal > 0 && !_Goals[i].colorComplete) || !_Goals[i].iceComplete)
             {
                 numberRemainingTasks += _Goals[i].MaxGoal;
             }

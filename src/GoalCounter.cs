@@ -188,10 +188,11 @@ public class GoalCounter : MonoBehaviour
 	/// </summary>
 	void AutoWin(float time)
     {
+		bool won = colorComplete && iceComplete;
 		iceComplete = true;
 		colorComplete = true;
 
-		if (isAciveInGame && iceComplete)
+		if (isAciveInGame && !won)
         {
 			if (MaxGoal >= 0 && TutComplete == false)
             {

@@ -36,7 +36,7 @@ public class SeedThrowManager : MonoBehaviour {
         // Returns the first idle launcher in child order, or null if none is free.
         for (int i = 0; i < Launchers.Length; i++)
         {
-            if (!Launchers[i].isActive)
+            if (Launchers[i] != null && !Launchers[i].isActive)
             {
                 return Launchers[i];
             }

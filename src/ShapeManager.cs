@@ -677,14 +677,14 @@ public class ShapeManager : MonoBehaviour
 
 	public void RoundReset()
 	{
-		// Index 6 (ThreeLine) is not reset here, so after DisableShape(6) it stays disabled across
-		// rounds.
+		// Every shape, ThreeLine (index 6) too, is allowed again for the new round.
 		shapesNotAllowed[0] = true;
 		shapesNotAllowed[1] = true;
 		shapesNotAllowed[2] = true;
 		shapesNotAllowed[3] = true;
 		shapesNotAllowed[4] = true;
 		shapesNotAllowed[5] = true;
+		shapesNotAllowed[6] = true;
 
 		StopAllCoroutines();
 	}

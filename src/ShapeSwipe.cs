@@ -689,8 +689,9 @@ public class ShapeSwipe : MonoBehaviour
                 _TargetShapes.WrongShape();
                 for (int i = 0; i < combinationCell.Count; i++)
                 {
-                    // Unlike the loop below, this assumes every path cell still holds a piece.
-                    combinationCell[i]._X_.ActivateWrongShape();
+                    // Like the loop below, a path cell whose piece is gone is skipped.
+                    if (combinationCell[i]._X_ != null)
+                        combinationCell[i]._X_.ActivateWrongShape();
                 }
             }
         }

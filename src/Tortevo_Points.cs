@@ -25,7 +25,7 @@ public class Tortevo_Points : MonoBehaviour
 	{
 		for(int i = 0; i < _FlowerFalls.Length; i++)
 		{
-			if(!_FlowerFalls[i].isActive)
+			if(_FlowerFalls[i] != null && !_FlowerFalls[i].isActive)
 			{
 				return _FlowerFalls[i];
 			}

@@ -300,7 +300,7 @@ public class TutorialHighlight : MonoBehaviour {
             }
 
             yield return new WaitForSeconds(0.13f);
-            StartCoroutine(SetHighlights());
+            yield return StartCoroutine(SetHighlights());
         }
         else if (GetCurrentTutInput == PlayerInput.Tap) {
             RemoveAllHighlights();
