@@ -257,10 +257,8 @@ public class SoundController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Music and ambience share this early return, so ambience fades do not advance while no
-        // music has started.
-        if (CurrentMusic == -1) return;
-        if (MusicTimer < 1)
+        // Nothing of the music moves while no music has started; the ambience below still fades.
+        if (CurrentMusic != -1 && MusicTimer < 1)
         {
             // FadeTime 0 makes this divide by zero; the resulting infinity still pushes the timer
             // past 1 and finishes the fade in one frame.
@@ -284,7 +282,7 @@ public class SoundController : MonoBehaviour
                 }
             }
         }
-        else MusicPlayers[CurrentMusic].source.volume = MusicVol(MusicToVolumes[CurrentMusic]);
+        else if (CurrentMusic != -1) MusicPlayers[CurrentMusic].source.volume = MusicVol(MusicToVolumes[CurrentMusic]);
 
         // A non-looping track hands back to the remembered player ReturnFade seconds before it
         // ends. Example: a 10 s clip with ReturnFadeTime 0.5 starts the return at 9.5 s.

@@ -48,6 +48,14 @@ public class MapTests
     }
 
     [Fact]
+    public void TheMapsAmbienceFadesInWhileNoMusicPlays()
+    {
+        string output = HostRun.Run(ToTheMap + "wait 1\ndump SoundController\n");
+        Assert.Contains("Ambience [AudioSource playing=ambience0 volume=0.5,", output);
+        Assert.DoesNotContain("Music [", output);
+    }
+
+    [Fact]
     public void SavedProgressShowsAfterARestart()
     {
         string dir = HostRun.NewDataDir();
