@@ -160,6 +160,7 @@ public class Player
             case Text x: s += " \"" + x.text + "\""; break;
             case Toggle x: s += x.isOn ? " on" : " off"; break;
             case Image x when x.fillAmount < 1f: s += " fill=" + F(x.fillAmount); break;
+            case Image x when x.color.a < 1f: s += " alpha=" + F(x.color.a); break;
             case Slider x: s += " value=" + F(x.value); break;
             case CanvasGroup x: s += " alpha=" + F(x.alpha); break;
             case Animator x:

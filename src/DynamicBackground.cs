@@ -63,8 +63,9 @@ public class DynamicBackground : MonoBehaviour
 
     private void AlphaComplete()
     {
-        // Hides the image at index 2 after a fade, which assumes at least three moods.
-        LeanTween.alpha(moodRects[2], 0f, 0.01f);
+        // Hides the image shown before the fade, now second to last in the list, which assumes at
+        // least two moods.
+        LeanTween.alpha(moodRects[moodRects.Count - 2], 0f, 0.01f);
     }
 
 }

@@ -42,9 +42,11 @@ public class MapTests
     [Fact]
     public void TheBackgroundTurnsToTheNextMoodImage()
     {
-        string output = HostRun.Run(ToTheMap + "dump LevelSelectState/Background\nwait 20\ndump LevelSelectState/Background\n");
+        string output = HostRun.Run(ToTheMap + "dump LevelSelectState/Background\nwait 20\ndump LevelSelectState/Background\nwait 12\ndump LevelSelectState/Background\n");
         Assert.Contains("Background [Image, DynamicBackground]\n  MoodImage0", Section(output, "Background [", "Analytics"));
         Assert.Contains("Background [Image, DynamicBackground]\n  MoodImage1", output.Substring(output.LastIndexOf("Background [")));
+        // Once the new image has faded in, the one shown before it is hidden.
+        Assert.Contains("  MoodImage7 [Image alpha=0]\n  MoodImage0 [Image]\n", output.Substring(output.LastIndexOf("Background [")));
     }
 
     [Fact]
