@@ -17,8 +17,8 @@ public class WorldTouch : MonoBehaviour
     [SerializeField] private TORTEVO[] ruyas;
 
     /// <summary>
-    /// Entry count per phase: [0] worlds in worldMushroomItems, [1] statues, [2] ruyas.
-    /// CheckConditions compares itemCount against these.
+    /// Entry count per phase: [0] the current world's progress (set at each tap), [1] statues,
+    /// [2] ruyas. CheckConditions compares itemCount against these.
     /// </summary>
     private int[] worldItemIndexes;
 
@@ -53,7 +53,7 @@ public class WorldTouch : MonoBehaviour
     }
     private void OnDisable()
     {
-        gameContollerInput.Gameplay.Enable();
+        gameContollerInput.Gameplay.Disable();
         gameContollerInput.Gameplay.TouchWorld.started -= Gameplay_TouchWorld;
     }
 
@@ -73,6 +73,7 @@ public class WorldTouch : MonoBehaviour
         // Taps are ignored while a menu is open.
         if (!GameGUI.IsMenuOpen)
         {
+            worldItemIndexes[0] = WorldManager.GetCurrentWorld.WorldProgress;
             if (currentWorldType == 0)
             {
                 // Only objects up to the current world's progress count are clicked, in order.
@@ -86,6 +87,8 @@ public class WorldTouch : MonoBehaviour
                     currentWorldType++;
                     itemCount = 0;
                     CheckConditions();
+                    // Returns to skip the shared increment, so the statue phase starts at zero.
+                    return;
                 }
 
             }

@@ -90,10 +90,22 @@ public class MapTests
         HostRun.Run(ToTheMap, dir);
         SavedProgress.Achieved(dir, 0, 0, 0, 1);
         string output = HostRun.Run(ToTheMapAgain + "pad connect\nstick 0 1\nstick 0 0\nwait 1\npad south\nwait 1\ndump LevelSelectState/Worlds/World0/Button\n"
-            + "pad east\nwait 1\ndump LevelSelectState/Worlds/World0/Button\npad disconnect\npress LevelSelectState/Background\nrelease\nwait 1\ndump LevelSelectState/Moods/Mood0/Scenery\n", dir);
+            + "pad east\nwait 1\ndump LevelSelectState/Worlds/World0/Button\npad disconnect\npress LevelSelectState/Background\nrelease\nwait 1\ndump LevelSelectState/Moods/Mood0/Scenery\n"
+            + "press LevelSelectState/Background\nrelease\npress LevelSelectState/Background\nrelease\nwait 1\ndump Tortevo\n", dir);
         int back = output.LastIndexOf("Button [Button");
         Assert.Contains("buttonMode=1", output.Substring(0, back));
         Assert.Contains("buttonMode=0", output.Substring(back));
         Assert.Matches("Mushroom0 \\[Animator [^\\]]*tap=True", output);
+        // One scenery object for the one level done, the next tap moves on from the statues, the third taps Tortevo.
+        Assert.Matches("Tortevo \\[Animator [^\\]]*Tapped=True", output);
+    }
+
+    [Fact]
+    public void TapsInALevelOfAWorldWithNoProgressTapTheStatuesFromTheFirst()
+    {
+        string dir = HostRun.NewDataDir();
+        string output = HostRun.Run(RoundTests.Level(dir, 2) + "press RoundUI/TargetShape\nrelease\npress RoundUI/TargetShape\nrelease\nwait 1\ndump Statues\n", dir);
+        Assert.Matches("Red \\[Animator [^\\]]*tap=True", output);
+        Assert.DoesNotMatch("Blue \\[Animator [^\\]]*tap=True", output);
     }
 }
