@@ -183,10 +183,10 @@ public class FlowerStarManager : MonoBehaviour
         _FlowerStarsSpawned.Clear();
     }
 
-    // Move tick up!
+    // Move tick up! Walks the list from its end, since a star that dies removes itself from it.
     internal void ShapeSwiped () {
 
-        for (int i = 0; i < _FlowerStarsSpawned.Count; i++) {
+        for (int i = _FlowerStarsSpawned.Count - 1; i >= 0; i--) {
             _FlowerStarsSpawned[i].IncreaseMove();
         }
     }

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class EndingTests
@@ -68,6 +70,28 @@ public class StarFlowerTests
             string flowers = session.Send("wait 8\ndump LevelSelectState/Worlds/World2/StarFlowers\n");
             Assert.Contains("Flower0 [Image, Animator show=True fromInGame=False newAchievement=True", flowers);
             Assert.DoesNotContain("Exception", session.Output.ToString());
+        }
+    }
+
+    [Fact]
+    public void StarFlowersLeftAloneForFiveSwipesAllWither()
+    {
+        using (HostSession session = TraceTests.OpenLevel(HostRun.NewDataDir(), 7))
+        {
+            string throws = "";
+            foreach (int c in new[] { 0, 1, 2, 3, 4 }) throws += "press Board/Grid/Row4/Col" + c + "\nrelease\nwait 1.5\n";
+            session.Send(throws);
+            for (int swipes = 0; swipes < 5; )
+            {
+                string look = session.Send("dump Board\ndump RoundUI/TargetShape\n");
+                var board = new Board(look);
+                var open = Enumerable.Range(0, board.Columns).First(c => board.InColumn(c) < Bot.Rows);
+                foreach (var star in board.Stars) board.Seeds.Remove(star);
+                var path = board.Find(Board.TargetShape(look));
+                session.Send(path != null ? Board.Trace(path) + "wait 3\n" : "press Board/Grid/Row4/Col" + open + "\nrelease\nwait 2\n");
+                if (path != null) swipes++;
+            }
+            Assert.Equal(3, Regex.Matches(session.Send("dump StarFlowers\n"), "flowerFailed=True").Count);
         }
     }
 }
