@@ -130,12 +130,10 @@ public class LevelStat : MonoBehaviour, LevelStatManager.LevelInfo, SavingSystem
     void SavingSystem.SavingScript.ISaveMethod()
     {
         ES2.Save(levelUnlocked, GameControl.currentDir + "Levels/" + worldID + "_" + levelId 
-            + ".es?tag=levelUnlocked&encrypt=true&encryptiontype=obfuscate&password=" + GameControl.password
-            + levelUnlocked.GetHashCode());
+            + ".es?tag=levelUnlocked&encrypt=true&encryptiontype=obfuscate&password=" + GameControl.password);
         
         ES2.Save(levelAcheived, GameControl.currentDir + "Levels/" + worldID + "_" + levelId 
-            + ".es?tag=levelAcheived&encrypt=true&encryptiontype=obfuscate&password=" + GameControl.password
-            + levelAcheived.GetHashCode());
+            + ".es?tag=levelAcheived&encrypt=true&encryptiontype=obfuscate&password=" + GameControl.password);
 
         if (starValue != null)
             ES2.Save(starValue, GameControl.currentDir + "Levels/" + worldID + "_" + levelId + ".es?tag=starValue");
@@ -160,12 +158,10 @@ public class LevelStat : MonoBehaviour, LevelStatManager.LevelInfo, SavingSystem
         if (ES2.Exists(GameControl.currentDir + "Levels/" + worldID + "_" + levelId + ".es"))
         {
             levelUnlocked = ES2.Load<bool>(GameControl.currentDir + "Levels/" + worldID + "_" + levelId 
-                + ".es?tag=levelUnlocked&encrypt=true&encryptiontype=obfuscate&password=" + GameControl.password
-                + levelUnlocked.GetHashCode());
+                + ".es?tag=levelUnlocked&encrypt=true&encryptiontype=obfuscate&password=" + GameControl.password);
 
             levelAcheived = ES2.Load<bool>(GameControl.currentDir + "Levels/" + worldID + "_" + levelId 
-                + ".es?tag=levelAcheived&encrypt=true&encryptiontype=obfuscate&password=" + GameControl.password
-                + levelAcheived.GetHashCode());
+                + ".es?tag=levelAcheived&encrypt=true&encryptiontype=obfuscate&password=" + GameControl.password);
 
             //now for ES3
 
@@ -285,14 +281,14 @@ public class LevelStat : MonoBehaviour, LevelStatManager.LevelInfo, SavingSystem
 
     void SetDefaultValues()
     {
-        // Only the first level of the first world starts unlocked. Every other level keeps its
-        // false field defaults.
+        // Only the first level of the first world starts unlocked. Every other level starts locked,
+        // and no level starts achieved, whatever a reset save left in these fields.
+        levelUnlocked = levelAcheived = false;
         if (levelId == 0 && worldID == 0)
         {
             levelUnlocked = true;
         }
 
-        //all others will be false as intialialized
         (this as SavingSystem.SavingScript).ISaveMethod();
     }
 

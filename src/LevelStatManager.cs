@@ -197,8 +197,8 @@ public partial class LevelStatManager : MonoBehaviour, SavingScript, SavingAsset
     System.Action WorldMActionPlayGame;
     System.Action<bool, bool> LevelFinished;
     /// <summary>
-    /// The array is sized from all children, but only children tagged "Level" fill it, so untagged
-    /// children leave null slots at the end.
+    /// The array is sized from all children, but only children tagged "Level" fill it; it is then cut
+    /// to the levels found, so untagged children leave no null slots.
     /// </summary>
     internal void MStart(ref int worldNum,System.Action levelCompleteA,System.Action worldMActionPlayGame, System.Action<bool, bool> levelFinished)
     {
@@ -217,6 +217,7 @@ public partial class LevelStatManager : MonoBehaviour, SavingScript, SavingAsset
                 levelCount++;
             }
         }
+        System.Array.Resize(ref levels, levelCount);
         ((SavingScript)this).ILoadMethod();
         for (int i = 0; i < levels.Length; i++)
         {
@@ -282,6 +283,7 @@ public partial class LevelStatManager : MonoBehaviour, SavingScript, SavingAsset
     private void SetDefaultValues()
     {
         allLevelsComplete = false;
+        worldUnlocked = false;
         if (world_num == 0)
         {
             worldUnlocked = true;            

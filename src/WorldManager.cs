@@ -340,8 +340,7 @@ public class WorldManager : MonoBehaviour
         {
             LevelStatManager statMan = w._LevelStatM_;
             ((SavingScript)statMan).IResetSave();
-            // Loading only sets the values it finds or the first run's unlocks, so the old ones are
-            // cleared first.
+            // The old values are cleared first, as loading the deleted save also does.
             statMan.ISetAttributes(new LevelStatManagerData());
             foreach (LevelStat l in statMan.levels_)
                 l.ISetAttributes(new LevelSaveData { star0Val = -1, star1Val = -1, star2Val = -1 });
