@@ -286,6 +286,10 @@ public class WorldSelectionBTNPrefab : MonoBehaviour
             dreamIcon.transform.eulerAngles = new Vector3(0, 0, 0);
             dreamGameObject.gameObject.SetActive(true);
         }
+        else
+        {
+            HideDream();
+        }
     }
 
     private void HideDream()
