@@ -184,7 +184,8 @@ public class GameLoad : MonoBehaviour
 
     void VolChange()
     {
-        // Fades to silence over 7 s without cancelling the current volume tween.
+        // Fades to silence over 7 s, replacing the current volume tween.
+        LeanTween.cancel(volumeTween);
         volumeTween = LeanTween.value(gameObject, _audio.volume, 0f, 7f).setOnUpdate(AudioUpdate).id;
     }
 

@@ -16,7 +16,7 @@ namespace SavingSystem
             {
                 BinaryFormatter formatter = new BinaryFormatter();
 
-                FileStream file = new FileStream(pathFolder + "/" + saveAsset.ISaveID + ".tortevo", FileMode.Create);
+                using FileStream file = new FileStream(pathFolder + "/" + saveAsset.ISaveID + ".tortevo", FileMode.Create);
 
                 object data = saveAsset.IGetAttributes();
 
@@ -54,7 +54,7 @@ namespace SavingSystem
                 {
                     saveData.loadSuccess = true;
                     BinaryFormatter formatter = new BinaryFormatter();
-                    FileStream file = new FileStream(path, FileMode.Open);
+                    using FileStream file = new FileStream(path, FileMode.Open);
                     saveData.data = (object)formatter.Deserialize(file);
                     file.Close();
                 }
