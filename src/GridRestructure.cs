@@ -134,7 +134,7 @@ public class GridRestructure : MonoBehaviour
         List<GridCell> unswipedCells = new List<GridCell>();
         List<GridCell> _swipedCells = new List<GridCell>();
         List<X> unswipedXs = new List<X>();
-        List<System.Int32> newDestinations = new List<System.Int32>();
+        List<int> newDestinations = new List<int>();
         List<int> nonDropLocations = new List<int>();
         List<GridCell> tempSwipeCellCombo = new List<GridCell>();
 
@@ -470,7 +470,7 @@ public class GridRestructure : MonoBehaviour
         newDestinations.Clear();
 
 
-        int nrd = 0;
+        int nonDropIndex = 0;
 
         //ENPTY SPOTS
         for (int i = 0; i < allCellsInColum.Count; i++)
@@ -481,7 +481,7 @@ public class GridRestructure : MonoBehaviour
             }
         }
 
-        nrd = 0;
+        nonDropIndex = 0;
         int farUnderSwipedCell = -1;
         int farOverSwipedCell = -1;
         int amountToGoBelow = 0;
@@ -582,9 +582,9 @@ public class GridRestructure : MonoBehaviour
         for (int i = 0; i < unswipedXs.Count; i++)
         {
             int cellPos = unswipedXs[i].Cell.row;
-            if (nrd < nonDropLocations.Count)
+            if (nonDropIndex < nonDropLocations.Count)
             {
-                if (cellPos < nonDropLocations[nrd])
+                if (cellPos < nonDropLocations[nonDropIndex])
                 {
                     nonDropCell++;
                 }
@@ -595,7 +595,7 @@ public class GridRestructure : MonoBehaviour
 
                     for (int j = nonDropCell; j < newDestinations.Count; j++)
                     {
-                        if (newDestinations[j] < nonDropLocations[nrd])
+                        if (newDestinations[j] < nonDropLocations[nonDropIndex])
                         {
                             newDestinations.RemoveAt(j);
                             j--;
@@ -603,7 +603,7 @@ public class GridRestructure : MonoBehaviour
                         }
                     }
 
-                    nrd++;
+                    nonDropIndex++;
                 }
 
             }
@@ -792,9 +792,8 @@ public class GridRestructure : MonoBehaviour
         List<GridCell> unswipedCells = new List<GridCell>();
 
 
-        List<GridCell> s = new List<GridCell>();
-        s.Add(limitCell);
-        List<GridCell> swipedCells = s;
+        List<GridCell> swipedCells = new List<GridCell>();
+        swipedCells.Add(limitCell);
         
 
         List<X> unswipedXs = new List<X>();
