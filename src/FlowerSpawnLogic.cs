@@ -25,8 +25,8 @@ public class FlowerSpawnLogic : MonoBehaviour
 
     // Use this for initialization
     void Start() {
-        Vector2 loki = CameraTools.PerspToOrth(_collider.position);
-        _collider.position = loki;
+        Vector2 orthPosition = CameraTools.PerspToOrth(_collider.position);
+        _collider.position = orthPosition;
     }
 
     /// <summary>
