@@ -200,12 +200,12 @@ public class FlowerStarManager : MonoBehaviour
     {
         if (!reduced)
         {
-            int a = 1;
+            int offset = 1;
             for (int i = currentPlacement; i < pickedNumbers.Count; i++)
             {
-                pickedNumbers[i] = currentPicked + a;
-                a++;
-                a++;
+                pickedNumbers[i] = currentPicked + offset;
+                offset++;
+                offset++;
             }
             reduced = true;
         }
