@@ -209,9 +209,9 @@ public class CursorCellControl : MonoBehaviour
 
     private void TapSwipe_canceled(InputAction.CallbackContext obj)
     {
-        // Same guards as TapSwipe_performed: only in the menu state 1, with the round ready and
+        // Same guards as TapSwipe_performed: only in menu state INGAME, with the round ready and
         // not ending, input mode 0, and gameplay mode 0 or 4.
-        if (GameManager.MENUSTATE != 1 || !Game.RoundReady || RoundManager.IsInEndProcess || Game.GameInputMode != 0) { return; }
+        if (GameManager.MENUSTATE != GameManager.INGAME || !Game.RoundReady || RoundManager.IsInEndProcess || Game.GameInputMode != 0) { return; }
         if (Game.gameplayMode != 0 && Game.gameplayMode != 4) { return; }
 
         if (CursorCell.IsSwiping) { CancelSwipe();}
@@ -261,7 +261,7 @@ public class CursorCellControl : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (GameManager.MENUSTATE != 1) { return; }
+        if (GameManager.MENUSTATE != GameManager.INGAME) { return; }
         if (!Game.RoundReady) { return; }
         if (Game.GameInputMode != 0) { return; }
         if (Game.gameplayMode != 0 && Game.gameplayMode != 4) { return; }
@@ -305,7 +305,7 @@ public class CursorCellControl : MonoBehaviour
     
     private void TapSwipe_performed(InputAction.CallbackContext obj)
     {
-        if (GameManager.MENUSTATE != 1) { return; }
+        if (GameManager.MENUSTATE != GameManager.INGAME) { return; }
         if (!Game.RoundReady) { return; }
         if (RoundManager.IsInEndProcess) { return; }
         if (Game.GameInputMode != 0) { return; }
@@ -370,7 +370,7 @@ public class CursorCellControl : MonoBehaviour
 
     private void Move_started(InputAction.CallbackContext obj)
     {
-        if (GameManager.MENUSTATE != 1) { return; }
+        if (GameManager.MENUSTATE != GameManager.INGAME) { return; }
         if (!Game.RoundReady) { return; }
         if (RoundManager.IsInEndProcess) { return; }
         if (Game.GameInputMode != 0) { return; }
