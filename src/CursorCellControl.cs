@@ -210,8 +210,8 @@ public class CursorCellControl : MonoBehaviour
     private void TapSwipe_canceled(InputAction.CallbackContext obj)
     {
         // Same guards as TapSwipe_performed: only in menu state INGAME, with the round ready and
-        // not ending, input mode 0, and gameplay mode 0 or 4.
-        if (GameManager.MENUSTATE != GameManager.INGAME || !Game.RoundReady || RoundManager.IsInEndProcess || Game.GameInputMode != 0) { return; }
+        // not ending, input mode Gameplay, and gameplay mode 0 or 4.
+        if (GameManager.MENUSTATE != GameManager.INGAME || !Game.RoundReady || RoundManager.IsInEndProcess || Game.GameInputMode != (int)InputManager.Context.Gameplay) { return; }
         if (Game.gameplayMode != 0 && Game.gameplayMode != 4) { return; }
 
         if (CursorCell.IsSwiping) { CancelSwipe();}
@@ -263,7 +263,7 @@ public class CursorCellControl : MonoBehaviour
     {
         if (GameManager.MENUSTATE != GameManager.INGAME) { return; }
         if (!Game.RoundReady) { return; }
-        if (Game.GameInputMode != 0) { return; }
+        if (Game.GameInputMode != (int)InputManager.Context.Gameplay) { return; }
         if (Game.gameplayMode != 0 && Game.gameplayMode != 4) { return; }
 
         // Lerp with deltaTime × speed eases the cursor toward the target. At 60 FPS and speed 15,
@@ -278,7 +278,7 @@ public class CursorCellControl : MonoBehaviour
     private void QuickThrow_performed()
     {
         if (!Game.RoundReady || RoundManager.IsInEndProcess || XManager.Shuffling) { return; }
-        if (Game.GameInputMode != 0) { return; }
+        if (Game.GameInputMode != (int)InputManager.Context.Gameplay) { return; }
 
         if (Game.gameplayMode == 0 || Game.gameplayMode == 4)
         {
@@ -308,7 +308,7 @@ public class CursorCellControl : MonoBehaviour
         if (GameManager.MENUSTATE != GameManager.INGAME) { return; }
         if (!Game.RoundReady) { return; }
         if (RoundManager.IsInEndProcess) { return; }
-        if (Game.GameInputMode != 0) { return; }
+        if (Game.GameInputMode != (int)InputManager.Context.Gameplay) { return; }
         if (Game.gameplayMode != 0 && Game.gameplayMode != 4) { return; }
 
         if (Game.IsPaused) { return; }
@@ -373,7 +373,7 @@ public class CursorCellControl : MonoBehaviour
         if (GameManager.MENUSTATE != GameManager.INGAME) { return; }
         if (!Game.RoundReady) { return; }
         if (RoundManager.IsInEndProcess) { return; }
-        if (Game.GameInputMode != 0) { return; }
+        if (Game.GameInputMode != (int)InputManager.Context.Gameplay) { return; }
         if (Game.gameplayMode != 0 && Game.gameplayMode != 4) { return; }
 
         if (Game.IsPaused) { return; }

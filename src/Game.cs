@@ -83,7 +83,7 @@ public class Game : MonoBehaviour
         if (waitForRelease)
             return;
         waitForRelease = true;
-        if (GameInputMode != 0)
+        if (GameInputMode != (int)InputManager.Context.Gameplay)
             return;
         bool success, stillValid = true;
         GameObject cell = FindObject();
