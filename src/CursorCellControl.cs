@@ -384,20 +384,20 @@ public class CursorCellControl : MonoBehaviour
 
         // Stick input counts as straight when one axis is above 0.25 and the other stays inside
         // ±0.25. Outside that it is treated as a diagonal.
-        if (move_value.x > 0.25f && (move_value.y < 0.25f && move_value.y > -0.25f))
+        if (move_value.x > horizontalThreshold && (move_value.y < verticalThreshold && move_value.y > -verticalThreshold))
         {
             MoveCursor(ShapeManager.direction.right);
         }
-        else if (move_value.x < -0.25f && (move_value.y < 0.25f && move_value.y > -0.25f))
+        else if (move_value.x < -horizontalThreshold && (move_value.y < verticalThreshold && move_value.y > -verticalThreshold))
         {
             MoveCursor(ShapeManager.direction.left);
         }
-        else if (move_value.y < -0.25f && (move_value.x < 0.25f && move_value.x > -0.25f))
+        else if (move_value.y < -verticalThreshold && (move_value.x < horizontalThreshold && move_value.x > -horizontalThreshold))
         {
             MoveCursor(ShapeManager.direction.down);
 
         }
-        else if (move_value.y > 0.25f && (move_value.x < 0.25f && move_value.x > -0.25f))
+        else if (move_value.y > verticalThreshold && (move_value.x < horizontalThreshold && move_value.x > -horizontalThreshold))
         {
             MoveCursor(ShapeManager.direction.up);
         }
@@ -405,13 +405,13 @@ public class CursorCellControl : MonoBehaviour
         {
             // When an axis sits exactly at ±0.25, no branch matches and no move happens. For
             // example, (0.5, 0.25) goes up_right, but (0.25, 0.5) goes nowhere.
-            if (move_value.x > 0.25f)
+            if (move_value.x > horizontalThreshold)
             {
-                if (move_value.y >= 0.25f)
+                if (move_value.y >= verticalThreshold)
                 {
                     MoveCursor(ShapeManager.direction.up_right);
                 }
-                else if (move_value.y < -0.25f)
+                else if (move_value.y < -verticalThreshold)
                 {
                     MoveCursor(ShapeManager.direction.down_right);
                 }
@@ -420,13 +420,13 @@ public class CursorCellControl : MonoBehaviour
                     MoveCursor(ShapeManager.direction.right);
                 }
             }
-            else if (move_value.x < -0.25f)
+            else if (move_value.x < -horizontalThreshold)
             {
-                if (move_value.y >= 0.25f)
+                if (move_value.y >= verticalThreshold)
                 {
                     MoveCursor(ShapeManager.direction.up_left);
                 }
-                else if (move_value.y < -0.25f)
+                else if (move_value.y < -verticalThreshold)
                 {
                     MoveCursor(ShapeManager.direction.down_left);
                 }
