@@ -86,7 +86,7 @@ public class ShapeManager : MonoBehaviour
 	private Shape[] _Shapes = new Shape[7];
 
 	//what shape is allowed at the moment
-	private bool[] shapesNotAllowed = new [] { true, true, true, true, true, true, true };
+	private bool[] shapesAllowed = new [] { true, true, true, true, true, true, true };
 
 	//the list for the next shapes
 	private List<int> _nextShape = new List<int>();
@@ -495,7 +495,7 @@ public class ShapeManager : MonoBehaviour
 	{
 		// The array holds true for allowed shapes, so setting false here turns off matching for
 		// this shape in CheckingTheShape.
-		shapesNotAllowed[shape] = false;
+		shapesAllowed[shape] = false;
 	}
 
 	//only checks shapes
@@ -538,7 +538,7 @@ public class ShapeManager : MonoBehaviour
 				//which type of that shape?
 				for (int i = 0; i < _Shapes[pn].numberOfCombination; i++)
 				{
-					if (shapesNotAllowed[pn])
+					if (shapesAllowed[pn])
 					{
 						if (foundShape)
 							break;
@@ -678,13 +678,13 @@ public class ShapeManager : MonoBehaviour
 	public void RoundReset()
 	{
 		// Every shape, ThreeLine (index 6) too, is allowed again for the new round.
-		shapesNotAllowed[0] = true;
-		shapesNotAllowed[1] = true;
-		shapesNotAllowed[2] = true;
-		shapesNotAllowed[3] = true;
-		shapesNotAllowed[4] = true;
-		shapesNotAllowed[5] = true;
-		shapesNotAllowed[6] = true;
+		shapesAllowed[0] = true;
+		shapesAllowed[1] = true;
+		shapesAllowed[2] = true;
+		shapesAllowed[3] = true;
+		shapesAllowed[4] = true;
+		shapesAllowed[5] = true;
+		shapesAllowed[6] = true;
 
 		StopAllCoroutines();
 	}
