@@ -290,15 +290,15 @@ public class ShapeManager : MonoBehaviour
 
 		// This is the number of rows in dir. Step lengths are 3 or 4, because a square can be
 		// traced with its last side left open.
-		const int lo = 8;
-		int[] st = new [] { 3, 4 };
-		int lo_min = 3;
-		int lo_max = 4;
+		const int combinations = 8;
+		int[] lengths = new [] { 3, 4 };
+		int lowest = 3;
+		int highest = 4;
 
 		// This is the relative weight in the random queue, not a percentage.
 		const int rand = 45;
 
-		_Shapes[0] = new Shape(ShapeNumbers.Square, dir, lo, st, lo_min, lo_max, rand);
+		_Shapes[0] = new Shape(ShapeNumbers.Square, dir, combinations, lengths, lowest, highest, rand);
 	}
 
 	private void AddZ()
@@ -313,12 +313,12 @@ public class ShapeManager : MonoBehaviour
 			{direction.right, direction.down, direction.right},
 			{direction.left, direction.up, direction.left}}; //edit always here if changes!!!
 
-		const int lo = 8;
-		int[] st = new [] { 3 };
+		const int combinations = 8;
+		int[] lengths = new [] { 3 };
 
 		const int rand = 55;
 
-		_Shapes[1] = new Shape(ShapeNumbers.Z, dir, lo, st, 3, 3, rand);
+		_Shapes[1] = new Shape(ShapeNumbers.Z, dir, combinations, lengths, 3, 3, rand);
 	}
 
 	private void AddLine()
@@ -329,12 +329,12 @@ public class ShapeManager : MonoBehaviour
 			{direction.left, direction.left, direction.left},
 			{direction.right,direction.right, direction.right}}; //edit always here if changes!!!
 
-		const int lo = 4;
-		int[] st = new [] { 3 };
+		const int combinations = 4;
+		int[] lengths = new [] { 3 };
 
 		const int rand = 65;
 
-		_Shapes[2] = new Shape(ShapeNumbers.Line, dir, lo, st, 3, 3, rand);
+		_Shapes[2] = new Shape(ShapeNumbers.Line, dir, combinations, lengths, 3, 3, rand);
 	}
 
 	private void Add3Line()
@@ -345,12 +345,12 @@ public class ShapeManager : MonoBehaviour
 			{direction.left, direction.left},
 			{direction.right,direction.right}};
 
-		const int lo = 4;
-		int[] st = new[] { 2 };
+		const int combinations = 4;
+		int[] lengths = new[] { 2 };
 
 		const int rand = 80;
 
-		_Shapes[6] = new Shape(ShapeNumbers.ThreeLine, dir, lo, st, 2, 2, rand);
+		_Shapes[6] = new Shape(ShapeNumbers.ThreeLine, dir, combinations, lengths, 2, 2, rand);
 	}
 
 	private void AddL()
@@ -375,12 +375,12 @@ public class ShapeManager : MonoBehaviour
 			{direction.up, direction.left, direction.left}
 		};
 
-		const int lo = 16;
-		int[] st = new [] { 3 };
+		const int combinations = 16;
+		int[] lengths = new [] { 3 };
 
 		const int rand = 70;
 
-		_Shapes[3] = new Shape(ShapeNumbers.L, dir, lo, st, 3, 3, rand);
+		_Shapes[3] = new Shape(ShapeNumbers.L, dir, combinations, lengths, 3, 3, rand);
 	}
 
 	private void AddCorner()
@@ -397,12 +397,12 @@ public class ShapeManager : MonoBehaviour
 			{ direction.up, direction.right},
 		};
 
-		const int lo = 8;
-		int[] st = new[] { 2 };
+		const int combinations = 8;
+		int[] lengths = new[] { 2 };
 
 		const int rand = 80;
 
-		_Shapes[4] = new Shape(ShapeNumbers.Corner, dir, lo, st, 2, 2, rand);
+		_Shapes[4] = new Shape(ShapeNumbers.Corner, dir, combinations, lengths, 2, 2, rand);
 	}
 
 	private void AddDash()
@@ -415,12 +415,12 @@ public class ShapeManager : MonoBehaviour
 			{ direction.down }
 		};
 
-		const int lo = 4;
-		int[] st = new[] { 1 };
+		const int combinations = 4;
+		int[] lengths = new[] { 1 };
 
 		const int rand = 100;
 
-		_Shapes[5] = new Shape(ShapeNumbers.Dash, dir, lo, st, 1, 1, rand);
+		_Shapes[5] = new Shape(ShapeNumbers.Dash, dir, combinations, lengths, 1, 1, rand);
 	}
 
 	private void FoundShape()
@@ -533,33 +533,33 @@ public class ShapeManager : MonoBehaviour
 			if (true)
 			{
 				//which shape to check?
-				int pn = _nextShape[0];
+				int shapeIndex = _nextShape[0];
 
 				//which type of that shape?
-				for (int i = 0; i < _Shapes[pn].numberOfCombination; i++)
+				for (int i = 0; i < _Shapes[shapeIndex].numberOfCombination; i++)
 				{
-					if (shapesAllowed[pn])
+					if (shapesAllowed[shapeIndex])
 					{
 						if (foundShape)
 							break;
 
-						for (int j = 0; j < _Shapes[pn].combinationLength.Length; j++)
+						for (int j = 0; j < _Shapes[shapeIndex].combinationLength.Length; j++)
 						{
 							if (foundShape)
 								break;
 
-							for (int k = 0; k < _Shapes[pn].combinationLength[j]; k++)
+							for (int k = 0; k < _Shapes[shapeIndex].combinationLength[j]; k++)
 							{
 								if (foundShape)
 									break;
 
 								// The swipe must match the pattern row from the first step onward.
 								// One mismatch resets the count and moves to the next row.
-								if (_Shapes[pn].swipeCombination[i, k] == usercombination[k])
+								if (_Shapes[shapeIndex].swipeCombination[i, k] == usercombination[k])
 								{
 									check++;
 
-									if (check >= usercombination.Length && check == _Shapes[pn].combinationLength[j])
+									if (check >= usercombination.Length && check == _Shapes[shapeIndex].combinationLength[j])
 									{
                                         if (low != high)
                                         {
@@ -567,7 +567,7 @@ public class ShapeManager : MonoBehaviour
                                             {
 												// This compares the last step: for a square with a
 												// 3–4 range, the fourth swipe.
-												if (_Shapes[pn].swipeCombination[i, usercombination.Length - 1] == usercombination[usercombination.Length - 1])
+												if (_Shapes[shapeIndex].swipeCombination[i, usercombination.Length - 1] == usercombination[usercombination.Length - 1])
                                                 {
 													checkedShapeAndCorrect = true;
 
