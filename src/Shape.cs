@@ -34,7 +34,7 @@ public class Shape
     }
         
 
-	internal Shape(ShapeManager.ShapeNumbers name, ShapeManager.direction[,] comb, int combNum,  int[] length, int lowest, int highest, int rLC)
+	internal Shape(ShapeManager.ShapeNumbers name, ShapeManager.direction[,] comb, int combNum,  int[] length, int lowest, int highest, int chance)
     {
         shapeName = name;
         swipeCombination = comb;
@@ -42,7 +42,7 @@ public class Shape
         combinationLength = length;
         lowestShapeNumSwipes = lowest;
         highestShapeNumSwipes = highest;
-        SetRandomChance(rLC);
+        SetRandomChance(chance);
     }
 
 	internal int GetRandomRangeMin()
