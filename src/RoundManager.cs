@@ -81,9 +81,9 @@ public class RoundManager : MonoBehaviour
             return false;
         }
     }
-    internal int GetColour(int v)
+    internal int GetColour(int index)
     {
-        return availableColours[v];
+        return availableColours[index];
     }
 
     public int CurrentRound
@@ -178,28 +178,28 @@ public class RoundManager : MonoBehaviour
     private void DefineStats(LevelStatManager.LevelInfo levelInfo)
     {
         int[] tempColours = new int[4];
-        int curCol = 0;
+        int colourCount = 0;
         if (levelInfo.hasColOne)
         {
             tempColours[0] = 1;
-            curCol++;
+            colourCount++;
         }
         if (levelInfo.hasColTwo)
         {
             tempColours[1] = 1;
-            curCol++;
+            colourCount++;
         }
         if (levelInfo.hasColThree)
         {
             tempColours[2] = 1;
-            curCol++;
+            colourCount++;
         }
         if (levelInfo.hasColFour)
         {
             tempColours[3] = 1;
-            curCol++;
+            colourCount++;
         }
-        availableColours = new int[curCol];
+        availableColours = new int[colourCount];
         int count = 0;
         for (int i = 0; i < tempColours.Length; i++)
         {
