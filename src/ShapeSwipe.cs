@@ -94,10 +94,10 @@ public class ShapeSwipe : MonoBehaviour
     {
         if (Pointer.current.press.isPressed)
         {
-            X c_X = DoRaycast();
-            if (c_X != null)
+            X hitX = DoRaycast();
+            if (hitX != null)
             {
-                AddSwapCell(c_X);
+                AddSwapCell(hitX);
             }
         }
     }
@@ -212,17 +212,17 @@ public class ShapeSwipe : MonoBehaviour
     /// </summary>
     internal void CheckShapeMatch(out bool foundShape)
     {
-        bool swapGridMode = false;
+        bool shapeChecked = false;
         if (currentCombination.Count >= ShapeManagerS.CurrentShape.lowestShapeNumSwipes)
         {
             ShapeManagerS.CheckShape(currentCombination, ref combinationCell, out foundShape);
-            swapGridMode = true;
+            shapeChecked = true;
         }
         else
         {
             foundShape = false;
         }
-        ResetShapeSwipping(swapGridMode);
+        ResetShapeSwipping(shapeChecked);
         caseSwitch = 1;
     }
 
@@ -541,10 +541,10 @@ public class ShapeSwipe : MonoBehaviour
         {
             if (obj.tag == "XB")
             {
-                XBackground b_g = obj.GetComponent<XBackground>();
-                if (b_g._X_ != null)
+                XBackground background = obj.GetComponent<XBackground>();
+                if (background._X_ != null)
                 {
-                    return b_g._X_.GetComponent<X>();
+                    return background._X_.GetComponent<X>();
                 }
             }
         }
