@@ -75,13 +75,13 @@ public class Launcher : MonoBehaviour
     /// </summary>
     void Launch()
     {
-        Vector3 direction = transform.position;
-        var temp = _bullseye.position;
-        temp.y -= minusYDif;
-        float distance_to_target = Vector3.Distance(direction, temp);
+        Vector3 origin = transform.position;
+        var aimPoint = _bullseye.position;
+        aimPoint.y -= minusYDif;
+        float distance_to_target = Vector3.Distance(origin, aimPoint);
 
         // Aims minusYDif below the target.
-        transform.LookAt(temp);
+        transform.LookAt(aimPoint);
         // Velocity / Power required for the object to land on target at angle.
         float velocity = Mathf.Sqrt(distance_to_target * -Physics.gravity.y / Mathf.Sin(Mathf.Deg2Rad * _angle * 2));
 
@@ -92,23 +92,23 @@ public class Launcher : MonoBehaviour
         Vector3 velocityToSet = new Vector3(0, vertical, horizontal);
         velocityToSet *= speed;
         // Apply the local velocity to the the world frame of reference.
-        Vector3 TempV = transform.TransformVector(velocityToSet);
+        Vector3 worldVelocity = transform.TransformVector(velocityToSet);
         #endregion
 
         // Lerp rate rises by lerpToLerp each step up to the ceiling, so steering is soft at first.
         lerpToSpeed += lerpToLerp;
         lerpToSpeed = Mathf.Clamp(lerpToSpeed, 0, targeLerpSpeed);
         // Time.deltaTime returns the fixed step inside FixedUpdate.
-        _rigidBody.velocity = Vector3.Lerp(_rigidBody.velocity, TempV, Time.deltaTime * lerpToSpeed);
+        _rigidBody.velocity = Vector3.Lerp(_rigidBody.velocity, worldVelocity, Time.deltaTime * lerpToSpeed);
     }
 
     /// <summary>
     /// The angle becomes 30% of the input, for example 60° becomes 18°. Speed scales with that
     /// angle and is clamped to the range 0.3–10. The position argument is unused.
     /// </summary>
-    internal void SetPositionOfLauncher(Vector3 position, float v)
+    internal void SetPositionOfLauncher(Vector3 position, float angle)
     {
-        _angle = v*0.3f;
+        _angle = angle*0.3f;
 
         lerpToSpeed = 0;
 
