@@ -10,7 +10,7 @@ using System.Linq;
 public class Tortevo_Points : MonoBehaviour 
 {
 	List<TortevoFlower> _inActiveFlowers;
-    List<TortevoFlower> _ActiveActiveFlowers;
+    List<TortevoFlower> _ActiveFlowers;
 	FlowerRigidBody[] _FlowerFalls;
     List<FlowerRigidBody> _ActiveFlowerFalls = new List<FlowerRigidBody>();
     float fallDelay = 0.3f;
@@ -37,11 +37,11 @@ public class Tortevo_Points : MonoBehaviour
     {
         List<TortevoFlower> currentFlowers = new List<TortevoFlower>();
 
-        for (int i = 0; i < _ActiveActiveFlowers.Count; i++)
+        for (int i = 0; i < _ActiveFlowers.Count; i++)
         {
-            if (_ActiveActiveFlowers[i].isOnHorn)
+            if (_ActiveFlowers[i].isOnHorn)
             {
-                currentFlowers.Add(_ActiveActiveFlowers[i]);
+                currentFlowers.Add(_ActiveFlowers[i]);
             }
         }
         // Picks one random flower that is still on the horn, or returns null when none is.
@@ -95,14 +95,14 @@ public class Tortevo_Points : MonoBehaviour
 		flowerFall.Reset();
         flower.LevelReset();
         _ActiveFlowerFalls.Remove(flowerFall);
-        _ActiveActiveFlowers.Remove(flower);
+        _ActiveFlowers.Remove(flower);
         _inActiveFlowers.Add(flower);
     }
 
 	void FindFlowers()
 	{
         _inActiveFlowers = new List<TortevoFlower>();
-        _ActiveActiveFlowers = new List<TortevoFlower>();
+        _ActiveFlowers = new List<TortevoFlower>();
 
         int index = 0;
 
@@ -140,14 +140,14 @@ public class Tortevo_Points : MonoBehaviour
             int index = Random.Range(0, _inActiveFlowers.Count);
             TortevoFlower flower = _inActiveFlowers[index];
             _inActiveFlowers.RemoveAt(index);
-            _ActiveActiveFlowers.Add(flower);
+            _ActiveFlowers.Add(flower);
             return flower;
         }
         else
         {
             // With no inactive flowers left, a horn flower that is already active is returned
             // without changing the lists. This throws if no flower is on the horn.
-            List<TortevoFlower> currentActiveFlowers = _ActiveActiveFlowers.Where(r => r.isOnHorn).ToList();
+            List<TortevoFlower> currentActiveFlowers = _ActiveFlowers.Where(r => r.isOnHorn).ToList();
             int index = Random.Range(0, currentActiveFlowers.Count);
             TortevoFlower flower = currentActiveFlowers[index];
             return flower;
@@ -156,20 +156,20 @@ public class Tortevo_Points : MonoBehaviour
 
     internal void PlaceFlowerBack(TortevoFlower flower)
     {
-        _ActiveActiveFlowers.Remove(flower);
+        _ActiveFlowers.Remove(flower);
         _inActiveFlowers.Add(flower);
     }
 
     internal void LevelFailed(ref float timeToWait)
     {
         // The caller is told count × 0.3 s, but the drops are spaced 0.9 s apart.
-        timeToWait = _ActiveActiveFlowers.Count * fallDelay;
+        timeToWait = _ActiveFlowers.Count * fallDelay;
         StartCoroutine(Level_Failed());
     }
 
     IEnumerator Level_Failed()
     {
-        for (int t = 0; t < _ActiveActiveFlowers.Count; t++)
+        for (int t = 0; t < _ActiveFlowers.Count; t++)
         {
             StartCoroutine(DropFlower(false, false));
             yield return new WaitForSeconds(fallDelay * 3);
@@ -181,10 +181,10 @@ public class Tortevo_Points : MonoBehaviour
         // Stopping the coroutines first keeps pending ResetFlower calls from moving flowers again
         // after the lists are cleared.
         StopAllCoroutines();
-        for (int i = 0; i < _ActiveActiveFlowers.Count; i++)
+        for (int i = 0; i < _ActiveFlowers.Count; i++)
         {
-            _ActiveActiveFlowers[i].LevelReset();
-            _inActiveFlowers.Add(_ActiveActiveFlowers[i]);
+            _ActiveFlowers[i].LevelReset();
+            _inActiveFlowers.Add(_ActiveFlowers[i]);
         }
 
         for (int i = 0; i < _ActiveFlowerFalls.Count; i++)
@@ -192,7 +192,7 @@ public class Tortevo_Points : MonoBehaviour
             _ActiveFlowerFalls[i].Reset();
         }
 
-        _ActiveActiveFlowers.Clear();
+        _ActiveFlowers.Clear();
         _ActiveFlowerFalls.Clear();
     }
 }
