@@ -20,7 +20,7 @@ public class XLine : MonoBehaviour
     private bool clicked;
     private Vector3 startingPos;
     private bool active;
-    private int numberOfI;
+    private int segmentCount;
 
     /// <summary>
     /// Colours outside 0 to 3 fall back to the red set.
@@ -73,7 +73,7 @@ public class XLine : MonoBehaviour
         {
             _LineCols.ChangeCol(_col);
             this.colour = _col;
-            numberOfI = 0;
+            segmentCount = 0;
             Xposition.y += 0.075f;
             fingerPs[colour].Play();
             active = true;
@@ -107,37 +107,37 @@ public class XLine : MonoBehaviour
     public void AddAnimation(ShapeManager.direction dir,Vector3 pos)
     {
         pos.y += 0.075f;
-        GetParticle(numberOfI).transform.position = pos;
+        GetParticle(segmentCount).transform.position = pos;
 
         if (dir == ShapeManager.direction.down)
         {
-            GetParticle(numberOfI).transform.eulerAngles = new Vector3(0, 0, -90);
+            GetParticle(segmentCount).transform.eulerAngles = new Vector3(0, 0, -90);
         }
         else if (dir == ShapeManager.direction.up)
         {
-            GetParticle(numberOfI).transform.eulerAngles = new Vector3(0, 0, 90);
+            GetParticle(segmentCount).transform.eulerAngles = new Vector3(0, 0, 90);
         }
         else if (dir == ShapeManager.direction.right)
         {
-            GetParticle(numberOfI).transform.eulerAngles = new Vector3(0, 0, 0);
+            GetParticle(segmentCount).transform.eulerAngles = new Vector3(0, 0, 0);
         }
         else if (dir == ShapeManager.direction.left)
         {
-            GetParticle(numberOfI).transform.eulerAngles = new Vector3(0, 0, 180);
+            GetParticle(segmentCount).transform.eulerAngles = new Vector3(0, 0, 180);
         }
 
-        GetParticle(numberOfI).Play();
+        GetParticle(segmentCount).Play();
     }
     /// <summary>
     /// Line point 0 moves to the newest segment, so the drawn line spans from it to the finger.
-    /// numberOfI counts segments and picks the next particle.
+    /// segmentCount counts segments and picks the next particle.
     /// </summary>
     internal void AddSegment(Vector3 pos)
     {
         pos.y += 0.075f;
         _LineCols._Line.SetPosition(0,pos);
         oldSegments.Add(pos);
-        numberOfI++;
+        segmentCount++;
     }
 
     /// <summary>
@@ -147,7 +147,7 @@ public class XLine : MonoBehaviour
     internal void RemoveSegment()
     {
         oldSegments.RemoveAt(oldSegments.Count - 1);
-        GetParticle(numberOfI).Stop();
+        GetParticle(segmentCount).Stop();
         if (oldSegments.Count > 0)
         {
             _LineCols._Line.SetPosition(0, oldSegments[oldSegments.Count - 1]);
@@ -156,7 +156,7 @@ public class XLine : MonoBehaviour
         {
             _LineCols._Line.SetPosition(0, startingPos);
         }
-        numberOfI--;
+        segmentCount--;
     }
     protected void LineUpdate(UnityEngine.InputSystem.Pointer point)
     {
@@ -182,7 +182,7 @@ public class XLine : MonoBehaviour
 
             GetParticleArray[i].Stop();
         }
-        numberOfI = 0;
+        segmentCount = 0;
         active = false;
     }
 }

@@ -9,7 +9,7 @@ public abstract class XLineBase : MonoBehaviour
 {
     public GamePlay.Shape_Interaction.StarLine line;
     protected List<Vector3> targets = new List<Vector3>();
-    protected int numberOfI;
+    protected int segmentCount;
 
     /// <summary>
     /// Shows or hides the line's object as line.ShowLine says.
@@ -29,7 +29,7 @@ public abstract class XLineBase : MonoBehaviour
     internal virtual void ResetLine()
     {
         targets.Clear();
-        numberOfI = 0;
+        segmentCount = 0;
         line.ShowLine = false;
     }
 }

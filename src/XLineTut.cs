@@ -26,7 +26,7 @@ public class XLineTut : XLineBase
     public void Add_Segment(Vector3 pos)
     {
         pos.y += 0.075f;
-        numberOfI++;
+        segmentCount++;
         targets.Add(pos);
 
         LeanTween.cancel(this.gameObject);
