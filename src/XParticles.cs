@@ -21,7 +21,6 @@ public class XParticles : MonoBehaviour
 
         var main = system.main;
         main.startColor = col;
-        var subEmitters = system.subEmitters;
         system.GetComponent<ParticleSystemRenderer>().material = mat;
         system.trigger.SetCollider(0, targ._collider2d);
 
@@ -50,7 +49,7 @@ public class XParticles : MonoBehaviour
 
                 if (distance > 0)
                 {
-                    Vector3 vec = Vector2.Lerp(particle.position, TargetPositionOrthographic, Time.deltaTime * speed); ;
+                    Vector3 vec = Vector2.Lerp(particle.position, TargetPositionOrthographic, Time.deltaTime * speed);
                     vec.z = transform.position.z;
                     particle.position = vec;
                     particles[i] = particle;
