@@ -37,7 +37,6 @@ public class XLineTut : XLineBase
                   line.lineRenderer.SetPositions(targetsArray);
                   line.lineRenderer.SetPosition(line.lineRenderer.positionCount - 1, val);
                   _UITut.hand.position = val;
-                  return;
         });
         previousPos = pos;
     }
