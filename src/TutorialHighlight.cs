@@ -279,7 +279,6 @@ public class TutorialHighlight : MonoBehaviour {
     /// </summary>
     private IEnumerator SetMode() {
         _Game.RoundReady = false;
-        var time = Time.time;
         
         yield return new WaitUntil(() => _Game._XManScript_._TortevoPreparingGrid == false);
         if (GetCurrentTutInput == PlayerInput.User) {
@@ -311,7 +310,6 @@ public class TutorialHighlight : MonoBehaviour {
             }
 
             goalHighlight.gameObject.SetActive(false);
-            var pos = currentTap;
             // Delay lets the lines and hand clear before the tap highlight shows.
             yield return new WaitForSeconds(0.6f);
             SetTapHighlights();
@@ -330,11 +328,9 @@ public class TutorialHighlight : MonoBehaviour {
 
 
     private void SetTapHighlights() {
-        List<GridCell> gc = new List<GridCell>();
-
         // Cells come from the column at tutTapPos[currentTap]; the hand goes on the first, so an
         // empty list fails.
-        gc = _Game._XManScript_.FindColCells(10, tutTapPos[currentTap]);
+        List<GridCell> gc = _Game._XManScript_.FindColCells(10, tutTapPos[currentTap]);
         int count = gc.Count;
         for (int i = 0; i < count; i++) {
             highlights[i].transform.position = gc[i].cellPosition;
