@@ -362,9 +362,9 @@ public class X : MonoBehaviour
     /// true shrinks the piece to nothing; false recolours its flower star to the current colourX
     /// and grows it back over 0.5 s.
     /// </summary>
-    internal void ShuffleMode(bool v)
+    internal void ShuffleMode(bool shrink)
     {
-        if (v)
+        if (shrink)
         {
 
             LeanTween.scale(this.gameObject, Vector3.zero, 0.5f).setEase(LeanTweenType.easeInQuad);

@@ -278,21 +278,21 @@ public class XBackground : MonoBehaviour
     }
 
     /// <summary>
-    /// State 1 also marks this cell as holding a bubble. Only the gridStates child at index v stays
-    /// active; a v outside the array hides them all.
+    /// State 1 also marks this cell as holding a bubble. Only the gridStates child at index state
+    /// stays active; a state outside the array hides them all.
     /// </summary>
-    internal void SetGridState(int v)
+    internal void SetGridState(int state)
     {
-        if (v == 1)
+        if (state == 1)
         {
             hasBubble = true;
             animator.SetTrigger("HasBubble");
         }
-        _GridCell.gridState = v;
-        animator.SetInteger("CellType", v);
+        _GridCell.gridState = state;
+        animator.SetInteger("CellType", state);
         for (int i = 0; i < gridStates.Length; i++)
         {
-            if (v == i)
+            if (state == i)
             {
                 gridStates[i].gameObject.SetActive(true);
             }
