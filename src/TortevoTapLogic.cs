@@ -10,19 +10,19 @@ public class TortevoTapLogic : StateMachineBehaviour
     {
         // Tap animations are numbered 0 to 4. The one played last is left out, so no tap repeats
         // the previous animation.
-        List<int> combinationRange = new List<int>();
+        List<int> tapChoices = new List<int>();
         for (int i = 0; i < 5; i++)
         {
             if (i != previousTap)
             {
-                combinationRange.Add(i);
+                tapChoices.Add(i);
             }
         }
         //Shuffle the list of animations
-        StaticGameTools.Shuffle(combinationRange);
+        StaticGameTools.Shuffle(tapChoices);
         //Sets the first animation as the current one
-        animator.SetInteger("tapped", combinationRange[0]);
+        animator.SetInteger("tapped", tapChoices[0]);
         //Sets this to the previous played animation as will be the first one if TORTEVO is tapped multiple times the same animation would be played with the same chance making it "unrandom"
-        previousTap = combinationRange[0];
+        previousTap = tapChoices[0];
     }
 }
