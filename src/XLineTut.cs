@@ -26,7 +26,7 @@ public class XLineTut : XLineBase
     public void Add_Segment(Vector3 pos)
     {
         pos.y += 0.075f;
-        numberOfI++;
+        segmentCount++;
         targets.Add(pos);
 
         LeanTween.cancel(this.gameObject);
@@ -37,7 +37,6 @@ public class XLineTut : XLineBase
                   line.lineRenderer.SetPositions(targetsArray);
                   line.lineRenderer.SetPosition(line.lineRenderer.positionCount - 1, val);
                   _UITut.hand.position = val;
-                  return;
         });
         previousPos = pos;
     }
