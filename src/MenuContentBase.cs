@@ -176,11 +176,11 @@ public abstract class MenuContentBase : MonoBehaviour, SavingScript, SavingAsset
     internal virtual void HideConfirmationPanel()
     {
         showingConfirmationPanel = false;
-        if (confirmationPanelType == 0)
+        if (confirmationPanelType == MenuConfirmConfigs.DeleteSave)
         {
             DeleteSaveConfirmPanel.ShowPanel = false;
         }
-        else if (confirmationPanelType == 1)
+        else if (confirmationPanelType == MenuConfirmConfigs.QuitAll)
         {
             QuitGameConfirmPanel.ShowPanel = false;
         }

@@ -279,11 +279,11 @@ public class MenuContentConsole : MenuContentBase
     internal override void ShowConfirmationPanel(int confirmType = -1)
     {
         base.ShowConfirmationPanel(confirmType);
-        if (confirmationPanelType == 0)
+        if (confirmationPanelType == MenuConfirmConfigs.DeleteSave)
         {
             DeleteSaveConfirmPanel.ShowPanel = true;
         }
-        else if (confirmationPanelType == 1)
+        else if (confirmationPanelType == MenuConfirmConfigs.QuitAll)
         {
             QuitGameConfirmPanel.ShowPanel = true;
         }

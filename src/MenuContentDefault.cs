@@ -72,11 +72,11 @@ public class MenuContentDefault : MenuContentBase
         // those.
         deltaShowingNormalPanel = NormalOptionsPanel.ShowPanel;
         deltaShowingMorePanel = MoreOptionsPanel.ShowPanel;
-        if (confirmationPanelType == 0)
+        if (confirmationPanelType == MenuConfirmConfigs.DeleteSave)
         {
             DeleteSaveConfirmPanel.ShowPanel = true;
         }
-        else if (confirmationPanelType == 1)
+        else if (confirmationPanelType == MenuConfirmConfigs.QuitAll)
         {
             QuitGameConfirmPanel.ShowPanel = true;
         }
