@@ -26,7 +26,7 @@ public class ErrorMessageInstance : MonoBehaviour {
     /// </summary>
     internal static void ShowErrorMessage(string error) {
         if (instance == null) return;
-        instance.OptionsButton.ShowIcon(1);
+        instance.OptionsButton.ShowIcon(OptionsButton.IconState.Close);
         instance.textBox.text = error;
         instance.UIPanel.ShowPanel = true;
     }
