@@ -499,10 +499,10 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
         // Nothing happens while isBlurring is set. The shown code only ever sets it to false.
         if (!isBlurring)
         {
-            // The world and restart buttons show only when MENUSTATE is 1, the round is ready and
+            // The world and restart buttons show only when MENUSTATE is INGAME, the round is ready and
             // no end process is running. Otherwise they are hidden, but only when the menu is
             // about to open.
-            if (GameMScript.MENUSTATE == 1 && _Game.RoundReady && !_RM.IsInEndProcess)
+            if (GameMScript.MENUSTATE == GameManager.INGAME && _Game.RoundReady && !_RM.IsInEndProcess)
             {
                 SetGameMenuBtnHidden(false);
             }
