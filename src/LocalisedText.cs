@@ -68,7 +68,7 @@ public class LocalisedText : MonoBehaviour
         Font font;
         string value;
 
-        value = value = LocalisationManager.instance.GetLocalisedValue(ActualKey, out font, fontNumber);
+        value = LocalisationManager.instance.GetLocalisedValue(ActualKey, out font, fontNumber);
 
         if (text != null)
         {
