@@ -169,9 +169,7 @@ public class LocalisationManager : MonoBehaviour,SavingScript ,SavingAssets
     {
         if (ES2.Exists(GameControl.currentDir + "Language/currentLanguage.es"))
         {
-            int val = 0;
-            val = ES2.Load<int>(GameControl.currentDir + "Language/currentLanguage.es");
-            currentLang = (Langs)val;
+            currentLang = (Langs)ES2.Load<int>(GameControl.currentDir + "Language/currentLanguage.es");
 
             SaveES3Data();
         }
@@ -184,8 +182,7 @@ public class LocalisationManager : MonoBehaviour,SavingScript ,SavingAssets
 
     private void SaveES3Data()
     {
-        int currentLang = (int)this.currentLang;
-        ES3.Save<int>("currentLanguage", currentLang, GameControl.currentDir + "Language/currentLanguage.es3");
+        ES3.Save<int>("currentLanguage", (int)currentLang, GameControl.currentDir + "Language/currentLanguage.es3");
 
     }
 
