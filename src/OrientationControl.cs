@@ -90,7 +90,7 @@ public class OrientationControl : MonoBehaviour, SavingSystem.SavingScript, Savi
     internal void SetDefaultValues()
     {
         IsPortrait = true;
-        (this as SavingSystem.SavingScript).ISaveMethod();
+        ISaveMethod();
     }
 
     public void IResetSave()
