@@ -93,7 +93,7 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
         InputSystem.onDeviceChange += InputSystem_onDeviceChange;
     }
 
-    private void InputSystem_onDeviceChange(InputDevice arg1, InputDeviceChange arg2)
+    private void InputSystem_onDeviceChange(InputDevice device, InputDeviceChange change)
     {
         // Any device being added or removed re-checks the layout, so plugging in or pulling out a
         // gamepad swaps the menu.
@@ -134,7 +134,7 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
         {
             switchingMenu = true;
 
-            bool _menuOpen = menuOpen;
+            bool wasMenuOpen = menuOpen;
             // ActivateInGameMenu can return without closing while it is only backing out of a
             // sub-panel; during a shape swipe switchingMenu still lets it close (and keeps the
             // reopening below from opening). The loop keeps calling it until menuOpen is false.
@@ -145,7 +145,7 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
 
             // The old child is destroyed 0.5 s later rather than right away, so its closing
             // animation can finish. The new child is built alongside it in the meantime.
-            StartCoroutine(DestroyMenu(currentMenuChild.gameObject, _menuOpen));
+            StartCoroutine(DestroyMenu(currentMenuChild.gameObject, wasMenuOpen));
 
             // Normal Default settings stuff on load
             SetMenuObjType(newMenu);
@@ -156,17 +156,17 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
             SetCurrentMenuEvents();
 
             // Reopens the menu in the new layout if it was open before the swap.
-            if (_menuOpen)
+            if (wasMenuOpen)
                 ActivateInGameMenu();
         }
     }
 
     public static MenuChanged onMenuChanged;
 
-    private IEnumerator DestroyMenu(GameObject gameObject, bool menuIsOpen)
+    private IEnumerator DestroyMenu(GameObject menuObject, bool menuIsOpen)
     {
         yield return new WaitForSeconds(0.5f);
-        Destroy(gameObject);
+        Destroy(menuObject);
         // switchingMenu is cleared only after the old menu object has been destroyed.
         switchingMenu = false;
     }
@@ -291,27 +291,27 @@ public class GameGUI : MonoBehaviour, SavingSystem.SavingScript, SavingSystem.Sa
     #endregion
     #region Functions
 
-    private void HintToggleChange(bool arg0)
+    private void HintToggleChange(bool isOn)
     {
 
-        _Xmanager.SetHintToggle(arg0);
+        _Xmanager.SetHintToggle(isOn);
         PlaySoundChild.PlayStaticSFXClip(51, true, false);
         ISaveMethod();
     }
 
-    void SetMenuObjType(MenuType controller = MenuType.NotSet)
+    void SetMenuObjType(MenuType menuType = MenuType.NotSet)
     {
         // Default
         currentMenuType = MenuType.Normal;
 
         // NotSet follows whether a gamepad is present.
-        if (controller == MenuType.NotSet)
+        if (menuType == MenuType.NotSet)
         {
             currentMenuType = StaticGameTools.HasGamepad ? MenuType.Controller : MenuType.Normal;
         }
         else
         {
-            currentMenuType = controller;
+            currentMenuType = menuType;
         }
 
         if (currentMenuType == MenuType.Normal)
