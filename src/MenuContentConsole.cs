@@ -184,15 +184,15 @@ public class MenuContentConsole : MenuContentBase
         ShowPanel(MenuPanels.Normal);
     }
 
-    void TabToggleChanged(MenuPanels menuPanels, bool isOn)
+    void TabToggleChanged(MenuPanels menuPanel, bool isOn)
     {
         if (isOn)
         {
-            ShowPanel(menuPanels);
+            ShowPanel(menuPanel);
         }
         else
         {
-            HidePanel(menuPanels);
+            HidePanel(menuPanel);
         }
     }
 
