@@ -184,15 +184,15 @@ public class MenuContentConsole : MenuContentBase
         ShowPanel(MenuPanels.Normal);
     }
 
-    void TabToggleChanged(MenuPanels menuPanels, bool isOn)
+    void TabToggleChanged(MenuPanels menuPanel, bool isOn)
     {
         if (isOn)
         {
-            ShowPanel(menuPanels);
+            ShowPanel(menuPanel);
         }
         else
         {
-            HidePanel(menuPanels);
+            HidePanel(menuPanel);
         }
     }
 
@@ -279,11 +279,11 @@ public class MenuContentConsole : MenuContentBase
     internal override void ShowConfirmationPanel(int confirmType = -1)
     {
         base.ShowConfirmationPanel(confirmType);
-        if (confirmationPanelType == 0)
+        if (confirmationPanelType == MenuConfirmConfigs.DeleteSave)
         {
             DeleteSaveConfirmPanel.ShowPanel = true;
         }
-        else if (confirmationPanelType == 1)
+        else if (confirmationPanelType == MenuConfirmConfigs.QuitAll)
         {
             QuitGameConfirmPanel.ShowPanel = true;
         }
