@@ -22,9 +22,9 @@ public class VignetteController : MonoBehaviour {
         // Fades the vignette in from 0 to maxVig over 3 seconds at start.
         LeanTween.value(this.gameObject, 0, maxVig, 3).setEase(LeanTweenType.easeOutCubic).setOnUpdate(UpdateVig);
     }
-    private void UpdateVig(float arg1)
+    private void UpdateVig(float intensity)
     {
-        vignette.intensity = arg1;
+        vignette.intensity = intensity;
     }
 
     public static void RemoveVig()
