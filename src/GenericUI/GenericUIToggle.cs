@@ -71,13 +71,13 @@ namespace GenericUI
 			// registered twice.
 			Toggle.onValueChanged.AddListener(ToggleChanged);
 		}
-		internal void ToggleChanged (bool arg0)
+		internal void ToggleChanged (bool on)
 		{
 			// Allows a call that comes before Awake, such as setting the toggle from code early
 			// on, to collect its elements first.
 			if (!instantiated)
 				Initiate ();
-			if (arg0) {
+			if (on) {
 				for (int i = 0; i < GenericToggleElement.Length; i++) {
 					GenericToggleElement [i].ToggleOn ();
 				}
