@@ -120,12 +120,12 @@ namespace GenericUI
 				LeanTween.cancel (this.tweenIndex);
 				this.CG.alpha = this.alpha_Default;
 				if (!this.alpha_Click_PingPong) {
-					this.tweenIndex = LeanTween.alphaCanvas (this.CG, this.alpha_Click, this.tweenSeconds).setEase (this.alpha_curve_Click).setOnComplete (new System.Action (this.ClickScaleComplete)).id;
+					this.tweenIndex = LeanTween.alphaCanvas (this.CG, this.alpha_Click, this.tweenSeconds).setEase (this.alpha_curve_Click).setOnComplete (this.ClickScaleComplete).id;
 					return;
 				}
 				// setLoopPingPong (1) makes the tween go out and come back; the completion callback
 				// then resets to the default alpha either way.
-				this.tweenIndex = LeanTween.alphaCanvas (this.CG, this.alpha_Click, this.tweenSeconds).setEase (this.alpha_curve_Click).setOnComplete (new System.Action (this.ClickScaleComplete)).setLoopPingPong (1).id;
+				this.tweenIndex = LeanTween.alphaCanvas (this.CG, this.alpha_Click, this.tweenSeconds).setEase (this.alpha_curve_Click).setOnComplete (this.ClickScaleComplete).setLoopPingPong (1).id;
 				return;
 			case UIInteractions.None:
 				return;

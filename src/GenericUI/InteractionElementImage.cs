@@ -118,12 +118,12 @@ namespace GenericUI
 				LeanTween.cancel (this.tweenIndex);
 				this.UIImage.color = this.color_Default;
 				if (!this.color_Click_PingPong) {
-					this.tweenIndex = LeanTween.color (this.ElProp.UIRect, this.color_Click, this.tweenSeconds).setEase (this.color_curve_Click).setOnComplete (new System.Action (this.ColorTweenClickComplete)).id;
+					this.tweenIndex = LeanTween.color (this.ElProp.UIRect, this.color_Click, this.tweenSeconds).setEase (this.color_curve_Click).setOnComplete (this.ColorTweenClickComplete).id;
 					return;
 				}
 				// The ping-pong variant runs once out and back, and the callback still forces the
 				// default colour at the end.
-				this.tweenIndex = LeanTween.color (this.ElProp.UIRect, this.color_Click, this.tweenSeconds).setEase (this.color_curve_Click).setOnComplete (new System.Action (this.ColorTweenClickComplete)).setLoopPingPong (1).id;
+				this.tweenIndex = LeanTween.color (this.ElProp.UIRect, this.color_Click, this.tweenSeconds).setEase (this.color_curve_Click).setOnComplete (this.ColorTweenClickComplete).setLoopPingPong (1).id;
 				return;
 			case UIInteractions.None:
 				return;

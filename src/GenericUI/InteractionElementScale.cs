@@ -101,12 +101,12 @@ namespace GenericUI
 				LeanTween.cancel (this.tweenIndex);
 				this.ElProp.UITransform.localScale = this.scale_Default;
 				if (!this.scale_Click_PingPong) {
-					this.tweenIndex = LeanTween.scale (this.ElProp.GO, this.scale_Click, this.tweenSeconds).setEase (this.scale_curve_Click).setOnComplete (new System.Action (this.ClickScaleComplete)).id;
+					this.tweenIndex = LeanTween.scale (this.ElProp.GO, this.scale_Click, this.tweenSeconds).setEase (this.scale_curve_Click).setOnComplete (this.ClickScaleComplete).id;
 					return;
 				}
 				// The ping-pong tween goes out and back to its start and the completion callback then
 				// snaps exactly to scale_Default.
-				this.tweenIndex = LeanTween.scale (this.ElProp.GO, this.scale_Click, this.tweenSeconds).setEase (this.scale_curve_Click).setOnComplete (new System.Action (this.ClickScaleComplete)).setLoopPingPong (1).id;
+				this.tweenIndex = LeanTween.scale (this.ElProp.GO, this.scale_Click, this.tweenSeconds).setEase (this.scale_curve_Click).setOnComplete (this.ClickScaleComplete).setLoopPingPong (1).id;
 				return;
 			case UIInteractions.None:
 				return;
