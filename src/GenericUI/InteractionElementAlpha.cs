@@ -120,18 +120,18 @@ namespace GenericUI
 				LeanTween.cancel (this.tweenIndex);
 				this.CG.alpha = this.alpha_Default;
 				if (!this.alpha_Click_PingPong) {
-					this.tweenIndex = LeanTween.alphaCanvas (this.CG, this.alpha_Click, this.tweenSeconds).setEase (this.alpha_curve_Click).setOnComplete (this.ClickScaleComplete).id;
+					this.tweenIndex = LeanTween.alphaCanvas (this.CG, this.alpha_Click, this.tweenSeconds).setEase (this.alpha_curve_Click).setOnComplete (this.ClickAlphaComplete).id;
 					return;
 				}
 				// setLoopPingPong (1) makes the tween go out and come back; the completion callback
 				// then resets to the default alpha either way.
-				this.tweenIndex = LeanTween.alphaCanvas (this.CG, this.alpha_Click, this.tweenSeconds).setEase (this.alpha_curve_Click).setOnComplete (this.ClickScaleComplete).setLoopPingPong (1).id;
+				this.tweenIndex = LeanTween.alphaCanvas (this.CG, this.alpha_Click, this.tweenSeconds).setEase (this.alpha_curve_Click).setOnComplete (this.ClickAlphaComplete).setLoopPingPong (1).id;
 				return;
 			case UIInteractions.None:
 				return;
 			}
 		}
-		private void ClickScaleComplete ()
+		private void ClickAlphaComplete ()
 		{
 			this.CG.alpha = this.alpha_Default;
 		}
