@@ -14,7 +14,7 @@ public class DynamicBackground : MonoBehaviour
     /// <summary>
     /// The amount the game will be rotated per second in degrees. This implementation is independent of the time the scene has been active. It will never stop rotating.
     /// </summary>
-    private float rotationsPerMinute = 8.0f;
+    private float degreesPerSecond = 8.0f;
 
     /// <summary>
     /// Set the background to the first sprint index, clear all of the other sprites and begin a repeat invoke.
@@ -42,7 +42,7 @@ public class DynamicBackground : MonoBehaviour
 
     private void Update()
     {
-        transform.Rotate(0f, 0f, rotationsPerMinute * Time.deltaTime);
+        transform.Rotate(0f, 0f, degreesPerSecond * Time.deltaTime);
     }
 
     /// <summary>
