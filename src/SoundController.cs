@@ -41,7 +41,7 @@ public class SoundController : MonoBehaviour
     float highestHighPass = 500f;
 
     /// <summary>
-    /// Each SetMusicHighPass(true) pushes the current ambience index so the matching false call
+    /// Each SetAmbienceHighPass(true) pushes the current ambience index so the matching false call
     /// lowers the filter on that same player, even if the current ambience has changed since.
     /// </summary>
     Stack<int> ambiencesStack = new Stack<int>();
@@ -91,7 +91,7 @@ public class SoundController : MonoBehaviour
     /// false pops the player saved by the last true call and lowers it back; with nothing pushed it
     /// does nothing.
     /// </summary>
-    internal static void SetMusicHighPass(bool apply) {//set ambient players high pass active
+    internal static void SetAmbienceHighPass(bool apply) {//set ambient players high pass active
         if (_instance.AmbiencePlayers != null) {
             if (apply) {
                 _instance.ambiencesStack.Push(_instance.CurrentAmbience);
@@ -396,7 +396,7 @@ public class SoundController : MonoBehaviour
         if (AmbienceClips[_SoundClip].SoundClip != null && LastAmbienceTrack != null)
             if (!_SkipCheck && AmbienceClips[_SoundClip].SoundClip == LastAmbienceTrack && AmbienceClips[_SoundClip].Pitch == AmbiencePlayers[CurrentAmbience].source.pitch)
             {
-                if (!purchased) SetMusicHighPass(true);
+                if (!purchased) SetAmbienceHighPass(true);
                 return;
             }
 
@@ -441,7 +441,7 @@ public class SoundController : MonoBehaviour
         // Fade start values are taken before the timer is reset, so the new source starts from
         // volume 0.
         AmbienceTimer = 0;
-        if (!purchased) SetMusicHighPass(true);
+        if (!purchased) SetAmbienceHighPass(true);
     }
 
     /// <summary>

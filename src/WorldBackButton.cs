@@ -51,7 +51,7 @@ public class WorldBackButton : MonoBehaviour
                     // Leaving the purchase screen turns the music high-pass filter off again.
                     if (inPurchaseScreen)
                     {
-                        SoundController.SetMusicHighPass(false);
+                        SoundController.SetAmbienceHighPass(false);
                         inPurchaseScreen = false;
                     }
                     method1();
@@ -95,7 +95,7 @@ public class WorldBackButton : MonoBehaviour
     {
         if (inPurchaseScreen)
         {
-            SoundController.SetMusicHighPass(false);
+            SoundController.SetAmbienceHighPass(false);
             inPurchaseScreen = false;
         }
         method1();
