@@ -28,8 +28,8 @@ public class SoundController : MonoBehaviour
     public int AmbienceBGCount = 1;
 
     /// <summary>
-    /// Low-pass sweep range in Hz; the sweep runs from highest down to lowest and back, and 22000
-    /// matches the cutoff new music players start with.
+    /// Low-pass sweep range in Hz; the sweep runs from highest down to lowest and back, and new
+    /// music players start at the highest value.
     /// </summary>
     float lowestLowPass = 1850f;
     float highestLowPass = 22000f;
@@ -100,10 +100,10 @@ public class SoundController : MonoBehaviour
                 LeanTween.value(_instance.gameObject, _instance.lowestHighPass, _instance.highestHighPass, 1.2f).setOnUpdate(_instance.UpdateHighPassChange, _instance.AmbiencePlayers[_instance.CurrentAmbience].highPass);
             }
             else {
-                int s = 0;
+                int ambienceIndex = 0;
                 if (_instance.ambiencesStack.Count > 0) {
-                    s = _instance.ambiencesStack.Pop();
-                    LeanTween.value(_instance.gameObject, _instance.highestHighPass, _instance.lowestHighPass, 1.2f).setOnUpdate(_instance.UpdateHighPassChange, _instance.AmbiencePlayers[s].highPass);
+                    ambienceIndex = _instance.ambiencesStack.Pop();
+                    LeanTween.value(_instance.gameObject, _instance.highestHighPass, _instance.lowestHighPass, 1.2f).setOnUpdate(_instance.UpdateHighPassChange, _instance.AmbiencePlayers[ambienceIndex].highPass);
                 }
             }
         }
@@ -144,8 +144,8 @@ public class SoundController : MonoBehaviour
     /// The filter is passed as the tween's object argument so one callback can drive any player's
     /// filter.
     /// </summary>
-    void UpdateHighPassChange(float val, object obj) {
-        (obj as AudioHighPassFilter).cutoffFrequency = val;
+    void UpdateHighPassChange(float val, object filter) {
+        (filter as AudioHighPassFilter).cutoffFrequency = val;
     }
 
     #region CarryOver/OLD
@@ -643,7 +643,7 @@ public class SoundController : MonoBehaviour
                 lowpassfilter.lowpassResonanceQ = 2.0f;
                 // Starts at the top of the sweep range with the filter off, so playback is
                 // unfiltered until a sweep begins.
-                lowpassfilter.cutoffFrequency = 22000.0f;
+                lowpassfilter.cutoffFrequency = highestLowPass;
 
                 newPlayer.source = newSource;
                 newPlayer.lowPass = lowpassfilter;
