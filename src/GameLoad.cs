@@ -69,21 +69,21 @@ public class GameLoad : MonoBehaviour
 
     bool addedScene = false;
 
-    void SceneChanged(Scene scene1, Scene scene2)
+    void SceneChanged(Scene previousScene, Scene newScene)
     {
-        string scenestringName = scene1.name;
+        string previousSceneName = previousScene.name;
 
-        // scene2 is the newly active scene. Both narrative scenes are expected to have an object
+        // newScene is the newly active scene. Both narrative scenes are expected to have an object
         // named "Canvas" with an Animator.
-        if (scene2.name == "Intro-Narrative")
+        if (newScene.name == "Intro-Narrative")
         {
             _NarrativeAnim = GameObject.Find("Canvas").GetComponent<Animator>();
 
         }
 
-        else if (scene2.name == "End-Narrative")
+        else if (newScene.name == "End-Narrative")
         {
-            if (scenestringName != null)
+            if (previousSceneName != null)
             {
                 PlayEndingAudio();
                 _NarrativeAnim = GameObject.Find("Canvas").GetComponent<Animator>();
@@ -209,14 +209,14 @@ public class GameLoad : MonoBehaviour
 
 
 
-        float chosentilefill = 0f;
+        float loadProgress = 0f;
         bool showingMenu = true;
         while (asyncScene.isDone == false)
         {
 
-            chosentilefill = asyncScene.progress;
+            loadProgress = asyncScene.progress;
             // The previous fill tween is not cancelled, so a new one starts every frame.
-            int increaseFill = LeanTween.value(fillImage.gameObject, fillImage.fillAmount, chosentilefill + 0.1f, 0.2f).setOnUpdate(UpdateFill).id;
+            int increaseFill = LeanTween.value(fillImage.gameObject, fillImage.fillAmount, loadProgress + 0.1f, 0.2f).setOnUpdate(UpdateFill).id;
 
             // Progress is below 0.9 almost immediately, so activation is turned back on in the
             // first frame.
@@ -271,7 +271,7 @@ public class GameLoad : MonoBehaviour
 
         int increaseFill = 0;
 
-        float chosentilefill = 0f;
+        float loadProgress = 0f;
         bool pressed = false;
         bool showingMenu = false;
         // showingMenu is false here, so the extra fill is always 0.1. For example, a progress of
@@ -284,10 +284,10 @@ public class GameLoad : MonoBehaviour
             Pointer pointerVariable = Pointer.current; // current touchscreen 
             Keyboard keyVariable = Keyboard.current; //  keyboard
             Gamepad gamepadVariable = Gamepad.current; // gamepade
-            chosentilefill = asyncScene.progress;
+            loadProgress = asyncScene.progress;
             LeanTween.cancel(increaseFill);
             // The previous fill tween is cancelled first, so only one runs per frame.
-            increaseFill = LeanTween.value(fillImage.gameObject, fillImage.fillAmount, chosentilefill + extrafill, 0.2f).setOnUpdate(UpdateFill).id;
+            increaseFill = LeanTween.value(fillImage.gameObject, fillImage.fillAmount, loadProgress + extrafill, 0.2f).setOnUpdate(UpdateFill).id;
             if (pointerVariable != null)
             {
                 if (pointerVariable.press.isPressed)
