@@ -10,7 +10,7 @@ public class LevelMoodsManager : MonoBehaviour
     public PlaySoundChild GameSoundChild;
     public PlaySoundChild GameMusicChild;
 
-    AudioClip worldClips;
+    AudioClip worldClip;
     public string musicURL;
     public string[] worldClipsURL;
     private int _worldNum;
@@ -76,9 +76,9 @@ public class LevelMoodsManager : MonoBehaviour
         aSource.Stop();
     }
 
-    void UpdateVolume(float arg1)
+    void UpdateVolume(float volume)
     {
-        aSource.volume = arg1;
+        aSource.volume = volume;
     }
 
     internal void MStart()
@@ -144,8 +144,8 @@ public class LevelMoodsManager : MonoBehaviour
 
         // Progress is treated as a count out of 8 and becomes the animation's normalized time. For
         // example, 4 levels gives 0.5, the middle of the clip.
-        float l = (float)levelProgress / 8;
-        moods[worldNum]._WorldProgressAnim.Play("world-progress", 0, l);
+        float normalizedTime = (float)levelProgress / 8;
+        moods[worldNum]._WorldProgressAnim.Play("world-progress", 0, normalizedTime);
     }
 
     public void PlayWorldSound() //accessed through events
@@ -214,12 +214,12 @@ public class LevelMoodsManager : MonoBehaviour
             ResourceRequest request = Resources.LoadAsync(musicURL + worldClipsURL[worldNum]); //grab the file name of the world clip
 
             yield return request;
-            clipToUnload = worldClips;
-            worldClips = request.asset as AudioClip;
+            clipToUnload = worldClip;
+            worldClip = request.asset as AudioClip;
 
         }
 
-        GameMusicChild.PlayCustomSoundClip(worldClips, PlaySoundChild._Type.CustomMusic, true);
+        GameMusicChild.PlayCustomSoundClip(worldClip, PlaySoundChild._Type.CustomMusic, true);
 
         // previousClip is -1 before the first load, so there is nothing to unload yet.
         if (worldNum != previousClip && previousClip >= 0)
