@@ -81,8 +81,8 @@ public class NarrativeTimer : MonoBehaviour {
         _GameLoad.PlayIntroAudio();
     }
 
-    void VolumeUpdate(float arg1) {
-        aWindSource.volume = arg1;
+    void VolumeUpdate(float volume) {
+        aWindSource.volume = volume;
     }
 
     private void ChangeLanguage(int lang) {
