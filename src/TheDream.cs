@@ -14,10 +14,10 @@ public class TheDream : MonoBehaviour
         get { return _Anim; }
     }
 
-    internal bool DoesHaveDream(int lvln) {
+    internal bool DoesHaveDream(int levelNum) {
         for (int i = 0; i < _LevelDreams.Count; i++) {
             // Level number is cast to DreamLevelNumber, so enum values must match level indexes.
-            if (_LevelDreams[i].levelNumber == (DreamLevelNumber) lvln) {
+            if (_LevelDreams[i].levelNumber == (DreamLevelNumber) levelNum) {
                 return true;
             }
         }
@@ -29,9 +29,9 @@ public class TheDream : MonoBehaviour
     /// Returns null when the level has no dream; the first matching entry wins if there are
     /// duplicates.
     /// </summary>
-    internal LevelDream GetDream(int lvln) {
+    internal LevelDream GetDream(int levelNum) {
         for (int i = 0; i < _LevelDreams.Count; i++) {
-            if (_LevelDreams[i].levelNumber == (DreamLevelNumber) lvln) {
+            if (_LevelDreams[i].levelNumber == (DreamLevelNumber) levelNum) {
                 return _LevelDreams[i];
             }
         }
