@@ -109,13 +109,13 @@ public abstract class StatsBase : MonoBehaviour , SavingSystem.SavingScript, Sav
     }
 
     void FlowersLogToAnalytics() {
-        string name = "FlowersCollected";
+        string eventName = "FlowersCollected";
 
         Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         parameters.Add("flowers", flowersLog);
 
-        UnityEngine.Analytics.Analytics.CustomEvent(name, parameters);
+        UnityEngine.Analytics.Analytics.CustomEvent(eventName, parameters);
         // Reset after sending so the same flowers are not reported twice.
         flowersLog = 0;
     }
@@ -176,8 +176,8 @@ public abstract class StatsBase : MonoBehaviour , SavingSystem.SavingScript, Sav
     public void ISetAttributes (object obj)
     {
         // Throws if obj is not a boxed Stats_PlayerStats.
-        Stats_PlayerStats ds       = (Stats_PlayerStats) obj;
-        levelsPlayed               = ds._levelsPlayed;
-        flowersCollected           = ds._flowersCollected;
+        Stats_PlayerStats stats    = (Stats_PlayerStats) obj;
+        levelsPlayed               = stats._levelsPlayed;
+        flowersCollected           = stats._flowersCollected;
     }
 }
