@@ -77,8 +77,8 @@ public class SoundBehaviours : MonoBehaviour
             {
                 // The int overload excludes the upper bound, so every index is valid; an empty
                 // voices array would make Range return 0 and fail on the index.
-                int _VoiceInt = Random.Range(0, voices.Length);
-                playVoiceSoundChild.PlayCustomSoundClip(voices[_VoiceInt], PlaySoundChild._Type.CustomSFX, false);
+                int voiceIndex = Random.Range(0, voices.Length);
+                playVoiceSoundChild.PlayCustomSoundClip(voices[voiceIndex], PlaySoundChild._Type.CustomSFX, false);
             }
         }
     }
