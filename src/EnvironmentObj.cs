@@ -13,7 +13,7 @@ public class EnvironmentObj : EventTrigger
     /// Shared by all instances, so only the first tap in the session sets it.
     /// </summary>
     private static bool EnvironmentObjTapped = false;
-    private int _randomNumRange;
+    private int _randomClipID;
     // Use this for initialization
     void Start()
     {
@@ -46,8 +46,8 @@ public class EnvironmentObj : EventTrigger
     public void PlayEnvSFX()
     {
         // The max is exclusive, so this picks clip 20, 21 or 22.
-        _randomNumRange = UnityEngine.Random.Range(20, 23);
-        _parentSoundChild.PlayClip(_randomNumRange);
+        _randomClipID = UnityEngine.Random.Range(20, 23);
+        _parentSoundChild.PlayClip(_randomClipID);
     }
     //Clips assigned in the editor
     public void PlayTapSound(int _SfxID)
