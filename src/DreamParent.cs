@@ -61,14 +61,14 @@ public class DreamParent : MonoBehaviour {
         yield return new WaitForSeconds(0.2f);
 
         dreams[worldNum].transform.SetParent(dreamShowParent);
-        float ttlVis = defaultDreamTime;
+        float visibleTime = defaultDreamTime;
 
         dreams[worldNum]._Anim_.SetInteger("dream", (int) dream.dreamNumber);
         dreams[worldNum]._Anim_.SetTrigger("ShowDream");
         // The dream's own time replaces defaultDreamTime, so the default only counts when no dream
         // is found.
-        ttlVis = dream.dreamTime;
-        yield return new WaitForSeconds(ttlVis);
+        visibleTime = dream.dreamTime;
+        yield return new WaitForSeconds(visibleTime);
 
         dreams[worldNum].transform.SetParent(dreamHiddentParent);
 
