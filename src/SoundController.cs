@@ -28,8 +28,8 @@ public class SoundController : MonoBehaviour
     public int AmbienceBGCount = 1;
 
     /// <summary>
-    /// Low-pass sweep range in Hz; the sweep runs from highest down to lowest and back, and 22000
-    /// matches the cutoff new music players start with.
+    /// Low-pass sweep range in Hz; the sweep runs from highest down to lowest and back, and new
+    /// music players start at the highest value.
     /// </summary>
     float lowestLowPass = 1850f;
     float highestLowPass = 22000f;
@@ -41,7 +41,7 @@ public class SoundController : MonoBehaviour
     float highestHighPass = 500f;
 
     /// <summary>
-    /// Each SetMusicHighPass(true) pushes the current ambience index so the matching false call
+    /// Each SetAmbienceHighPass(true) pushes the current ambience index so the matching false call
     /// lowers the filter on that same player, even if the current ambience has changed since.
     /// </summary>
     Stack<int> ambiencesStack = new Stack<int>();
@@ -91,7 +91,7 @@ public class SoundController : MonoBehaviour
     /// false pops the player saved by the last true call and lowers it back; with nothing pushed it
     /// does nothing.
     /// </summary>
-    internal static void SetMusicHighPass(bool apply) {//set ambient players high pass active
+    internal static void SetAmbienceHighPass(bool apply) {//set ambient players high pass active
         if (_instance.AmbiencePlayers != null) {
             if (apply) {
                 _instance.ambiencesStack.Push(_instance.CurrentAmbience);
@@ -100,10 +100,10 @@ public class SoundController : MonoBehaviour
                 LeanTween.value(_instance.gameObject, _instance.lowestHighPass, _instance.highestHighPass, 1.2f).setOnUpdate(_instance.UpdateHighPassChange, _instance.AmbiencePlayers[_instance.CurrentAmbience].highPass);
             }
             else {
-                int s = 0;
+                int ambienceIndex = 0;
                 if (_instance.ambiencesStack.Count > 0) {
-                    s = _instance.ambiencesStack.Pop();
-                    LeanTween.value(_instance.gameObject, _instance.highestHighPass, _instance.lowestHighPass, 1.2f).setOnUpdate(_instance.UpdateHighPassChange, _instance.AmbiencePlayers[s].highPass);
+                    ambienceIndex = _instance.ambiencesStack.Pop();
+                    LeanTween.value(_instance.gameObject, _instance.highestHighPass, _instance.lowestHighPass, 1.2f).setOnUpdate(_instance.UpdateHighPassChange, _instance.AmbiencePlayers[ambienceIndex].highPass);
                 }
             }
         }
@@ -144,8 +144,8 @@ public class SoundController : MonoBehaviour
     /// The filter is passed as the tween's object argument so one callback can drive any player's
     /// filter.
     /// </summary>
-    void UpdateHighPassChange(float val, object obj) {
-        (obj as AudioHighPassFilter).cutoffFrequency = val;
+    void UpdateHighPassChange(float val, object filter) {
+        (filter as AudioHighPassFilter).cutoffFrequency = val;
     }
 
     #region CarryOver/OLD
@@ -396,7 +396,7 @@ public class SoundController : MonoBehaviour
         if (AmbienceClips[_SoundClip].SoundClip != null && LastAmbienceTrack != null)
             if (!_SkipCheck && AmbienceClips[_SoundClip].SoundClip == LastAmbienceTrack && AmbienceClips[_SoundClip].Pitch == AmbiencePlayers[CurrentAmbience].source.pitch)
             {
-                if (!purchased) SetMusicHighPass(true);
+                if (!purchased) SetAmbienceHighPass(true);
                 return;
             }
 
@@ -441,7 +441,7 @@ public class SoundController : MonoBehaviour
         // Fade start values are taken before the timer is reset, so the new source starts from
         // volume 0.
         AmbienceTimer = 0;
-        if (!purchased) SetMusicHighPass(true);
+        if (!purchased) SetAmbienceHighPass(true);
     }
 
     /// <summary>
@@ -643,7 +643,7 @@ public class SoundController : MonoBehaviour
                 lowpassfilter.lowpassResonanceQ = 2.0f;
                 // Starts at the top of the sweep range with the filter off, so playback is
                 // unfiltered until a sweep begins.
-                lowpassfilter.cutoffFrequency = 22000.0f;
+                lowpassfilter.cutoffFrequency = highestLowPass;
 
                 newPlayer.source = newSource;
                 newPlayer.lowPass = lowpassfilter;
