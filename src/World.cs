@@ -68,19 +68,19 @@ public class World : MonoBehaviour
         System.Action<World> levelComplete_Act, 
         System.Action<World> buttonWorldAction, 
         System.Action<World> buttonLevelAction, 
-        int worldv, ref string[] worldNumValues, 
+        int worldIndex, ref string[] worldNumValues, 
         Sprite sp, System.Action playGame, 
         System.Action<bool, bool> finishedGame, 
         System.Action<Button, LevelDream> _dreamToWatch,
         WorldManager wm) 
     {
         _Wm = wm;
-        worldNum = worldv;
+        worldNum = worldIndex;
         openWorldButton = transform.GetChild(0).GetComponent<Button>();
         _WorldBTNPrefab = transform.GetChild(0).GetComponent<WorldSelectionBTNPrefab>();
         _StarFlowerLevel = transform.GetChild(3).GetComponent<StarFlowerLevel>();
-        // worldNumValues is indexed by worldv, so it needs at least worldv + 1 entries.
-        _WorldBTNPrefab.MStart(openWorldButton, worldNumValues[worldv], sp, worldv, _dreamToWatch);
+        // worldNumValues is indexed by worldIndex, so it needs at least worldIndex + 1 entries.
+        _WorldBTNPrefab.MStart(openWorldButton, worldNumValues[worldIndex], sp, worldIndex, _dreamToWatch);
         _LevelStatM = transform.GetChild(1).GetComponent<LevelStatManager>();
 
         _LevelStatM.MStart(ref worldNum, LevelCompleteA, playGame, finishedGame);
@@ -144,8 +144,8 @@ public class World : MonoBehaviour
         if (m == WorldManager.WorldBtnMode.World) {
             statMan = _LevelStatM;
             // A world counts as having a next level when FindNextLevel returns 0 or more.
-            bool aux = statMan.FindNextLevel > -1 ? true : false;
-            _WorldBTNPrefab.LevelOpen(true, statMan.AllLevelsComplete, aux, WorldManager.WorldBtnMode.World, null, 0, ThreeStarWorldAchieved, worldBtnColour, worldPetalColour);
+            bool hasNextLevel = statMan.FindNextLevel > -1 ? true : false;
+            _WorldBTNPrefab.LevelOpen(true, statMan.AllLevelsComplete, hasNextLevel, WorldManager.WorldBtnMode.World, null, 0, ThreeStarWorldAchieved, worldBtnColour, worldPetalColour);
             return;
         }
 
