@@ -49,14 +49,14 @@ public class WorldSelectionBTNPrefab : MonoBehaviour
     /// Wires the button once. The dream listener is added here, so calling MStart twice would fire
     /// DreamButtonPressed twice per click.
     /// </summary>
-    internal void MStart(Button button,string v, Sprite img ,int wN, System.Action<Button, LevelDream> dreamToWatch)
+    internal void MStart(Button button,string worldNumValue, Sprite img ,int worldNum, System.Action<Button, LevelDream> dreamToWatch)
     {
         // DelayLocalisedText appends the number to its key only on the first call, so the label
         // keeps the first world number it was given.
-        _WorldText.GetComponent<DelayLocalisedText>().UpdateKey(wN.ToString());
+        _WorldText.GetComponent<DelayLocalisedText>().UpdateKey(worldNum.ToString());
         _Button = button;
         worldImage.sprite = img;
-        _Anim.SetInteger("worldNum",wN);
+        _Anim.SetInteger("worldNum",worldNum);
         _Anim.SetInteger("buttonMode", 0);
 
         _dreamToWatch = dreamToWatch;
@@ -264,9 +264,9 @@ public class WorldSelectionBTNPrefab : MonoBehaviour
         }
     }
 
-    private void DreamAlpha(float col,float time)
+    private void DreamAlpha(float alpha,float time)
     {
-        cG.alpha = col;
+        cG.alpha = alpha;
     }
 
     private void AlphaUpdate(float val)
