@@ -10,8 +10,8 @@ public class WorldBackButton : MonoBehaviour
     [SerializeField]
     private GenericUIPanel _panel;
 
-    System.Action method1;
-    System.Action method2;
+    System.Action worldBackAction;
+    System.Action levelBackAction;
     System.Action method3;
     System.Action BackOutPaywall;
 
@@ -30,13 +30,13 @@ public class WorldBackButton : MonoBehaviour
     /// Must run before the first click; backOutOfAd is set separately through BackOutAdMethod and
     /// must be set before a click in InAd mode.
     /// </summary>
-    internal void MStart(System.Action act1, System.Action act2, System.Action rAD, System.Action bOP)
+    internal void MStart(System.Action worldBack, System.Action levelBack, System.Action removeAdMethod, System.Action backOutPaywallMethod)
     {
         mode = WorldManager.WorldBtnMode.World;
-        method1 = act1;
-        method2 = act2;
-        removeAd = rAD;
-        BackOutPaywall = bOP;
+        worldBackAction = worldBack;
+        levelBackAction = levelBack;
+        removeAd = removeAdMethod;
+        BackOutPaywall = backOutPaywallMethod;
         _btn.Btn.onClick.AddListener(ButtonClicked);
     }
     private void ButtonClicked()
@@ -54,13 +54,13 @@ public class WorldBackButton : MonoBehaviour
                         SoundController.SetMusicHighPass(false);
                         inPurchaseScreen = false;
                     }
-                    method1();
+                    worldBackAction();
                     HideButton(WorldManager.WorldBtnMode.World);
                     break;
                 }
 
             case WorldManager.WorldBtnMode.Level:
-                method2();
+                levelBackAction();
                 HideButton(WorldManager.WorldBtnMode.World);
                 break;
             case WorldManager.WorldBtnMode.InAd:
@@ -98,7 +98,7 @@ public class WorldBackButton : MonoBehaviour
             SoundController.SetMusicHighPass(false);
             inPurchaseScreen = false;
         }
-        method1();
+        worldBackAction();
         HideButton(WorldManager.WorldBtnMode.World);
     }
 
