@@ -20,9 +20,9 @@ public class WorldTouch : MonoBehaviour
     /// Entry count per phase: [0] the current world's progress (set at each tap), [1] statues,
     /// [2] ruyas. CheckConditions compares itemCount against these.
     /// </summary>
-    private int[] worldItemIndexes;
+    private int[] phaseItemCounts;
 
-    int currentWorldType = 0;
+    int currentPhase = 0;
     int itemCount = 0;
 
 
@@ -37,10 +37,10 @@ public class WorldTouch : MonoBehaviour
         // Created here because OnEnable subscribes to it, and Awake runs before OnEnable.
         gameContollerInput = new ControllerInput();
 
-        worldItemIndexes = new int[3];
-        worldItemIndexes[0] = worldMushroomItems.Length;
-        worldItemIndexes[1] = statues.Length;
-        worldItemIndexes[2] = ruyas.Length;
+        phaseItemCounts = new int[3];
+        phaseItemCounts[0] = worldMushroomItems.Length;
+        phaseItemCounts[1] = statues.Length;
+        phaseItemCounts[2] = ruyas.Length;
         
 
     }
@@ -73,8 +73,8 @@ public class WorldTouch : MonoBehaviour
         // Taps are ignored while a menu is open.
         if (!GameGUI.IsMenuOpen)
         {
-            worldItemIndexes[0] = WorldManager.GetCurrentWorld.WorldProgress;
-            if (currentWorldType == 0)
+            phaseItemCounts[0] = WorldManager.GetCurrentWorld.WorldProgress;
+            if (currentPhase == 0)
             {
                 // Only objects up to the current world's progress count are clicked, in order.
                 if (itemCount < WorldManager.GetCurrentWorld.WorldProgress)
@@ -84,7 +84,7 @@ public class WorldTouch : MonoBehaviour
                 }
                 else
                 {
-                    currentWorldType++;
+                    currentPhase++;
                     itemCount = 0;
                     CheckConditions();
                     // Returns to skip the shared increment, so the statue phase starts at zero.
@@ -92,7 +92,7 @@ public class WorldTouch : MonoBehaviour
                 }
 
             }
-            else if (currentWorldType == 1)
+            else if (currentPhase == 1)
             {
 
                 if (GameGUI.Mode == WorldManager.WorldBtnMode.InGame)
@@ -115,16 +115,16 @@ public class WorldTouch : MonoBehaviour
                 else if (GameGUI.Mode == WorldManager.WorldBtnMode.World ||
                          GameGUI.Mode == WorldManager.WorldBtnMode.Level)
                 {
-                    currentWorldType++;
+                    currentPhase++;
                     itemCount = 0;
                     CheckConditions();
                     // Returns to skip the shared increment, so the dream phase starts at zero.
                     return;
                 }
             }
-            else if (currentWorldType == 2)
+            else if (currentPhase == 2)
             {
-                currentWorldType = 0;
+                currentPhase = 0;
                 // Set to -1 so the increment below brings it to 0, e.g. -1 becomes 0 for the first
                 // world object.
                 itemCount = -1;
@@ -152,13 +152,13 @@ public class WorldTouch : MonoBehaviour
     /// </summary>
     private void CheckConditions()
     {
-        if (itemCount >= worldItemIndexes[currentWorldType])
+        if (itemCount >= phaseItemCounts[currentPhase])
         {
             itemCount = 0;
-            currentWorldType++;
-            if (currentWorldType >= worldItemIndexes.Length)
+            currentPhase++;
+            if (currentPhase >= phaseItemCounts.Length)
             {
-                currentWorldType = 0;
+                currentPhase = 0;
             }
         }
     }
