@@ -10,14 +10,14 @@ public class LevelStat : MonoBehaviour, LevelStatManager.LevelInfo, SavingSystem
     {
         get
         {
-            int i = 0;
+            int count = 0;
             for (int a = 0; a < starValue.Count; a++)
             {
                 if (starValue[a] >= 0)
-                    i++;
+                    count++;
             }
 
-            return i;
+            return count;
         }
     }
 
