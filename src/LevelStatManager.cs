@@ -60,20 +60,20 @@ public partial class LevelStatManager : MonoBehaviour, SavingScript, SavingAsset
         }
     }
 
-    internal int colourNumber;
+    internal int levelOutcome;
 
     /// <summary>
     /// The level index also becomes LastPlayedLevel; the game mode receives the level by reference
     /// together with both callbacks.
     /// </summary>
-    internal void ShowLevel(int levelStat)
+    internal void ShowLevel(int levelIndex)
     {
         void ContinueLoad()
         {
-            LastPlayedLevel = levelStat;
-            colourNumber = 0;
+            LastPlayedLevel = levelIndex;
+            levelOutcome = 0;
             WorldMActionPlayGame();
-            GameControl.control._GMode.SetLevelForGame(ref levels[levelStat], LevelComplete, LevelStateSave);
+            GameControl.control._GMode.SetLevelForGame(ref levels[levelIndex], LevelComplete, LevelStateSave);
             GameControl.control._GMode.BeginGame();
         }
         ContinueLoad();
@@ -84,7 +84,7 @@ public partial class LevelStatManager : MonoBehaviour, SavingScript, SavingAsset
     /// </summary>
     private void LevelStateSave(int curLvlNum)
     {
-        colourNumber = 1;        
+        levelOutcome = 1;        
         if (currentWorldProgress>=levels.Length)  //acheived all levels for this world already
         {
             allLevelsComplete = true;
@@ -112,16 +112,16 @@ public partial class LevelStatManager : MonoBehaviour, SavingScript, SavingAsset
         else
         {
             int v = levels[curLvlNum].ActualLvlID;
-            // colourNumber records the outcome: 0 after quitting to the menu, 2 after a failure,
+            // levelOutcome records the outcome: 0 after quitting to the menu, 2 after a failure,
             // and 1 after LevelStateSave.
             if (menu)
             {
-                colourNumber = 0;
+                levelOutcome = 0;
                 LevelQuitted();
             }
             else
             {
-                colourNumber = 2;
+                levelOutcome = 2;
                 LevelFailed();
             }
         }
@@ -212,8 +212,7 @@ public partial class LevelStatManager : MonoBehaviour, SavingScript, SavingAsset
         {
             if (child.tag == "Level")
             {
-                var levelKeep = child.GetComponent<LevelStat>();
-                levels[levelCount] = levelKeep;
+                levels[levelCount] = child.GetComponent<LevelStat>();
                 levelCount++;
             }
         }
@@ -310,12 +309,11 @@ public partial class LevelStatManager : MonoBehaviour, SavingScript, SavingAsset
     }
     public object IGetAttributes()
     {
-        LevelStatManagerData _data = new LevelStatManagerData
+        return new LevelStatManagerData
         {
             _worldUnlocked = worldUnlocked,
             _allLevelsComplete = allLevelsComplete,
         };
-        return _data;
     }
 
     public void ISetAttributes(object obj)
