@@ -55,7 +55,7 @@ namespace SavingSystem
                     saveData.loadSuccess = true;
                     BinaryFormatter formatter = new BinaryFormatter();
                     using FileStream file = new FileStream(path, FileMode.Open);
-                    saveData.data = (object)formatter.Deserialize(file);
+                    saveData.data = formatter.Deserialize(file);
                     file.Close();
                 }
                 catch (System.Exception)
