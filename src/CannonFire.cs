@@ -186,7 +186,7 @@ public class CannonFire : MonoBehaviour {
         GridCell cellBelow = XMScript.FindCell(cell_.row - 1, cell_.column);
         if(cellBelow != null)
         {
-            if(cellBelow.gridState ==GridCell.GridCellState.SlideLeft || cellBelow.gridState == GridCell.GridCellState.SlideRight)
+            if(cellBelow.gridState ==GridCell.GridCellState.MustFall || cellBelow.gridState == GridCell.GridCellState.Falling)
             {
                 return true;
             }

@@ -124,7 +124,7 @@ public class CursorCellControl : MonoBehaviour
         QuickThrow_performed();
     }
 
-    private void MouseActive_performed(InputAction.CallbackContext ctx)
+    private void MouseActive_performed(InputAction.CallbackContext obj)
     {
         if(CursorCell.HasGamePad == true)
         {
@@ -133,7 +133,7 @@ public class CursorCellControl : MonoBehaviour
         }
     }
 
-    private void KeyboardActive_performed(InputAction.CallbackContext ctx)
+    private void KeyboardActive_performed(InputAction.CallbackContext obj)
     {
         if (!CursorCell.HasGamePad)
         {
@@ -207,7 +207,7 @@ public class CursorCellControl : MonoBehaviour
         SetShowDefaultTutIcons(StaticGameTools.HasGamepad);
     }
 
-    private void TapSwipe_canceled(InputAction.CallbackContext ctx)
+    private void TapSwipe_canceled(InputAction.CallbackContext obj)
     {
         // Same guards as TapSwipe_performed: only in menu state INGAME, with the round ready and
         // not ending, input mode Gameplay, and gameplay mode 0 or 4.
@@ -271,7 +271,7 @@ public class CursorCellControl : MonoBehaviour
         CursorCell.transform.position = Vector3.Lerp(CursorCell.transform.position, targetPosition, Time.deltaTime * movementSpeed);
     }
 
-    private void TapSwipe_started(InputAction.CallbackContext ctx)
+    private void TapSwipe_started(InputAction.CallbackContext obj)
     {
     }
 
@@ -303,7 +303,7 @@ public class CursorCellControl : MonoBehaviour
         }
     }
     
-    private void TapSwipe_performed(InputAction.CallbackContext ctx)
+    private void TapSwipe_performed(InputAction.CallbackContext obj)
     {
         if (GameManager.MENUSTATE != GameManager.INGAME) { return; }
         if (!Game.RoundReady) { return; }
@@ -368,7 +368,7 @@ public class CursorCellControl : MonoBehaviour
         }
     }
 
-    private void Move_started(InputAction.CallbackContext ctx)
+    private void Move_started(InputAction.CallbackContext obj)
     {
         if (GameManager.MENUSTATE != GameManager.INGAME) { return; }
         if (!Game.RoundReady) { return; }
@@ -380,7 +380,7 @@ public class CursorCellControl : MonoBehaviour
 
 
 
-        Vector2 move_value = ctx.ReadValue<Vector2>();
+        Vector2 move_value = obj.ReadValue<Vector2>();
 
         // Stick input counts as straight when one axis is above 0.25 and the other stays inside
         // ±0.25. Outside that it is treated as a diagonal.
@@ -442,9 +442,9 @@ public class CursorCellControl : MonoBehaviour
     const float verticalThreshold =  0.25f;
     const float diagonalThreshold =  0.25f;
     
-    void Safe(InputAction.CallbackContext ctx)
+    void Safe(InputAction.CallbackContext obj)
     {
-        Vector2 move_value = ctx.ReadValue<Vector2>();
+        Vector2 move_value = obj.ReadValue<Vector2>();
         
         if (move_value.x > horizontalThreshold)
         {

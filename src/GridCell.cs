@@ -46,7 +46,7 @@ public class GridCell
     /// <summary>
     /// The slide states (GridRestructure slides the seed above 8 one column left, above 9 right).
     /// </summary>
-    internal static class GridCellState { internal const int SlideLeft = 8, SlideRight = 9; }
+    internal static class GridCellState { internal const int MustFall = 8, Falling = 9; }
 
     public bool isSegmented;
 

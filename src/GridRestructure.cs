@@ -249,11 +249,11 @@ public class GridRestructure : MonoBehaviour
                         // Turning-tile state 8 slides the piece one column to the left and state 9
                         // to the right. Any other state leaves dir at 0, so the target is the
                         // slide cell itself.
-                        if (_Xman._slides[i].gridState == GridCell.GridCellState.SlideLeft)
+                        if (_Xman._slides[i].gridState == GridCell.GridCellState.MustFall)
                         {
                             dir = -1;
                         }
-                        else if (_Xman._slides[i].gridState == GridCell.GridCellState.SlideRight)
+                        else if (_Xman._slides[i].gridState == GridCell.GridCellState.Falling)
                         {
                             dir = 1;
                         }

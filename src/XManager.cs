@@ -124,7 +124,7 @@ public class XManager : MonoBehaviour
             cell.backgroundScript.SetBecaudeOFDist(false);
             cell.backgroundScript.SetGridState(_GridLevel.GetState(cell.cellNum));
             cell.backgroundScript.InteractionMode();
-            if (cell.gridState == GridCell.GridCellState.SlideLeft || cell.gridState == GridCell.GridCellState.SlideRight)
+            if (cell.gridState == GridCell.GridCellState.MustFall || cell.gridState == GridCell.GridCellState.Falling)
                 _slides.Add(cell);
         }
         foreach (GridCell cell in GridCells)
