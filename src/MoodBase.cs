@@ -27,14 +27,14 @@ public class MoodBase : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only acts when purchased is true. A fresh purchase plays the animator's "purchased" state;
-    /// otherwise every sprite, inactive ones included, gets mat at once. UI images always lose
-    /// their material.
+    /// Only acts when v is true. A fresh purchase plays the animator's "purchased" state; otherwise
+    /// every sprite, inactive ones included, gets mat at once. UI images always lose their
+    /// material.
     /// </summary>
-    internal void Purchased (bool purchased, ref bool justPurchased, ref Material mat) {
-        if (purchased) {
+    internal void Purchased (bool v, ref bool justPurchased, ref Material mat) {
+        if (v) {
             if (justPurchased) {
-               _Anim.SetBool("purchased", purchased);
+               _Anim.SetBool("purchased", v);
             } else {
                 foreach (SpriteRenderer t in GetComponentsInChildren<SpriteRenderer>(true)) {
                     t.material = mat;
