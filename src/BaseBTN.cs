@@ -14,15 +14,15 @@ public class BaseBTN : MonoBehaviour
 	[SerializeField]
 	private Animator _Anim;
 
-	System.Action method1;
-	System.Action method2;
+	System.Action worldModeAction;
+	System.Action levelModeAction;
 
 	WorldManager.WorldBtnMode mode;
 
-	internal void MStart(System.Action act1, System.Action act2)
+	internal void MStart(System.Action worldAction, System.Action levelAction)
 	{
-		method1 = act1;
-		method2 = act2;
+		worldModeAction = worldAction;
+		levelModeAction = levelAction;
 		_btn.onClick.AddListener(ButtonClicked); 
 	}
 
@@ -34,9 +34,9 @@ public class BaseBTN : MonoBehaviour
 	{
 		_Anim.SetTrigger("Pressed");
 		if (mode == WorldManager.WorldBtnMode.World)
-			method1();
+			worldModeAction();
 		else if (mode == WorldManager.WorldBtnMode.Level)
-			method2();
+			levelModeAction();
 	}
 
 	internal void ShowButton()
