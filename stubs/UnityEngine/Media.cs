@@ -95,7 +95,6 @@ namespace UnityEngine
         readonly List<Component> triggerColliders = new List<Component>();
         public bool isPlaying { get; private set; }
         public MainModule main => new MainModule(this);
-        public SubEmittersModule subEmitters => new SubEmittersModule();
         public TriggerModule trigger => new TriggerModule(this);
 
         public void Play()
@@ -133,7 +132,6 @@ namespace UnityEngine
             public MinMaxGradient startColor { get => system.color; set => system.color = value; }
         }
 
-        public struct SubEmittersModule { }
 
         public struct TriggerModule
         {
