@@ -38,7 +38,6 @@ public class WorldTouch : MonoBehaviour
         gameContollerInput = new ControllerInput();
 
         phaseItemCounts = new int[3];
-        phaseItemCounts[0] = worldMushroomItems.Length;
         phaseItemCounts[1] = statues.Length;
         phaseItemCounts[2] = ruyas.Length;
         
